@@ -1,0 +1,16 @@
+namespace PmxEditor
+{
+    /// <summary>
+    /// Holds no state or behaviour yet. Only the constructor exists.
+    /// </summary>
+    class PmxUpdateManager
+    {
+
+        public PmxUpdateManager()
+        { 
+        
+        
+        }
+
+    }
+}

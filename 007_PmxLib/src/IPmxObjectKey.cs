@@ -1,0 +1,10 @@
+namespace PmxLib
+{
+    internal interface IPmxObjectKey
+    {
+        /// <summary>
+        /// The PmxObject this item belongs to.
+        /// </summary>
+        PmxObject ObjectKey { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace PmxLib
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    class NodeFrame
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace PmxLib
+{
+    /// <summary>
+    /// Adds nothing to Vmx.
+    /// </summary>
+    class VmxFrame : Vmx
+    {
+    }
+}
