@@ -64,11 +64,17 @@ namespace PESystemPlugin.CSScript {
             string gac32Dir = win + @"\GAC_32";
             string gacMsilDir = win + @"\GAC_MSIL";
 
+            // Mono keeps one GAC, <prefix>/lib/mono/gac, beside the profile folder holding
+            // mscorlib (<prefix>/lib/mono/4.5); it has no GAC_32 or GAC_MSIL.
+            bool mono = Type.GetType("Mono.Runtime") != null;
+            if (mono) {
+                gacDir = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(typeof(object).Assembly.Location)), "gac");
+            }
             // Only the GAC list is filtered below; the GAC_32 and GAC_MSIL lists are stored
             // unfiltered.
             string[] gacFiles = Directory.GetFiles(gacDir, "*.dll", SearchOption.AllDirectories);
-            this.m_gac32Files = Directory.GetFiles(gac32Dir, "*.dll", SearchOption.AllDirectories);
-            this.m_gacMsilFiles = Directory.GetFiles(gacMsilDir, "*.dll", SearchOption.AllDirectories);
+            this.m_gac32Files = mono ? new string[0] : Directory.GetFiles(gac32Dir, "*.dll", SearchOption.AllDirectories);
+            this.m_gacMsilFiles = mono ? new string[0] : Directory.GetFiles(gacMsilDir, "*.dll", SearchOption.AllDirectories);
 
             //DirectXは除外
             List<string> gacList = new List<string>(gacFiles.Length);
@@ -122,6 +128,9 @@ namespace PESystemPlugin.CSScript {
             int num = files.Length;
             for (int i = 0; i < num; i++) {
                 string filepath = files[i];
+                if (loopProc != null) {
+                    loopProc(i);
+                }
 
                 try {
                     // LoadFrom loads each assembly into the current domain; it is not unloaded

@@ -5,7 +5,7 @@ using System.IO;
 namespace PmxLib
 {
     /// <summary>
-    /// Header layout when read: a 4-byte "VMX " key, a float version, an int size, then size bytes
+    /// Header layout when read: a 4-byte "VMX " key, a float version, a one-byte size, then size bytes
     /// of settings. Only the first four settings bytes are used.
     /// </summary>
     class VmxHeader : MarshalByRefObject, IVmxHeader, ICloneable
@@ -103,6 +103,8 @@ namespace PmxLib
             fKeyByte[1] = (byte)KeySortType;
             fKeyByte[2] = (byte)KeyIDByteSize;
             fKeyByte[3] = (byte)FrameByteSize;
+            // The settings are preceded by their size in one byte, as ReadStream reads them.
+            PmxStreamHelper.WriteElement_Int32( s, fKeyByte.Length, 1, false );
             s.Write( fKeyByte, 0, fKeyByte.Length );
 
 

@@ -295,6 +295,8 @@ namespace PmxLib
 
 		public LinkedListNode<IVmxKey> AddKey( IVmxKey key, int frame )
 		{
+			( key as VmxKey ).Frame = frame;
+
 			// 最初のキー.
 			if ( KeyList.Count <= 0 ) {
 				KeyList.AddFirst( key );
@@ -314,10 +316,12 @@ namespace PmxLib
 
 			if ( prev_node == null ) throw new Exception( "追加に失敗しました." );
 
-			( key as VmxKey ).Frame = frame;
-
 			// FindPrevNode returns the first node even when the frame is smaller than the first
-			// key, so such a frame is inserted after it.
+			// key, so such a frame is inserted before it.
+			if ( frame < prev_node.Value.Frame ) {
+				m_curNode = KeyList.AddBefore( prev_node, key );
+				return m_curNode;
+			}
 			m_curNode = KeyList.AddAfter( prev_node, key );
 			return m_curNode;
 		}
@@ -404,8 +408,13 @@ namespace PmxLib
 
 				( key_node.Value as VmxKey ).Frame = frame;
 
-				// The same node is inserted again, so key_node still refers to the moved key.
-				KeyList.AddAfter( prev_node, key_node );
+				// The same node is inserted again, so key_node still refers to the moved key. A frame
+				// below the first key goes before it.
+				if ( frame < prev_node.Value.Frame ) {
+					KeyList.AddBefore( prev_node, key_node );
+				} else {
+					KeyList.AddAfter( prev_node, key_node );
+				}
 			}
 
 			m_curNode = key_node;

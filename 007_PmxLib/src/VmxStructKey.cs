@@ -8,7 +8,7 @@ namespace PmxLib
     /// Describes one value inside a struct record: its name, value type and one interpolation type
     /// per component.
     /// </summary>
-    internal class VmxValueDescriptionBase : MarshalByRefObject, IVmxValueDescriptionBase
+    internal class VmxValueDescriptionBase : MarshalByRefObject, IVmxValueDescriptionBase, ICloneable
     {
         public string ValueName { get; set; }
         public VmxValueType ValueType { get; set; }

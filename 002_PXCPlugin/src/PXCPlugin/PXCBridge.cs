@@ -6,6 +6,7 @@ using PEPlugin.SDX;
 using PEPlugin.Pmx;
 using PXCPlugin.Pmx;
 using PmxLib;
+using StreamHelper = PmxLib.PmxStreamHelper;
 
 namespace PXCPlugin
 {

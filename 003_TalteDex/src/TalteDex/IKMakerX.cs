@@ -19,17 +19,17 @@ namespace TalteDex
         private IPXPmx mPmx;
         private IPEPMDViewConnector mVeiwConnector;
 
-        public virtual string Description
+        public override string Description
         {
             get { return "Grips"; }
         }
 
-        public virtual string Name
+        public override string Name
         {
             get { return "Grips"; }
         }
 
-        public virtual string Version
+        public override string Version
         {
             get { return "0.0.0.4"; }
         }

@@ -4,8 +4,6 @@ using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 using PEPlugin.SDX;
 using PEPlugin.Vmd;
-using PmxEditor.PmxEdit;
-using PmxEditor.PmxView;
 using PmxLib;
 using System;
 using System.Collections.Generic;
@@ -41,7 +39,7 @@ namespace PmxEditor
 			{
 				this.LoadFromDlg((OpenFileDialog dlg) =>
 				{
-					this.SetDlgInitialPath(dlg, m_pmx.FilePath, true);
+					SetDlgInitialPath(dlg, m_pmx.FilePath, true);
 					dlg.Multiselect = true;
 				},
 				this.PluginManager.DlgFilter_Import,
@@ -60,7 +58,7 @@ namespace PmxEditor
 				this.SaveFromDlg((SaveFileDialog dlg) =>
 				{
 					string tFileName = Path.ChangeExtension(m_pmx.FilePath, ".x");
-					this.SetDlgInitialPath(dlg, tFileName, false);
+					SetDlgInitialPath(dlg, tFileName, false);
 				},
 				this.PluginManager.DlgFilter_Export,
 				(SaveFileDialog dlg) =>
@@ -274,7 +272,7 @@ namespace PmxEditor
 					m_pmx.VertexList[i].NormalizeWeight(tExe0);
 				}
 				System.Windows.Forms.MessageBox.Show("修正完毕了.", "完毕", System.Windows.Forms.MessageBoxButtons.OK);
-				this.ReSelectListCtrl(lstVertex);
+				ReSelectListCtrl(lstVertex);
 				PmxView.RegisterUpdate();
 			}
 			catch (Exception) { }
@@ -612,7 +610,7 @@ namespace PmxEditor
 				}
 				else if (tabPmxData.SelectedIndex == 4)
 				{
-					this.ReSelectListCtrl(lstBone);
+					ReSelectListCtrl(lstBone);
 				}
 			}
 			catch (Exception) { }
@@ -788,7 +786,7 @@ namespace PmxEditor
 					CE.JoinMorph(m_pmx, new int[] { tar, cur }, true);
 				}
 				this.UpdateList_Morph();
-				this.ReSelectListCtrl(lstNode);
+				ReSelectListCtrl(lstNode);
 				this.RegisterViewUpdate();
 			}
 			catch (Exception) { }
@@ -825,7 +823,7 @@ namespace PmxEditor
 				}
 				System.Windows.Forms.MessageBox.Show(tMsg, "结果", System.Windows.Forms.MessageBoxButtons.OK);
 
-				this.ReSelectListCtrl(lstNode, () => this.UpdateList_Node());
+				ReSelectListCtrl(lstNode, () => this.UpdateList_Node());
 				this.UpdateCtrl_cmbNodeMorph();
 				this.RegisterViewUpdate();
 			}

@@ -4,27 +4,16 @@ using System.Linq;
 using System.Windows.Forms;
 using PEPlugin;
 using PEPlugin.Pmx;
-using PEPlugin.Win32;
-using PEPlugin.Win32.Direct3D9;
 using PEPlugin.Pmd;
-using PEPlugin.Pmx.Undoable;
 using PEPlugin.Form;
 
 using PmxLib;
 
-using ExLib;
-using ExLib.Utils;
-using ExLib.Controls;
 
-using IxviNex;
-using CharacterEditor;
 
 using SlimDX;
-using SlimDX.Windows;
 using SlimDX.Direct3D9;
 
-using PmxEditor.CharacterEdit;
-using PmxEditor.Controls;
 
 namespace PmxEditor
 {
@@ -849,9 +838,9 @@ namespace PmxEditor
             this.UpdateList_Bone();
             // Selection is placed near the first removed index. ix[0] is read only after PmxEdit
             // reports success.
-            this.SetListSelected_AfterRemove(this.lstBone, ix[0]);
+            SetListSelected_AfterRemove(this.lstBone, ix[0]);
             // The node list is reselected because it shows bones by index, which have now shifted.
-            this.ReSelectListCtrl(this.lstNode);
+            ReSelectListCtrl(this.lstNode);
 
             this.UpdateView_Bone();
             this.RegisterViewUpdate();
@@ -869,7 +858,7 @@ namespace PmxEditor
 
             this.UpdateList_Bone();
             this.lstBone.SelectedIndex = ix2;
-            this.ReSelectListCtrl(this.lstNode);
+            ReSelectListCtrl(this.lstNode);
 
             this.RegisterViewUpdate();
         }
@@ -883,7 +872,7 @@ namespace PmxEditor
             this.UpdateList_Bone();
             // Same block selection as in SwapRangeMaterial.
             SetSelectedIndices(this.lstBone, Enumerable.Range(i, ix.Length).ToArray());
-            this.ReSelectListCtrl(this.lstNode);
+            ReSelectListCtrl(this.lstNode);
             this.RegisterViewUpdate();
         }
 
@@ -899,7 +888,7 @@ namespace PmxEditor
 
             this.UpdateList_Bone();
             this.lstBone.SelectedIndex = ix[0];
-            this.ReSelectListCtrl(this.lstNode);
+            ReSelectListCtrl(this.lstNode);
             this.RegisterViewUpdate();
         }
 
@@ -914,7 +903,7 @@ namespace PmxEditor
 
             // The bone's controls are rebuilt so the IK link list matches the bone.
             SetCtrl_Bone(m_pmx.BoneList[boneIx], boneIx);
-            this.SetListSelected_AfterRemove(this.lstIKLink, ix[0]);
+            SetListSelected_AfterRemove(this.lstIKLink, ix[0]);
             
             this.UpdateView_Bone();
             this.RegisterViewUpdate();
@@ -1042,7 +1031,7 @@ namespace PmxEditor
                 return n;
 
             this.UpdateList_Morph();
-            this.ReSelectListCtrl(this.lstNode);
+            ReSelectListCtrl(this.lstNode);
             this.RegisterViewUpdate();
             return n;
         }
@@ -1072,7 +1061,7 @@ namespace PmxEditor
                 SetSelectedIndices(this.lstMorph, Enumerable.Range(lastIx, m_pmx.MorphList.Count - lastIx).ToArray());
             else
                 SetListSelected_AfterRemove(this.lstMorph, ix[0]+1);
-            this.ReSelectListCtrl(this.lstNode);
+            ReSelectListCtrl(this.lstNode);
             this.RegisterViewUpdate();
         }
     }

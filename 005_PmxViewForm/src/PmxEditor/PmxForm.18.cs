@@ -8,10 +8,7 @@ using PEPlugin;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 using PEPlugin.Form;
-using PEPlugin.Pmd1;
 
-using VPVM;
-using VPVM.InnerControls;
 
 namespace PmxEditor
 {

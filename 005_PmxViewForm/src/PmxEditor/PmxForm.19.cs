@@ -379,7 +379,7 @@ namespace PmxEditor
 			this.contextSoftBody.ResumeLayout(false);
 			this.ResumeLayout(false);
 			this.PerformLayout();
-			this.ldr.fm.load_resources(this);
+			ldr.fm.load_resources(this);
 		}
 	}
 	#endregion

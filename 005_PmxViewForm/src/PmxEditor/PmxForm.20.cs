@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using PmxEditor.ExSystem;
-using PMXEdit;
-using VectorNT.Extension;
 using System.Windows;
 using PEPlugin;
 using PEPlugin.Form;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;
-using PmxEditorUserPlugins.PluginsSystem;
-using VectorNT;
 
 namespace PmxEditor {
     internal partial class PmxForm : Form, IPXPmxConnector,IPEPmdConnector, IPEFormConnector {

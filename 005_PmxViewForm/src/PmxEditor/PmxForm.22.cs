@@ -5,9 +5,7 @@ using System.Windows;
 using System.Windows.Forms;
 using PEPlugin.Form;
 using PmxLib;
-using PmxLib.Extend;
 using SDXLib;
-using SDXLib.Extend;
 using SlimDX;
 using Color = System.Drawing.Color;
 using ListBox = System.Windows.Forms.ListBox;
@@ -33,10 +31,10 @@ namespace PmxEditor
             const int lsupdt = 50;          // リストアイテムを再生成するしきい値 (選択項目数)
 
             // どのコントロールを元に更新するか判定して action 式を取得しておく
-            PmxEditItem itemKindCurMatch = PmxEditItem.NULL;
+            PmxEditItem itemKindCurMatch = PmxEditItem.None;
             // A control listed in CtrlToEditSelectTable resolves its edit kind at call time
             // through a delegate, while CtrlToEditTable holds a fixed kind. A control in neither
-            // table, or one resolving to NULL, makes this a no-op.
+            // table, or one resolving to None, makes this a no-op.
             if (CtrlToEditSelectTable.ContainsKey(obj))
             {
                 itemKindCurMatch = CtrlToEditSelectTable[obj]();
@@ -45,7 +43,7 @@ namespace PmxEditor
             {
                 itemKindCurMatch = CtrlToEditTable[obj];
             }
-            if (itemKindCurMatch == PmxEditItem.NULL)
+            if (itemKindCurMatch == PmxEditItem.None)
                 return;
 
 
@@ -106,7 +104,7 @@ namespace PmxEditor
             const int lsupdt = 50;          // リストアイテムを再生成するしきい値 (選択項目数)
 
             // どのコントロールを元に更新するか判定して action 式を取得しておく
-            PmxEditItem itemKindCurMatch = PmxEditItem.NULL;
+            PmxEditItem itemKindCurMatch = PmxEditItem.None;
             if (CtrlToEditSelectTable.ContainsKey(obj))
             {
                 itemKindCurMatch = CtrlToEditSelectTable[obj]();
@@ -115,7 +113,7 @@ namespace PmxEditor
             {
                 itemKindCurMatch = CtrlToEditTable[obj];
             }
-            if (itemKindCurMatch == PmxEditItem.NULL)
+            if (itemKindCurMatch == PmxEditItem.None)
                 return;
 
 
@@ -186,7 +184,7 @@ namespace PmxEditor
                 return;
 
             // どのコントロールを元に更新するか判定して action 式を取得しておく
-            PmxEditItem itemKindCurMatch = PmxEditItem.NULL;
+            PmxEditItem itemKindCurMatch = PmxEditItem.None;
             if (CtrlToEditSelectTable.ContainsKey(obj))
             {
                 itemKindCurMatch = CtrlToEditSelectTable[obj]();
@@ -195,7 +193,7 @@ namespace PmxEditor
             {
                 itemKindCurMatch = CtrlToEditTable[obj];
             }
-            if (itemKindCurMatch == PmxEditItem.NULL)
+            if (itemKindCurMatch == PmxEditItem.None)
                 return;
 
 
@@ -413,7 +411,7 @@ namespace PmxEditor
                 return;
 
             // どのコントロールを元に更新するか判定して action 式を取得しておく
-            PmxEditItem itemKindCurMatch = PmxEditItem.NULL;
+            PmxEditItem itemKindCurMatch = PmxEditItem.None;
             if (CtrlToEditSelectTable.ContainsKey(obj))
             {
                 itemKindCurMatch = CtrlToEditSelectTable[obj]();
@@ -422,7 +420,7 @@ namespace PmxEditor
             {
                 itemKindCurMatch = CtrlToEditTable[obj];
             }
-            if (itemKindCurMatch == PmxEditItem.NULL)
+            if (itemKindCurMatch == PmxEditItem.None)
                 return;
             
             UndoManager.SetUndo(LegacyUndoType.Bone, bx);
@@ -491,7 +489,7 @@ namespace PmxEditor
                 return;
 
             // どのコントロールを元に更新するか判定して action 式を取得しておく
-            PmxEditItem itemKindCurMatch = PmxEditItem.NULL;
+            PmxEditItem itemKindCurMatch = PmxEditItem.None;
             if (CtrlToEditSelectTable.ContainsKey(obj))
             {
                 itemKindCurMatch = CtrlToEditSelectTable[obj]();
@@ -500,7 +498,7 @@ namespace PmxEditor
             {
                 itemKindCurMatch = CtrlToEditTable[obj];
             }
-            if (itemKindCurMatch == PmxEditItem.NULL)
+            if (itemKindCurMatch == PmxEditItem.None)
                 return;
             
             UndoManager.SetUndo(LegacyUndoType.Morph, mx);
@@ -524,7 +522,7 @@ namespace PmxEditor
 
                     // The flipping item is handled by UpdateItem_BaseMorph. Every other item goes
                     // through the kind-specific offset update.
-                    if (itemKindCurMatch == PmxEditItem.MorphFlipping)
+                    if (itemKindCurMatch == PmxEditItem.BaseMorph_BaseIndex)
                     {
                         PmxEdit.UpdateItem_BaseMorph(itemKindCurMatch, offset, morph.OffsetList[num]);
                     }

@@ -224,7 +224,7 @@ namespace PmxEditor
                         else if (morph.IsBone)
                             CMenuItem_MorphOffset_AddFromIndex.Enabled = PmxIndexCopy.IsCopy(PmxIndexKind.Bone, true);
                         else if (morph.IsImpulse)
-                            CMenuItem_MorphOffset_AddFromIndex.Enabled = PmxIndexCopy.IsCopy(PmxIndexKind.RigidBody, true);
+                            CMenuItem_MorphOffset_AddFromIndex.Enabled = PmxIndexCopy.IsCopy(PmxIndexKind.Body, true);
                         else if (morph.IsMaterial)
                             CMenuItem_MorphOffset_AddFromIndex.Enabled = PmxIndexCopy.IsCopy(PmxIndexKind.Material, true);
                     }

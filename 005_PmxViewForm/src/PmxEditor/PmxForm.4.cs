@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.IO.Compression;
 using PmxLib;
-using PMD_Morph = PmxLib.PMD_Morph;
 
 
 namespace PmxEditor
@@ -189,7 +188,7 @@ namespace PmxEditor
                 try
                 {
                     //ボーン選択
-                    int[] selIndices = this.GetSelectedIndices(this.lstBone, true);
+                    int[] selIndices = GetSelectedIndices(this.lstBone, true);
                     if (selIndices.Length <= 0)
                     {
                         return;
@@ -410,7 +409,7 @@ namespace PmxEditor
             {
                 try
                 {
-                    int[] indices = this.GetSelectedIndices(this.lstMorph, true);
+                    int[] indices = GetSelectedIndices(this.lstMorph, true);
                     if (indices.Length <= 0)
                     {
                         return;
@@ -429,7 +428,7 @@ namespace PmxEditor
             {
                 try
                 {
-                    int[] indices = this.GetSelectedIndices(this.lstMorph, true);
+                    int[] indices = GetSelectedIndices(this.lstMorph, true);
                     if (indices.Length <= 0)
                     {
                         return;
@@ -446,7 +445,7 @@ namespace PmxEditor
             {
                 try
                 {
-                    int[] indices = this.GetSelectedIndices(this.lstMorph, true);
+                    int[] indices = GetSelectedIndices(this.lstMorph, true);
                     // Merging needs at least two morphs; a single selection is ignored.
                     if (indices.Length <= 1)
                     {
@@ -464,7 +463,7 @@ namespace PmxEditor
             {
                 try
                 {
-                    int[] indices = this.GetSelectedIndices(this.lstMorph, true);
+                    int[] indices = GetSelectedIndices(this.lstMorph, true);
                     if (indices.Length <= 1)
                     {
                         return;
@@ -481,7 +480,7 @@ namespace PmxEditor
             {
                 try
                 {
-                    int[] indices = this.GetSelectedIndices(this.lstMorph, true);
+                    int[] indices = GetSelectedIndices(this.lstMorph, true);
                     if (indices.Length <= 0)
                     {
                         return;
@@ -564,7 +563,7 @@ namespace PmxEditor
                     {
                         return;
                     }
-                    int[] offIndices = this.GetSelectedIndices(this.lstMorphOffset, true);
+                    int[] offIndices = GetSelectedIndices(this.lstMorphOffset, true);
                     if (offIndices.Length <= 0)
                     {
                         return;
@@ -589,7 +588,7 @@ namespace PmxEditor
                     {
                         return;
                     }
-                    int[] indices = this.GetSelectedIndices(this.lstMorphOffset, true);
+                    int[] indices = GetSelectedIndices(this.lstMorphOffset, true);
                     if (indices.Length <= 0)
                     {
                         return;
@@ -615,7 +614,7 @@ namespace PmxEditor
                     {
                         return;
                     }
-                    int[] offIndices = this.GetSelectedIndices(this.lstMorphOffset, true);
+                    int[] offIndices = GetSelectedIndices(this.lstMorphOffset, true);
                     if (offIndices.Length <= 0)
                     {
                         return;
@@ -838,7 +837,7 @@ namespace PmxEditor
                     {
                         return;
                     }
-                    int[] offIndices = this.GetSelectedIndices(this.lstNodeElement, true);
+                    int[] offIndices = GetSelectedIndices(this.lstNodeElement, true);
                     if (offIndices.Length <= 0)
                     {
                         return;
@@ -1030,7 +1029,7 @@ namespace PmxEditor
                 try
                 {
                     //選択剛体
-                    int[] bodIndices = this.GetSelectedIndices(this.lstBody, true);
+                    int[] bodIndices = GetSelectedIndices(this.lstBody, true);
                     if (bodIndices.Length <= 0)
                     {
                         return;
@@ -1076,7 +1075,7 @@ namespace PmxEditor
                     UndoManager.SetUndo(undo);
 
                     //表示
-                    this.ReSelectListCtrl(this.lstBody, () =>
+                    ReSelectListCtrl(this.lstBody, () =>
                     {
                         this.UpdateList_Body();
                     });

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using PEPlugin;
 using System.IO;
 using PmxLib;
-using PEPlugin.Common;
 using PEPlugin.Pmx;
 using PEPlugin.Pmd;
 
@@ -279,7 +278,7 @@ namespace PmxEditor
 
         void IPXPmxConnector.Update(IPXPmx px)
         {
-            ((IPXPmxConnector)this).Update(px, PmxUpdateObject.AllData, -1);
+            ((IPXPmxConnector)this).Update(px, PmxUpdateObject.All, -1);
         }
 
         void IPXPmxConnector.Update(IPXPmx px, PmxUpdateObject obj, int index)
@@ -306,10 +305,10 @@ namespace PmxEditor
                 pp.ConvertToBase(obj, indices, true);
 
                 bool ListAll = false;
-                // A single index of -1 means "the whole list", the same as passing AllData; both
+                // A single index of -1 means "the whole list", the same as passing All; both
                 // cases replace the list instead of patching entries.
                 if (idx.Length == 1 && idx[0] == -1) ListAll = true;
-                if (obj == PmxUpdateObject.AllData) ListAll = true;
+                if (obj == PmxUpdateObject.All) ListAll = true;
                 //Undo生成
                 if (!m_lockUndo)
                 {
@@ -330,7 +329,7 @@ namespace PmxEditor
                         }
                         return ub;
                     };
-                    if (obj == PmxUpdateObject.AllData)
+                    if (obj == PmxUpdateObject.All)
                     {
                         // A full-data update snapshots the whole model as one undo entry instead
                         // of per list.
@@ -344,7 +343,7 @@ namespace PmxEditor
                             case PmxUpdateObject.Header:
                                 ub = UndoManager.ConvertUndoBuffer(LegacyUndoType.Header, 0);
                                 break;
-                            case PmxUpdateObject.Info:
+                            case PmxUpdateObject.ModelInfo:
                                 ub = UndoManager.ConvertUndoBuffer(LegacyUndoType.Info, 0);
                                 break;
                             case PmxUpdateObject.Vertex:
@@ -371,7 +370,7 @@ namespace PmxEditor
                             case PmxUpdateObject.Morph:
                                 ub = UndoFactory(LegacyUndoType.EditMorph_All, LegacyUndoType.EditMorph, idx);
                                 break;
-                            case PmxUpdateObject.DisplayNode:
+                            case PmxUpdateObject.Node:
                                 ub = UndoFactory(LegacyUndoType.EditNode_All, LegacyUndoType.EditNode, idx);
                                 break;
                             case PmxUpdateObject.Body:
@@ -388,15 +387,15 @@ namespace PmxEditor
                     }
                 }
 
-                if (obj == PmxUpdateObject.AllData || obj == PmxUpdateObject.Header)
+                if (obj == PmxUpdateObject.All || obj == PmxUpdateObject.Header)
                 {
                     m_pmx.Header.FromHeader(pp.Header);
                 }
-                if (obj == PmxUpdateObject.AllData || obj == PmxUpdateObject.Info)
+                if (obj == PmxUpdateObject.All || obj == PmxUpdateObject.ModelInfo)
                 {
                     m_pmx.ModelInfo.FromModelInfo(pp.ModelInfo);
                 }
-                if (obj == PmxUpdateObject.AllData || obj == PmxUpdateObject.Vertex)
+                if (obj == PmxUpdateObject.All || obj == PmxUpdateObject.Vertex)
                 {
                     // For a partial update, each index must be in range in both the plugin list
                     // and the editor list. An out-of-range index throws, and any entries already
@@ -422,7 +421,7 @@ namespace PmxEditor
                         }
                     }
                 }
-                if (obj == PmxUpdateObject.AllData || obj == PmxUpdateObject.Material)
+                if (obj == PmxUpdateObject.All || obj == PmxUpdateObject.Material)
                 {
                     if (ListAll)
                     {
@@ -441,7 +440,7 @@ namespace PmxEditor
                         }
                     }
                 }
-                if (obj == PmxUpdateObject.AllData || obj == PmxUpdateObject.Face)
+                if (obj == PmxUpdateObject.All || obj == PmxUpdateObject.Face)
                 {
                     // Faces are copied by reference with no Clone, and they are always replaced as
                     // a whole list.
@@ -452,7 +451,7 @@ namespace PmxEditor
                         m_pmx.FaceList.Add(pp.FaceList[i]);
                     }
                 }
-                if (obj == PmxUpdateObject.AllData || obj == PmxUpdateObject.Bone)
+                if (obj == PmxUpdateObject.All || obj == PmxUpdateObject.Bone)
                 {
                     if (ListAll)
                     {
@@ -474,7 +473,7 @@ namespace PmxEditor
                     // list or single entries were replaced.
                     m_pmx.UpdateBoneIKKind();
                 }
-                if (obj == PmxUpdateObject.AllData || obj == PmxUpdateObject.Morph)
+                if (obj == PmxUpdateObject.All || obj == PmxUpdateObject.Morph)
                 {
                     if (ListAll)
                     {
@@ -493,7 +492,7 @@ namespace PmxEditor
                         }
                     }
                 }
-                if (obj == PmxUpdateObject.AllData || obj == PmxUpdateObject.DisplayNode)
+                if (obj == PmxUpdateObject.All || obj == PmxUpdateObject.Node)
                 {
                     if (ListAll)
                     {
@@ -514,7 +513,7 @@ namespace PmxEditor
                     // System display nodes are refreshed after any node change.
                     m_pmx.UpdateSystemNode();
                 }
-                if (obj == PmxUpdateObject.AllData || obj == PmxUpdateObject.Body)
+                if (obj == PmxUpdateObject.All || obj == PmxUpdateObject.Body)
                 {
                     if (ListAll)
                     {
@@ -533,7 +532,7 @@ namespace PmxEditor
                         }
                     }
                 }
-                if (obj == PmxUpdateObject.AllData || obj == PmxUpdateObject.Joint)
+                if (obj == PmxUpdateObject.All || obj == PmxUpdateObject.Joint)
                 {
                     if (ListAll)
                     {
@@ -552,7 +551,7 @@ namespace PmxEditor
                         }
                     }
                 }
-                if (obj == PmxUpdateObject.AllData || obj == PmxUpdateObject.SoftBody)
+                if (obj == PmxUpdateObject.All || obj == PmxUpdateObject.SoftBody)
                 {
                     if (ListAll)
                     {

@@ -16,8 +16,6 @@ namespace PmxEditor
 {
     internal partial class PmxForm : System.Windows.Forms.Form, PEPlugin.Pmx.IPXPmxConnector, PEPlugin.Pmd.IPEPmdConnector, PEPlugin.Form.IPEFormConnector
     {
-        private System.Windows.Controls.ListBox lstVertex { get; set; }
-
         #region テキスト・クリップボードコピー用メソッド
 
         /// <summary>

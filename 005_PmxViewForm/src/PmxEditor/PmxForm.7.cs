@@ -4,9 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 
 using PmxLib;
-using PmxEditor.UIExtensions;
-using PmxEditor.SoftBodyConfigForm;
-using PmxViewForm.PMXDraw;
+using static PmxViewForm.PMXDraw;
 
 namespace PmxEditor
 {

@@ -380,7 +380,7 @@ namespace PmxEditor
         private System.Windows.Forms.Label label45;
         private System.Windows.Forms.Label lblMorphOffset_Count;
         private ETextBox txtMorphOffset_Jump;
-        private ListCtrl elementHost3;
+        private System.Windows.Forms.Integration.ElementHost elementHost3;
         private ListCtrl lstMorphOffsetHost;
         private System.Windows.Forms.Label label48;
         private System.Windows.Forms.GroupBox grpMorph_Offset;

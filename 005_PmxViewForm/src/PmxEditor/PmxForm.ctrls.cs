@@ -7,13 +7,8 @@ using PEPlugin.Form;
 using PEPlugin.Pmx;
 using PEPlugin.Pmd;
 using PEPlugin.SDX;
-using PmxEditor.Data;
-using PmxEditor.Ctrls;
-using PmxEditor.Controls;
 using SlimDX;
 using PmxLib;
-using VmdViewLib;
-using VmdViewLib.Data;
 
 namespace PmxEditor
 {
@@ -35,7 +30,7 @@ namespace PmxEditor
                     try
                     {
                         //選択行
-                        int[] indexs = this.GetSelectedIndices(lstVertex, true);
+                        int[] indexs = GetSelectedIndices(lstVertex, true);
                         if(indexs.Length <= 0) return;
 
                         bool FullFill = MenuItem_Vertex_Normalize_WeightSum.Checked;
@@ -52,7 +47,7 @@ namespace PmxEditor
                         }
 
                         //リスト再描画
-                        this.ReSelectListCtrl(lstVertex);
+                        ReSelectListCtrl(lstVertex);
 
                         this.RegisterViewUpdate();
                     }
@@ -123,7 +118,7 @@ namespace PmxEditor
                     };
 
                     //選択行
-                    int[] indexs = this.GetSelectedIndices(lstFace, true);
+                    int[] indexs = GetSelectedIndices(lstFace, true);
                     for(int i = 0; i < indexs.Length; i++ )
                     {
                         reverse(indexs[i] * 3);
@@ -147,7 +142,7 @@ namespace PmxEditor
                     if(undos.Count > 0) UndoManager.SetUndo(undos.ToArray());
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstFace, this.UpdateList_Face);
+                    ReSelectListCtrl(lstFace, this.UpdateList_Face);
 
                     //画面更新
                     this.UpdateView();
@@ -208,14 +203,14 @@ namespace PmxEditor
                     };
 
                     //選択行
-                    int[] indexs = this.GetSelectedIndices(lstFace, true);
+                    int[] indexs = GetSelectedIndices(lstFace, true);
                     for(int i = 0; i < indexs.Length; i++)
                     {
                         normalize(indexs[i] * 3);
                     }
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstFace, this.UpdateList_Face);
+                    ReSelectListCtrl(lstFace, this.UpdateList_Face);
 
                     //画面更新
                     this.UpdateView();
@@ -274,7 +269,7 @@ namespace PmxEditor
                         return;
                     }
 
-                    int[] indexs = this.GetSelectedIndices(lstBone, true);
+                    int[] indexs = GetSelectedIndices(lstBone, true);
 
                     if (indexs.Length == 1)
                     {
@@ -335,7 +330,7 @@ namespace PmxEditor
                     }
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstBone);
+                    ReSelectListCtrl(lstBone);
 
                     //画面更新
                     this.UpdateView_Bone();
@@ -358,7 +353,7 @@ namespace PmxEditor
                         return;
                     }
 
-                    int[] indexs = this.GetSelectedIndices(lstBone, true);
+                    int[] indexs = GetSelectedIndices(lstBone, true);
 
                     if (indexs.Length == 1)
                     {
@@ -374,7 +369,7 @@ namespace PmxEditor
                     CE.SetBoneFixAxis(m_pmx, indexs);
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstBone);
+                    ReSelectListCtrl(lstBone);
 
                     //画面更新
                     this.UpdateView_Bone();
@@ -397,7 +392,7 @@ namespace PmxEditor
                         return;
                     }
 
-                    int[] indexs = this.GetSelectedIndices(lstBone, true);
+                    int[] indexs = GetSelectedIndices(lstBone, true);
 
                     if (indexs.Length == 1)
                     {
@@ -414,7 +409,7 @@ namespace PmxEditor
                     CE.SetBoneLocalAxis(m_pmx, indexs);
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstBone);
+                    ReSelectListCtrl(lstBone);
 
                     //画面更新
                     this.UpdateView_Bone();
@@ -439,10 +434,10 @@ namespace PmxEditor
                     int count_ik = lstIKLink.SelectedItems.Count;
                     if(count_ik <= 0) return;
 
-                    int[] indexs_bn = this.GetSelectedIndices(lstBone, true);
+                    int[] indexs_bn = GetSelectedIndices(lstBone, true);
                     if(indexs_bn.Length <= 0) return;
 
-                    int[] indexs_ik = this.GetSelectedIndices(lstIKLink, true);
+                    int[] indexs_ik = GetSelectedIndices(lstIKLink, true);
                     if(indexs_ik.Length <= 0) return;
 
                     // Only the first selected bone is edited; IK link rows refer to that bone's
@@ -466,7 +461,7 @@ namespace PmxEditor
                     }
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstIKLink);
+                    ReSelectListCtrl(lstIKLink);
 
                     //画面更新
                     this.UpdateView_Bone();
@@ -532,7 +527,7 @@ namespace PmxEditor
                     mor.Kind = kind;
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstMorph);
+                    ReSelectListCtrl(lstMorph);
 
                     //画面更新
                     this.RegisterViewUpdate();
@@ -552,7 +547,7 @@ namespace PmxEditor
                     var mor = m_pmx.MorphList[ix_m];
                     if(!mor.IsMaterial) return;
     
-                    int[] indexs = this.GetSelectedIndices(lstMorphOffset, true);
+                    int[] indexs = GetSelectedIndices(lstMorphOffset, true);
                     PmxMaterialMorph base_mat = null;
                     bool multi = false;
     
@@ -602,7 +597,7 @@ namespace PmxEditor
                             else
                             {
                                 //リスト更新
-                                this.ReSelectListCtrl(lstMorph);
+                                ReSelectListCtrl(lstMorph);
                             }
     
                             //画面更新
@@ -635,7 +630,7 @@ namespace PmxEditor
                 try
                 {
                     //選択行
-                    int[] indexs = this.GetSelectedIndices(lstJoint, true);
+                    int[] indexs = GetSelectedIndices(lstJoint, true);
                     if(indexs.Length <= 0) return;
 
                     int ix_bn = cmbJoint_Bone.SelectedIndex;
@@ -660,7 +655,7 @@ namespace PmxEditor
                     }
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstJoint);
+                    ReSelectListCtrl(lstJoint);
 
                     //画面更新
                     this.UpdateView_Joint();
@@ -675,7 +670,7 @@ namespace PmxEditor
                 try
                 {
                     //選択行
-                    int[] indexs = this.GetSelectedIndices(lstJoint, true);
+                    int[] indexs = GetSelectedIndices(lstJoint, true);
                     if(indexs.Length <= 0) return;
 
                     if(indexs.Length == 1)
@@ -693,7 +688,7 @@ namespace PmxEditor
                     }
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstJoint);
+                    ReSelectListCtrl(lstJoint);
 
                     //画面更新
                     this.UpdateView_Joint();
@@ -708,7 +703,7 @@ namespace PmxEditor
                 try
                 {
                     //選択行
-                    int[] indexs = this.GetSelectedIndices(lstJoint, true);
+                    int[] indexs = GetSelectedIndices(lstJoint, true);
                     if(indexs.Length <= 0) return;
 
                     if(indexs.Length == 1)
@@ -726,7 +721,7 @@ namespace PmxEditor
                     }
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstJoint);
+                    ReSelectListCtrl(lstJoint);
 
                     //画面更新
                     this.UpdateView_Joint();
@@ -741,7 +736,7 @@ namespace PmxEditor
                 try
                 {
                     //選択行
-                    int[] indexs = this.GetSelectedIndices(lstJoint, true);
+                    int[] indexs = GetSelectedIndices(lstJoint, true);
                     if(indexs.Length <= 0) return;
 
                     int ix_dir = cmbJoint_AxisDir.SelectedIndex;
@@ -799,7 +794,7 @@ namespace PmxEditor
                     }
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstJoint);
+                    ReSelectListCtrl(lstJoint);
 
                     //画面更新
                     this.UpdateView_Joint();
@@ -822,7 +817,7 @@ namespace PmxEditor
                 try
                 {
                     //選択行
-                    int[] indexs = this.GetSelectedIndices(lstSoftBody, true);
+                    int[] indexs = GetSelectedIndices(lstSoftBody, true);
                     if(indexs.Length <= 0) return;
 
                     // The combo's first entry is a blank entry, so the body index is one less;
@@ -861,7 +856,7 @@ namespace PmxEditor
                     }
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstSoftBody);
+                    ReSelectListCtrl(lstSoftBody);
 
                     //画面更新
                     this.UpdateView_SoftBody();
@@ -876,7 +871,7 @@ namespace PmxEditor
                 try
                 {
                     //選択行
-                    int[] indexs = this.GetSelectedIndices(lstSoftBody, true);
+                    int[] indexs = GetSelectedIndices(lstSoftBody, true);
                     if(indexs.Length <= 0) return;
 
                     int rb = cmbSoftBody_AnchorBody.SelectedIndex - 1;
@@ -887,7 +882,7 @@ namespace PmxEditor
                     if(!CP.InRange(m_pmx.VertexList, vx)) return;
 
 
-                    int[] indexs_abn = this.GetSelectedIndices(lstSoftBody_AnchorBody, true);
+                    int[] indexs_abn = GetSelectedIndices(lstSoftBody_AnchorBody, true);
                     if(indexs_abn.Length <= 0) return;
 
 
@@ -917,13 +912,13 @@ namespace PmxEditor
 
                     m_pmx.SoftBodyList[ix].NormalizeBodyAnchorList();
 
-                    this.GetSelectedIndices(lstSoftBody_AnchorBody, true);
+                    GetSelectedIndices(lstSoftBody_AnchorBody, true);
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstSoftBody);
+                    ReSelectListCtrl(lstSoftBody);
                     // Reselects the same anchor rows after the refresh; after the sort those
                     // positions may hold different anchors.
-                    this.SetSelectedIndices(lstSoftBody_AnchorBody, indexs_abn);
+                    SetSelectedIndices(lstSoftBody_AnchorBody, indexs_abn);
 
                     //画面更新
                     this.UpdateView_SoftBody();
@@ -937,7 +932,7 @@ namespace PmxEditor
             {
                 try
                 {
-                    int[] indexs_sb = this.GetSelectedIndices(lstSoftBody, true);
+                    int[] indexs_sb = GetSelectedIndices(lstSoftBody, true);
                     if(indexs_sb.Length <= 0) return;
 
                     int[] indexs_vx = this.PmxView.PmxDraw.GetSelectedIndices(PmxViewForm.PMXDraw.SelectObjectType.Vertex, true);
@@ -951,7 +946,7 @@ namespace PmxEditor
             {
                 try
                 {
-                    int[] indexs_sb = this.GetSelectedIndices(lstSoftBody, true);
+                    int[] indexs_sb = GetSelectedIndices(lstSoftBody, true);
                     if(indexs_sb.Length <= 0) return;
 
                     int[] indexs_vx = this.PmxView.PmxDraw.GetSelectedIndices(PmxViewForm.PMXDraw.SelectObjectType.Vertex, true);
@@ -996,7 +991,7 @@ namespace PmxEditor
                     }
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstSoftBody);
+                    ReSelectListCtrl(lstSoftBody);
 
                     //画面更新
                     this.UpdateView_SoftBody();
@@ -1009,7 +1004,7 @@ namespace PmxEditor
             {
                 try
                 {
-                    int[] indexs = this.GetSelectedIndices(lstSoftBody, true);
+                    int[] indexs = GetSelectedIndices(lstSoftBody, true);
                     if(indexs.Length <= 0) return;
 
                     if(indexs.Length == 1)
@@ -1030,7 +1025,7 @@ namespace PmxEditor
                     }
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstSoftBody);
+                    ReSelectListCtrl(lstSoftBody);
 
                     //画面更新
                     this.UpdateView_SoftBody();
@@ -1043,7 +1038,7 @@ namespace PmxEditor
             {
                 try
                 {
-                    int[] indexs = this.GetSelectedIndices(lstSoftBody, true);
+                    int[] indexs = GetSelectedIndices(lstSoftBody, true);
                     if(indexs.Length <= 0) return;
 
                     // Selection is checked before the key so any key press queries the list; only
@@ -1073,7 +1068,7 @@ namespace PmxEditor
                     }
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstSoftBody);
+                    ReSelectListCtrl(lstSoftBody);
 
                     //画面更新
                     this.UpdateView_SoftBody();
@@ -1086,7 +1081,7 @@ namespace PmxEditor
             {
                 try
                 {
-                    int[] indexs_sb = this.GetSelectedIndices(lstSoftBody, true);
+                    int[] indexs_sb = GetSelectedIndices(lstSoftBody, true);
                     if(indexs_sb.Length <= 0) return;
 
                     //ソフトボディ
@@ -1112,7 +1107,7 @@ namespace PmxEditor
             {
                 try
                 {
-                    int[] indexs = this.GetSelectedIndices(lstSoftBody, true);
+                    int[] indexs = GetSelectedIndices(lstSoftBody, true);
                     if(indexs.Length <= 0) return;
 
                     if(indexs.Length == 1)
@@ -1138,7 +1133,7 @@ namespace PmxEditor
                     }
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstSoftBody);
+                    ReSelectListCtrl(lstSoftBody);
 
                     //画面更新
                     this.UpdateView_SoftBody();
@@ -1178,7 +1173,7 @@ namespace PmxEditor
 
                     if(!CP.InRange(PmxTemplateManagerS.SoftBody, i_preset)) return;
 
-                    int[] indexs = this.GetSelectedIndices(lstSoftBody, true);
+                    int[] indexs = GetSelectedIndices(lstSoftBody, true);
                     if(indexs.Length <= 0) return;
 
                     if(indexs.Length == 1)
@@ -1199,7 +1194,7 @@ namespace PmxEditor
                     }
 
                     //リスト更新
-                    this.ReSelectListCtrl(lstSoftBody);
+                    ReSelectListCtrl(lstSoftBody);
 
                     //画面更新
                     this.UpdateView_SoftBody();

@@ -176,7 +176,7 @@ namespace PmxEditor
 					// The "as" cast gives null for a control that is not a ListBox. The null
 					// access that follows is then swallowed by the catch, so nothing is drawn.
 					ListBox lst = sender as ListBox;
-					if ( !lst.Items.InRange_Count( e.Index ) ) return;
+					if ( !CP.InRange_Count( lst.Items, e.Index ) ) return;
 
 					string txt = lst.Items[e.Index].ToString();
 					ListDrawItem.ColBox( txt, e, colProc( e.Index ) );
@@ -196,7 +196,7 @@ namespace PmxEditor
 					if ( e.Index < 0 ) return;
 
 					ComboBox cmb = sender as ComboBox;
-					if ( !cmb.Items.InRange_Count( e.Index ) ) return;
+					if ( !CP.InRange_Count( cmb.Items, e.Index ) ) return;
 
 					string txt = cmb.Items[e.Index].ToString();
 					ListDrawItem.ColBox( txt, e, colProc( e.Index ) );
@@ -215,7 +215,7 @@ namespace PmxEditor
 					if ( e.Index < 0 ) return;
 
 					ListBox lst = sender as ListBox;
-					if ( !lst.Items.InRange_Count( e.Index ) ) return;
+					if ( !CP.InRange_Count( lst.Items, e.Index ) ) return;
 
 					string txt = lst.Items[e.Index].ToString();
 					Color[] col = colProc( e.Index );

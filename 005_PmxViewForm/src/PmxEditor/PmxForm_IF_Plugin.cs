@@ -431,7 +431,7 @@ namespace PmxEditor
         {
             switch ((PXCPlugin.PXCPluginConnectorID)e.ID)
             {
-                case PXCPlugin.PXCPluginConnectorID.PXCPluginConnectorID_Common_Initialize:
+                case PXCPlugin.PXCPluginConnectorID.BuilderInitialize:
                     {
                         // Initialization is accepted only for this exact command string. Any other
                         // string replies false. A non-string e.Data fails the cast.
@@ -442,7 +442,7 @@ namespace PmxEditor
                             e.Data = false;
                     }
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_Pmx_Get:
+                case PXCPlugin.PXCPluginConnectorID.GetCurrentPmx:
                     {
                         byte[] pmxBinary;
                         // The lock holds the model still while it is serialized. The reply is
@@ -458,7 +458,7 @@ namespace PmxEditor
                         e.Data = new object[2] { pmxBinary, Pmx.FilePath };
                     }
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_Pmx_Set:
+                case PXCPlugin.PXCPluginConnectorID.UpdatePmx:
                     {
                         // The incoming data is { byte[] model, string path, bool }. When the bool
                         // is false an undo block opens first, so the whole replacement undoes as
@@ -530,7 +530,7 @@ namespace PmxEditor
                         ((PEPlugin.View.IPEPMDViewConnector)PmxView).UpdateView();
                     }
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_CreateBox:
+                case PXCPlugin.PXCPluginConnectorID.Primitive_CreateBox:
                     {
                         object[] data = (object[])e.Data;
                         // Data is { width, height, depth }. Each primitive reply is the mesh
@@ -540,7 +540,7 @@ namespace PmxEditor
                         e.Data = ConvertMeshToBinary(ConvertMeshToPmx(mesh));
                     }
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_CreateSphere:
+                case PXCPlugin.PXCPluginConnectorID.Primitive_CreateSphere:
                     {
                         object[] data = (object[])e.Data;
                         // Data is { radius, slices, stacks }. Boxed values must be exactly float
@@ -550,7 +550,7 @@ namespace PmxEditor
                         e.Data = ConvertMeshToBinary(ConvertMeshToPmx(mesh));
                     }
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_CreateCylinder:
+                case PXCPlugin.PXCPluginConnectorID.Primitive_CreateCylinder:
                     {
                         object[] data = (object[])e.Data;
                         // Data is { radius at one end, radius at the other end, length, slices,
@@ -560,7 +560,7 @@ namespace PmxEditor
                         e.Data = ConvertMeshToBinary(ConvertMeshToPmx(mesh));
                     }
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_CreateTorus:
+                case PXCPlugin.PXCPluginConnectorID.Primitive_CreateTorus:
                     {
                         object[] data = (object[])e.Data;
                         // Data is { inner radius, outer radius, sides, rings }.
@@ -569,7 +569,7 @@ namespace PmxEditor
                         e.Data = ConvertMeshToBinary(ConvertMeshToPmx(mesh));
                     }
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_CreateText:
+                case PXCPlugin.PXCPluginConnectorID.Primitive_CreateText:
                     {
                         object[] data = (object[])e.Data;
                         // Data is { Font, text, deviation, extrusion }.
@@ -591,49 +591,49 @@ namespace PmxEditor
                         e.Data = ConvertMeshToBinary(pmx);
                     }
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_VertexSelection_Get:
+                case PXCPlugin.PXCPluginConnectorID.GetSelectedVertexIndices:
                     // The Get cases reply with int[] indices from the viewport. The Set cases take
                     // int[] and redraw the view so the new selection shows at once.
                     e.Data = PmxView.PmxDraw.GetSelectedIndices(PmxViewForm.PMXDraw.SelectObjectType.Vertex, true);
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_VertexSelection_Set:
+                case PXCPlugin.PXCPluginConnectorID.SetSelectedVertexIndices:
                     PmxView.PmxDraw.SetSelectedIndices(PmxViewForm.PMXDraw.SelectObjectType.Vertex, (int[])e.Data, true);
                     ((PEPlugin.View.IPEPMDViewConnector)PmxView).UpdateView();
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_FaceSelection_Get:
+                case PXCPlugin.PXCPluginConnectorID.GetSelectedFaceIndices:
                     e.Data = PmxView.PmxDraw.GetSelectedIndices(PmxViewForm.PMXDraw.SelectObjectType.Face, true);
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_FaceSelection_Set:
+                case PXCPlugin.PXCPluginConnectorID.SetSelectedFaceIndices:
                     PmxView.PmxDraw.SetSelectedIndices(PmxViewForm.PMXDraw.SelectObjectType.Face, (int[])e.Data, true);
                     ((PEPlugin.View.IPEPMDViewConnector)PmxView).UpdateView();
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_BoneSelection_Get:
+                case PXCPlugin.PXCPluginConnectorID.GetSelectedBoneIndices:
                     e.Data = PmxView.PmxDraw.GetSelectedIndices(PmxViewForm.PMXDraw.SelectObjectType.Bone, true);
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_BoneSelection_Set:
+                case PXCPlugin.PXCPluginConnectorID.SetSelectedBoneIndices:
                     PmxView.PmxDraw.SetSelectedIndices(PmxViewForm.PMXDraw.SelectObjectType.Bone, (int[])e.Data, true);
                     ((PEPlugin.View.IPEPMDViewConnector)PmxView).UpdateView();
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_BodySelection_Get:
+                case PXCPlugin.PXCPluginConnectorID.GetSelectedBodyIndices:
                     e.Data = PmxView.PmxDraw.GetSelectedIndices(PmxViewForm.PMXDraw.SelectObjectType.Body, true);
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_BodySelection_Set:
+                case PXCPlugin.PXCPluginConnectorID.SetSelectedBodyIndices:
                     PmxView.PmxDraw.SetSelectedIndices(PmxViewForm.PMXDraw.SelectObjectType.Body, (int[])e.Data, true);
                     ((PEPlugin.View.IPEPMDViewConnector)PmxView).UpdateView();
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_JointSelection_Get:
+                case PXCPlugin.PXCPluginConnectorID.GetSelectedJointIndices:
                     e.Data = PmxView.PmxDraw.GetSelectedIndices(PmxViewForm.PMXDraw.SelectObjectType.Joint, true);
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_JointSelection_Set:
+                case PXCPlugin.PXCPluginConnectorID.SetSelectedJointIndices:
                     PmxView.PmxDraw.SetSelectedIndices(PmxViewForm.PMXDraw.SelectObjectType.Joint, (int[])e.Data, true);
                     ((PEPlugin.View.IPEPMDViewConnector)PmxView).UpdateView();
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_MaterialSelection_Get:
+                case PXCPlugin.PXCPluginConnectorID.GetVisibleMaterialIndices:
                     // Material selection comes from the checked materials in the select view, not
                     // from the viewport, and only a Get case exists for it.
                     e.Data = ((PEPlugin.View.IPEPartsSelectConnector)PmxView.SelectView).GetCheckedMaterialIndices();
                     break;
-                case PXCPlugin.PXCPluginConnectorID.PXCBridge_Gizmo_Get:
+                case PXCPlugin.PXCPluginConnectorID.GetViewAxis:
                     {
                         SlimDX.Vector3 axisX, axisY, axisZ;
                         // The reply is three Vector3 values written one after another, X then Y

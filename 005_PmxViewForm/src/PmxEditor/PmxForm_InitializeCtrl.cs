@@ -14,7 +14,6 @@ using PEPlugin.Form;
 using PEPlugin.Pmx;
 using PEPlugin.Pmd;
 using PmxLib;
-using MikuToolCorner.Controls;
 
 namespace PmxEditor
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using PmxEditor.DragEventManager;
 using DragEventArgs = PmxEditor.DragEventManager.DragEventArgs;
 
 namespace PmxViewForm {

@@ -1,5 +1,4 @@
 using Lib = PmxLib;
-using EditorLib;
 
 using System;
 using System.Collections.Generic;

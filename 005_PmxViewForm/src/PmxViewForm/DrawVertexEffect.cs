@@ -79,15 +79,15 @@ namespace PmxViewForm
             {
                 var ve = new System.Collections.Generic.List<VertexElement>();
                 int size = 0;
-                ve.Add(new VertexElement(0, size,
+                ve.Add(new VertexElement(0, (short)size,
                     DeclarationType.Float3, DeclarationMethod.Default,
                     DeclarationUsage.Position, 0));
                 size += Vector3.SizeInBytes;
-                ve.Add(new VertexElement(0, size,
+                ve.Add(new VertexElement(0, (short)size,
                     DeclarationType.Float4, DeclarationMethod.Default,
                     DeclarationUsage.TextureCoordinate, 0));
                 size += Vector4.SizeInBytes;
-                ve.Add(new VertexElement(0, size,
+                ve.Add(new VertexElement(0, (short)size,
                     DeclarationType.Float4, DeclarationMethod.Default,
                     DeclarationUsage.TextureCoordinate, 1));
                 size += Vector4.SizeInBytes;
@@ -125,27 +125,27 @@ namespace PmxViewForm
             {
                 var ve = new System.Collections.Generic.List<VertexElement>();
                 int size = 0;
-                ve.Add(new VertexElement(0, size,
+                ve.Add(new VertexElement(0, (short)size,
                     DeclarationType.Float3, DeclarationMethod.Default,
                     DeclarationUsage.Position, 0));
                 size += Vector3.SizeInBytes;
-                ve.Add(new VertexElement(0, size,
+                ve.Add(new VertexElement(0, (short)size,
                     DeclarationType.Float4, DeclarationMethod.Default,
                     DeclarationUsage.TextureCoordinate, 0));
                 size += Vector4.SizeInBytes;
-                ve.Add(new VertexElement(0, size,
+                ve.Add(new VertexElement(0, (short)size,
                     DeclarationType.Float4, DeclarationMethod.Default,
                     DeclarationUsage.TextureCoordinate, 1));
                 size += Vector4.SizeInBytes;
-                ve.Add(new VertexElement(0, size,
+                ve.Add(new VertexElement(0, (short)size,
                     DeclarationType.Float4, DeclarationMethod.Default,
                     DeclarationUsage.TextureCoordinate, 2));
                 size += Vector4.SizeInBytes;
-                ve.Add(new VertexElement(0, size,
+                ve.Add(new VertexElement(0, (short)size,
                     DeclarationType.Float4, DeclarationMethod.Default,
                     DeclarationUsage.TextureCoordinate, 3));
                 size += Vector4.SizeInBytes;
-                ve.Add(new VertexElement(0, size,
+                ve.Add(new VertexElement(0, (short)size,
                     DeclarationType.Float4, DeclarationMethod.Default,
                     DeclarationUsage.TextureCoordinate, 4));
                 size += Vector4.SizeInBytes;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using PmxEditor;
-using PmxEditor.DragEventManager;
 using System.Windows.Forms.Integration;
 using System.Drawing.Drawing2D;
 

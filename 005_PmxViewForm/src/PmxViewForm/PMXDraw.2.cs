@@ -127,14 +127,14 @@ namespace PmxViewForm
 
                 Mapping.Initailize(m_pmx);
 
-                if (InitializeDraw_Executed != null)
+                if (InitializedModel != null)
                 {
                     PmxEventArgs e = new PmxEventArgs();
                     // FirstOpenFlag is reported to the listeners before it is cleared. Only the
                     // first successful SetPMX sees it as true.
                     e.Reset = m_resetFlag;
                     e.FirstOpen = FirstOpenFlag;
-                    InitializeDraw_Executed(this, e);
+                    InitializedModel(this, e);
                 }
                 FirstOpenFlag = false;
             }
@@ -159,8 +159,8 @@ namespace PmxViewForm
             // The full re-initialization runs on the current data, so masking and
             // selection-related state are reset as they are in SetPMX.
             SetPMX(m_pmx);
-            if (Updated_Executed != null)
-                Updated_Executed(this, new UpdatedEventArgs());
+            if (UpdatedModel != null)
+                UpdatedModel(this, new UpdatedEventArgs());
             UpdateDraw();
         }
 
@@ -183,7 +183,7 @@ namespace PmxViewForm
             if (m_pmx == null)
                 return;
 
-            // When IsFalse is set, nothing is refreshed and no Updated_Executed event is raised.
+            // When IsFalse is set, nothing is refreshed and no UpdatedModel event is raised.
             if (e.IsFalse)
                 return;
 
@@ -261,8 +261,8 @@ namespace PmxViewForm
                 EffectDrawManager.SetModelParameter(Pmx);
             }
             UpdateDraw();
-            if (Updated_Executed != null)
-                Updated_Executed(this, e);
+            if (UpdatedModel != null)
+                UpdatedModel(this, e);
         }
 
         #region 描画実行関連
@@ -690,10 +690,6 @@ namespace PmxViewForm
             return true;
         }
 
-        public enum CameraOriginType
-        {
-            Init=0, Vertex, Face, Bone,
-        }
         /// <summary>
         /// カメラの注視点を選択している物体(一つ目)に設定する
         /// </summary>

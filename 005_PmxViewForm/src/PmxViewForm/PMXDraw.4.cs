@@ -492,13 +492,13 @@ namespace PmxViewForm
 							if(ExtensionEdit_SelectedBone >= 0) lb.Add(ExtensionEdit_SelectedBone);
 							SetSelectedIndices(SelectObjectType.Bone, lb.ToArray(), true);
 						}
-						if(gv != null) gv(this, EventArgs.Empty);
+						if(ExtensionEdit_SelectBoneChanged != null) ExtensionEdit_SelectBoneChanged(this, EventArgs.Empty);
 						break;
 					case ExtensionModeType.Bone:
 					case ExtensionModeType.BoneType:
 						PointSelect_Bone(e.Location, AppendObject.New);
 						ExtensionEdit_SelectedBone = GetSelectedIndex(SelectObjectType.Bone);
-						if(gv != null) gv(this, EventArgs.Empty);
+						if(ExtensionEdit_SelectBoneChanged != null) ExtensionEdit_SelectBoneChanged(this, EventArgs.Empty);
 						break;
 					case ExtensionModeType.BodyJoint:
 						PointSelect_Body(e.Location, AppendObject.New);
@@ -691,9 +691,9 @@ namespace PmxViewForm
 		void ExtensionEdit_ClearFaceVertex()
 		{ 
 			m_exPara.VertexList.Clear();
-			if(gw != null)
+			if(ExtensionEdit_EditFaceVertexChanged != null)
 			{
-				gw(this, new ExtensionEditEventArgs() { Indeices = m_exPara.VertexList.ToArray() });
+				ExtensionEdit_EditFaceVertexChanged(this, new ExtensionEditEventArgs() { Indeices = m_exPara.VertexList.ToArray() });
 			}
 		}
 		public void ExtensionEdit_CancelCreateFace()
@@ -768,20 +768,20 @@ namespace PmxViewForm
 				}
 				r = true;
 			}
-			if(gw != null)
+			if(ExtensionEdit_EditFaceVertexChanged != null)
 			{
-				gw(this, new ExtensionEditEventArgs() { Indeices = m_exPara.VertexList.ToArray() });
+				ExtensionEdit_EditFaceVertexChanged(this, new ExtensionEditEventArgs() { Indeices = m_exPara.VertexList.ToArray() });
 			}
 			return r;
 		}
 		public void ExtensionEdit_SetBoneSeries()
 		{
 			m_exPara.BoneList.Clear();
-			if(gx != null)
+			if(ExtensionEdit_EditBoneSeriesChanged != null)
 			{
 				// Rebuilt from the now-empty bone series, so listeners get a zero-length index
 				// array and clear their display of the series.
-				gx(this, new ExtensionEditEventArgs() { Indeices = m_exPara.BoneList.ToArray() });
+				ExtensionEdit_EditBoneSeriesChanged(this, new ExtensionEditEventArgs() { Indeices = m_exPara.BoneList.ToArray() });
 			}
 		}
 		public void ExtensionEdit_CancelBoneSeries()
@@ -801,9 +801,9 @@ namespace PmxViewForm
 				}
 			}
 			m_exPara.BoneList.Clear();
-			if(gx != null)
+			if(ExtensionEdit_EditBoneSeriesChanged != null)
 			{
-				gx(this, new ExtensionEditEventArgs() { Indeices = m_exPara.BoneList.ToArray() });
+				ExtensionEdit_EditBoneSeriesChanged(this, new ExtensionEditEventArgs() { Indeices = m_exPara.BoneList.ToArray() });
 			}
 		}
 		public void ExtensionEdit_BoneSeries_RemoveTail()
@@ -826,9 +826,9 @@ namespace PmxViewForm
 				}
 			}
 			m_exPara.BoneList.RemoveAt(m_exPara.BoneList.Count - 1);
-			if(gx != null)
+			if(ExtensionEdit_EditBoneSeriesChanged != null)
 			{
-				gx(this, new ExtensionEditEventArgs() { Indeices = m_exPara.BoneList.ToArray() });
+				ExtensionEdit_EditBoneSeriesChanged(this, new ExtensionEditEventArgs() { Indeices = m_exPara.BoneList.ToArray() });
 			}
 		}
 		void ExtensionEdit_AddBone()

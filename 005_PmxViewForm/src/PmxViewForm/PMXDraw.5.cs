@@ -48,11 +48,11 @@ namespace PmxViewForm
                     Pmx.BoneList[current].Parent = parent;
                 }
             }
-            if (gx != null)
+            if (ExtensionEdit_EditBoneSeriesChanged != null)
             {
                 // Listeners receive a copy of the chain indices, so later edits to BoneList do not
                 // alter what they were handed.
-                gx(this, new ExtensionEditEventArgs() { Indeices = m_exPara.BoneList.ToArray() });
+                ExtensionEdit_EditBoneSeriesChanged(this, new ExtensionEditEventArgs() { Indeices = m_exPara.BoneList.ToArray() });
             }
         }
         #endregion

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SlimDX.Direct3D11;
 using SlimDX;
 using System.Windows.Forms;
 

@@ -4,7 +4,6 @@ using PmxLib;
 using SDXLib;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.D3DCompiler;
 using PmxEditor;
 
 namespace PmxViewForm

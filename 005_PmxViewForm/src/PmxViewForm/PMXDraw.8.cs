@@ -11,8 +11,6 @@ using PmxLib;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 
-using PmxEditor.ViewForm;
-using PmxEditor.Binders;
 
 namespace PmxViewForm
 {

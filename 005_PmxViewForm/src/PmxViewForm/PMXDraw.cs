@@ -134,7 +134,7 @@ namespace PmxViewForm
             return (0 <= id && m_updateTypeFlags[id]);
         }
 
-        public void SetUpdateTypeFlag(UpdateType type, bool flag)
+        public void SetUpdateTypeFlag(UpdateType type, bool flag = true)
         {
             int id = -1;
             switch (type)
@@ -348,7 +348,7 @@ namespace PmxViewForm
             };
         }
 
-        public void InitializeDevice()
+        public virtual void InitializeDevice()
         {
             try
             {
@@ -462,7 +462,7 @@ namespace PmxViewForm
             }
         }
 
-        public void ReleaseDevice()
+        public virtual void ReleaseDevice()
         {
             try
             {

@@ -39,6 +39,10 @@ namespace PmxViewForm
         Point m_downPos;
         /// <summary>骨格位置をビューのドラッグから決める際使う</summary>
         bool m_faiDragSt;
+        /// <summary>骨格位置ドラッグの基準位置（骨格の変形後位置）</summary>
+        Vector3 m_dragEditOrigin;
+        /// <summary>骨格位置ドラッグ開始時の仮想カーソル位置</summary>
+        Vector3 m_dragEditSt;
         /// <summary>使用中変形バックアップ</summary>
         BackupParameter m_bkup;
 

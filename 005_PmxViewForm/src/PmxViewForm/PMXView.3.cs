@@ -9,7 +9,6 @@ using System.Drawing.Drawing2D;
 using PEPlugin.View;
 
 using PmxEditor;
-using PmxEditor.GraphicsEx;
 using PmxLib;
 
 using SlimDX;

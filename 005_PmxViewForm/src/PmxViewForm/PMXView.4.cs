@@ -14,7 +14,6 @@ using PmxLib;
 
 using PmxEditor;
 
-using PmxViewForm.Properties;
 
 namespace PmxViewForm
 {

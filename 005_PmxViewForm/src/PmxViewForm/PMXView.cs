@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 
 using SDXLib;
-using PmxModelEditor;
 using vec3 = SlimDX.Vector3;
 using vec4 = SlimDX.Vector4;
 using quat = SlimDX.Quaternion;

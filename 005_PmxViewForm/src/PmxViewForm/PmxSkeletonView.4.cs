@@ -9,7 +9,6 @@ using Microsoft.Win32;
 using SlimDX;
 using VmdViewLib;
 using PmxLib;
-using PMXDraw = PmxViewForm.PmxViewForm;
 
 namespace PmxViewForm
 {

@@ -6,7 +6,6 @@ using SlimDX;
 using PEPlugin.Pmx;
 using PEPlugin.SDX;
 
-using PmxDraw = PmxLib.PMXDraw.PMXDraw;
 using PEPlugin;
 
 using PmxEditor;
@@ -481,7 +480,7 @@ namespace PmxViewForm
                     // check the BDEF1 path gets in the collection pass.
                     if (!CP.InRange(vpMap, bx)) return;
                     if (vpMap[bx] == null) vpMap[bx] = new List<VertexIndexPosition>();
-                    vpMap[bx].Add(new VertexIndexPosition(vx, pos));
+                    vpMap[bx].Add(new VertexIndexPosition(vx, pos, 0));
                 };
 
                 // The heavy work runs inside a progress dialog; the view refresh below runs after

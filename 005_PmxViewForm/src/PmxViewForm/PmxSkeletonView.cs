@@ -6,28 +6,20 @@ using PmxLib;
 using PEPlugin;
 using PEPlugin.Pmx;
 using PEPlugin.Pmd;
-using PEPlugin.Vpd;
 using PEPlugin.Vmd;
 using PEPlugin.View;
 using PEPlugin.Form;
 using System.Collections.Concurrent;
 
-using PmxRendarer.ModelView;
 
 using SlimDX;
 using SlimDX.Direct3D9;
-using PmxViewForm.BoneSkin;
 using PmxEditor;
 
 namespace PmxViewForm
 {
     internal partial class PmxSkeletonView : Form
     {
-        /// <summary>
-        /// Stays null unless the designer code creates a container; Dispose checks for null before
-        /// releasing it.
-        /// </summary>
-        private IContainer components = null;
 
 #region Windows フォーム デザイナで生成されたコード
         private ExtMenuStrip menuStrip1;

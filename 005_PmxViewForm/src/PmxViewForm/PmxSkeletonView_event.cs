@@ -5,9 +5,6 @@ using System.Windows.Forms;
 using PmxLib;
 using SlimDX;
 using PmxEditor;
-using PmxEditor.Scripting.BriefLogSystem;
-using PmxEditor.Scripting.Menu;
-using PMXDraw = PmxDraw;
 
 using System.IO;
 

@@ -176,6 +176,34 @@ namespace PmxViewForm
 					ChangeValueProc();
 			}
 		}
+		/// <summary>
+		/// 表示状態の指定内容（SetShowStateの逆: Manualは開始・終了番号、Material/Bone/Morphはチェック中の番号）
+		/// </summary>
+		public int[] GetShowState(VertexShowType type)
+		{
+			var list = new List<int>();
+			switch (type)
+			{
+				case VertexShowType.Manual:
+					int st, ed;
+					if (int.TryParse(txtIndexBegin.Text, out st) && int.TryParse(txtIndexEnd.Text, out ed))
+					{
+						list.Add(st);
+						list.Add(ed);
+					}
+					break;
+				case VertexShowType.Material:
+					foreach (int i in clMaterial.CheckedIndices) list.Add(i);
+					break;
+				case VertexShowType.Bone:
+					foreach (int i in clBone.CheckedIndices) list.Add(i);
+					break;
+				case VertexShowType.Morph:
+					foreach (int i in clMorph.CheckedIndices) list.Add(i);
+					break;
+			}
+			return list.ToArray();
+		}
 		// 材質操作の有効状態
 		public bool EnableMaterial
 		{

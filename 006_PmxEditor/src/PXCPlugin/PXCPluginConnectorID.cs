@@ -4,7 +4,6 @@ using PEPlugin.Form;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 using PEPlugin.View;
-using PmxPhysics;
 
 namespace PXCPlugin
 {

@@ -486,7 +486,9 @@ namespace PmxEditor
         /// <summary>
         /// This returns null and does not copy. Use the copy constructor or FromAnchor.
         /// </summary>
-        object ICloneable.Clone() { return null; }
+        object ICloneable.Clone() { return this.Clone(); }
+
+        public abstract Anchor Clone();
 
         #endregion
     }

@@ -17,11 +17,22 @@ namespace PmxEditor {
 		Sphere,
 		Cylinder,
 		Capsule,
+		Mesh,
+
+		// 別名
+		Box = Cube,
+		Rigidbody = Capsule,
+		Cube_ps = Cube,
+		Sphere_ps = Sphere,
+		Cylinder_ps = Cylinder,
+		Capsule_ps = Capsule,
 	}
 
 	enum AnchorGuideType {
 		None,
 		Axis,
 		Distance,
+		Wheel,
+		ConnectToBone,
 	}
 }

@@ -6,18 +6,11 @@ using System.Drawing.Drawing2D;
 using SlimDX;
 using SlimDX.Direct3D9;
 
-using CommonLib.Camera;
 
 using PmxLib;
 
-using PmxRenderer;
-using PmxPhysics;
-using PmxPhysics.SoftBody;
 
-using BulletX;
 
-using CommonLib.Arithmetic;
-using PmxRenderer.DropFrame;
 using CommonLib.Index;
 using CommonLib.Extension;
 using CommonLib;
@@ -187,7 +180,7 @@ namespace PmxEditor
         /// </summary>
         /// <param name="type">対象の種類</param>
         /// <param name="index">対象の配列位置（mb系は未使用）</param>
-        public void SetUndo(LegacyUndoType type, int index)
+        public void SetUndo(LegacyUndoType type, int index = -1)
         {
             LegacyUndoBuffer buf = ConvertUndoBuffer(type, index);
             SetUndo(buf);
@@ -224,10 +217,15 @@ namespace PmxEditor
         /// <param name="type">UndoType</param>
         /// <param name="index">対象位置</param>
         /// <returns>編集情報</returns>
-        public LegacyUndoBuffer ConvertUndoBuffer(LegacyUndoType type, int index)
+        public LegacyUndoBuffer ConvertUndoBuffer(LegacyUndoType type, int index = -1)
         {
             // Index is copied even for whole-list types that ignore it, because GetRedoBuffer
             // passes it back here to take the opposite snapshot.
+            // 各編集処理が使う別名の種類は、保存する対象の同じ基本の種類として扱う
+            type = GetBaseUndoType(type);
+            // 要素1つの種類で位置が範囲外(-1 など)の時は、そのリスト全体を保存する
+            type = GetListUndoType(type, index);
+
             LegacyUndoBuffer buf = new LegacyUndoBuffer();
             buf.Type = type;
             buf.Index = index;
@@ -409,6 +407,195 @@ namespace PmxEditor
                     break;
             }
             return buf;
+        }
+
+        /// <summary>
+        /// 要素1つの種類で index がリストの範囲外なら、そのリスト全体の種類にする
+        /// </summary>
+        private LegacyUndoType GetListUndoType(LegacyUndoType type, int index)
+        {
+            switch (type)
+            {
+                case LegacyUndoType.Vertex:
+                    return CP.InRange(m_pmx.VertexList, index) ? type : LegacyUndoType.VertexList;
+                case LegacyUndoType.Face:
+                    return CP.InRange(m_pmx.FaceList, index) ? type : LegacyUndoType.FaceList;
+                case LegacyUndoType.Material:
+                    return CP.InRange(m_pmx.MaterialList, index) ? type : LegacyUndoType.MaterialList;
+                case LegacyUndoType.Bone:
+                case LegacyUndoType.IK:
+                    return CP.InRange(m_pmx.BoneList, index) ? type : LegacyUndoType.BoneList;
+                case LegacyUndoType.Morph:
+                    return CP.InRange(m_pmx.MorphList, index) ? type : LegacyUndoType.MorphList;
+                case LegacyUndoType.Node:
+                    return CP.InRange(m_pmx.NodeList, index) ? type : LegacyUndoType.NodeList;
+                case LegacyUndoType.Body:
+                    return CP.InRange(m_pmx.BodyList, index) ? type : LegacyUndoType.BodyList;
+                case LegacyUndoType.Joint:
+                    return CP.InRange(m_pmx.JointList, index) ? type : LegacyUndoType.JointList;
+                case LegacyUndoType.SoftBody:
+                    return CP.InRange(m_pmx.SoftBodyList, index) ? type : LegacyUndoType.SoftBodyList;
+            }
+            return type;
+        }
+
+        /// <summary>
+        /// 編集処理ごとの種類(User より後の別名)を、保存・復元する対象の基本の種類にする。
+        /// 選択状態だけのものなど、モデルを保存しない種類はそのまま返す。
+        /// </summary>
+        public static LegacyUndoType GetBaseUndoType(LegacyUndoType type)
+        {
+            switch (type)
+            {
+                case LegacyUndoType.Pmx:
+                case LegacyUndoType.ResetAll:
+                case LegacyUndoType.AllPmx:
+                case LegacyUndoType.ModelReplace:
+                case LegacyUndoType.FaceVertex:
+                case LegacyUndoType.SurfaceMesh_Anchor_Vertex:
+                case LegacyUndoType.EditProperty_Partial:
+                case LegacyUndoType.BlockStart:
+                    return LegacyUndoType.All;
+
+                case LegacyUndoType.PmxHeader:
+                    return LegacyUndoType.Header;
+                case LegacyUndoType.PmxModelInfo:
+                case LegacyUndoType.ModelComment:
+                case LegacyUndoType.Info:
+                    return LegacyUndoType.ModelInfo;
+
+                case LegacyUndoType.PmxVertex:
+                    return LegacyUndoType.Vertex;
+                case LegacyUndoType.EditVertex:
+                case LegacyUndoType.EditVertex_All:
+                case LegacyUndoType.AddVertex:
+                case LegacyUndoType.CreateVertex:
+                case LegacyUndoType.PmxVertex_Add:
+                case LegacyUndoType.VertexEdit:
+                case LegacyUndoType.VertexFugou:
+                case LegacyUndoType.WeightAll:
+                case LegacyUndoType.Normal:
+                case LegacyUndoType.Weight_Bone:
+                case LegacyUndoType.VertexWeight:
+                case LegacyUndoType.Other:
+                    return LegacyUndoType.VertexList;
+
+                case LegacyUndoType.PmxFace:
+                case LegacyUndoType.PmxFaceUpdate:
+                case LegacyUndoType.Face0:
+                    return LegacyUndoType.Face;
+                case LegacyUndoType.EditFace_All:
+                case LegacyUndoType.AddFace:
+                case LegacyUndoType.PmxFace_Add:
+                case LegacyUndoType.ModifyFace:
+                    return LegacyUndoType.FaceList;
+
+                case LegacyUndoType.EditMaterial:
+                case LegacyUndoType.PmxMaterial:
+                case LegacyUndoType.PmxMaterial_Set:
+                case LegacyUndoType.SetMaterial:
+                case LegacyUndoType.MaterialName:
+                    return LegacyUndoType.Material;
+                case LegacyUndoType.EditMaterial_All:
+                case LegacyUndoType.AddMaterial:
+                case LegacyUndoType.MaterialAdd:
+                case LegacyUndoType.材質追加:
+                case LegacyUndoType.MaterialSizingList:
+                case LegacyUndoType.SizeMaterialFace:
+                case LegacyUndoType.ModifyMaterialFace:
+                    return LegacyUndoType.MaterialList;
+
+                case LegacyUndoType.EditBone:
+                case LegacyUndoType.PmxBone:
+                case LegacyUndoType.PmxBones:
+                case LegacyUndoType.PmxBone_Set:
+                case LegacyUndoType.BoneLocal:
+                    return LegacyUndoType.Bone;
+                case LegacyUndoType.EditBone_All:
+                case LegacyUndoType.AddBone:
+                case LegacyUndoType.CreateBone:
+                case LegacyUndoType.PmxBone_Add:
+                case LegacyUndoType.骨設定_色:
+                    return LegacyUndoType.BoneList;
+
+                case LegacyUndoType.EditMorph:
+                case LegacyUndoType.PmxMorph:
+                case LegacyUndoType.MorphText:
+                    return LegacyUndoType.Morph;
+                case LegacyUndoType.EditMorph_All:
+                case LegacyUndoType.AddMorph:
+                case LegacyUndoType.Morph_Vertex:
+                case LegacyUndoType.Morph_Bone:
+                case LegacyUndoType.MorphBool:
+                case LegacyUndoType.MorphMake:
+                    return LegacyUndoType.MorphList;
+
+                case LegacyUndoType.EditNode:
+                case LegacyUndoType.PmxNode:
+                    return LegacyUndoType.Node;
+                case LegacyUndoType.EditNode_All:
+                case LegacyUndoType.AddNode:
+                case LegacyUndoType.Morph_Node:
+                    return LegacyUndoType.NodeList;
+
+                case LegacyUndoType.EditBody:
+                case LegacyUndoType.PmxBody:
+                case LegacyUndoType.PmxBody_Set:
+                    return LegacyUndoType.Body;
+                case LegacyUndoType.EditBody_All:
+                case LegacyUndoType.AddBody:
+                case LegacyUndoType.CreateBody:
+                case LegacyUndoType.PmxBody_Add:
+                case LegacyUndoType.Rigid:
+                case LegacyUndoType.刚体変更:
+                    return LegacyUndoType.BodyList;
+
+                case LegacyUndoType.EditJoint:
+                case LegacyUndoType.PmxJoint:
+                case LegacyUndoType.PmxJoints:
+                case LegacyUndoType.PmxJoint_Set:
+                    return LegacyUndoType.Joint;
+                case LegacyUndoType.EditJoint_All:
+                case LegacyUndoType.AddJoint:
+                case LegacyUndoType.CreateJoint:
+                case LegacyUndoType.PmxJoint_Add:
+                    return LegacyUndoType.JointList;
+
+                case LegacyUndoType.PmxSoftBody:
+                case LegacyUndoType.PmxSoftBodys:
+                    return LegacyUndoType.SoftBody;
+                case LegacyUndoType.AddSoft:
+                    return LegacyUndoType.SoftBodyList;
+
+                case LegacyUndoType.Load_Skeleton:
+                case LegacyUndoType.ReferSkeleton:
+                    return LegacyUndoType.Skeleton;
+                case LegacyUndoType.Anchor_Data:
+                case LegacyUndoType.SetAnchorState:
+                case LegacyUndoType.SetAnchorExceptState:
+                case LegacyUndoType.SetAnchorBoneState:
+                    return LegacyUndoType.Anchor;
+                case LegacyUndoType.AnchorWithMirror_Data:
+                    return LegacyUndoType.AnchorWithMirror;
+                case LegacyUndoType.MoveAnchors_2:
+                    return LegacyUndoType.AnchorPosition;
+                case LegacyUndoType.Create_Anchor:
+                case LegacyUndoType.Edit_Anchor:
+                case LegacyUndoType.Move_Anchor:
+                case LegacyUndoType.AddAnchor:
+                case LegacyUndoType.Anchor_Insert:
+                case LegacyUndoType.ChangeAnchor:
+                case LegacyUndoType.ChangeAnchorShape:
+                case LegacyUndoType.AllAnchor_Fix:
+                case LegacyUndoType.Anchor_Mask_Change:
+                case LegacyUndoType.AnchorAddRemove:
+                    return LegacyUndoType.AnchorList;
+                case LegacyUndoType.AnchorAndVertex:
+                case LegacyUndoType.AnchorAndVertexAddRemove:
+                    return LegacyUndoType.All;
+
+            }
+            return type;
         }
 
         /// <summary>

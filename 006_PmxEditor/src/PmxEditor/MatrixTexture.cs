@@ -1,7 +1,6 @@
 using SlimDX;
 using SlimDX.Direct3D9;
 
-using LObj = PEPlugin.SDX.LocalizedObject;
 
 namespace PmxEditor
 {

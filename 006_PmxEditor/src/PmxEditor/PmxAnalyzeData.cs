@@ -5,7 +5,6 @@ using System.IO;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 
 using PEPlugin.Pmx;
 using PmxLib;

@@ -583,6 +583,16 @@ namespace PmxEditor
             }
         }
 
+        /// <summary>
+        /// Sets the kind flags with the append source and ratio the bone already holds.
+        /// </summary>
+        public static void SetPmxBoneFromKind( PmxBone bone, PMD_Bone.KindType kind )
+        {
+            int to, ikNum;
+            GetPmdBonePara( bone, kind, out to, out ikNum );
+            SetPmxBoneFromKind( bone, kind, to, ikNum );
+        }
+
         public static void NormalizeBoneOrder( List<PmxBone> boneList )
         {
             // 参照違反があるならダメ
@@ -696,7 +706,7 @@ namespace PmxEditor
             {
                 bx.PassGroup.Flags[ i ] = bd.PassGroup[ i ];
             }
-            bx.BoxType = bd.BoxType;
+            bx.BoxType = (PmxBody.BoxKind)bd.BoxType;
             bx.BoxSize = bd.BoxSize;
             bx.Position = bd.Position;
             bx.Rotation = bd.Rotation;
@@ -705,7 +715,7 @@ namespace PmxEditor
             bx.RotationDamping = bd.RotationDamping;
             bx.Restitution = bd.Restitution;
             bx.Friction = bd.Friction;
-            bx.Mode = bd.Mode;
+            bx.Mode = (PmxBody.ModeType)bd.Mode;
 
             return bx;
         }
@@ -820,7 +830,7 @@ namespace PmxEditor
                 }
             }
 
-            PmxLib.PmxObjectIndexManager pmxIndexManager = new PmxObjectIndexManager();
+            PmxObjectIndexManager pmxIndexManager = new PmxObjectIndexManager();
             // Morph references are resolved here so FrameExpressionToPmd can look elements up by
             // their morph object rather than by a raw index.
             pmxIndexManager.CreateTable_IxToRef( pmx, PmxObjectIndexManager.ObjectType.Morph );
@@ -1204,7 +1214,7 @@ namespace PmxEditor
             {
                 bd.PassGroup[ i ] = bx.PassGroup.Flags[ i ];
             }
-            bd.BoxType = bx.BoxType;
+            bd.BoxType = (PMD_Body.BoxKind)bx.BoxType;
             bd.BoxSize = bx.BoxSize;
             bd.Position = bx.Position;
             bd.Rotation = bx.Rotation;
@@ -1213,7 +1223,7 @@ namespace PmxEditor
             bd.RotationDamping = bx.RotationDamping;
             bd.Restitution = bx.Restitution;
             bd.Friction = bx.Friction;
-            bd.Mode = bx.Mode;
+            bd.Mode = (PMD_Body.ModeType)bx.Mode;
 
             return bd;
         }

@@ -135,6 +135,7 @@ namespace PmxEditor
             Specular,
             Ambient,
             Mode,
+            Flag = Mode,
             Edge,
             Texture,
             Sphere,

@@ -4,10 +4,7 @@ using System.Windows.Forms;
 using System.Security.Cryptography;
 using SlimDX;
 using SlimDX.Direct3D9;
-using VMDCamera = CommonLib.VMD.VmdCamera;
-using PmxEditor.CalcLib;
 using CommonLib;
-using PmxEditor.Operator;
 
 namespace PmxEditor
 {

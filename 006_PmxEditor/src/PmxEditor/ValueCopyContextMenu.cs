@@ -168,7 +168,7 @@ namespace PmxEditor
 			}
 		}
 
-		public void AddCtrlTable(Control ctrl, TextBox[] txtCtrl)
+		public void AddCtrlTable(Control ctrl, params TextBox[] txtCtrl)
 		{
 			// A null key is rejected and a second registration for the same control is ignored
 			// rather than replacing its text boxes, so Dictionary.Add never throws here.

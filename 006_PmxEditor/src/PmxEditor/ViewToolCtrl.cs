@@ -270,7 +270,7 @@ namespace PmxEditor
 			// 
 			this.tb20_FrontVertex.CheckOnClick = true;
 			this.tb20_FrontVertex.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-			this.tb20_FrontVertex.Image = ((System.Drawing.Image)(resources.GetObject("tb20_FrontVertex.Image")));
+			this.tb20_FrontVertex.Image = global::PmxEditorLib.Properties.Resources.tb20_FrontVertex;
 			this.tb20_FrontVertex.ImageTransparentColor = System.Drawing.Color.Magenta;
 			this.tb20_FrontVertex.Name = "tb20_FrontVertex";
 			this.tb20_FrontVertex.Size = new System.Drawing.Size(36, 22);
@@ -291,7 +291,7 @@ namespace PmxEditor
 			// 
 			this.tb12_WeightOnly.CheckOnClick = true;
 			this.tb12_WeightOnly.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-			this.tb12_WeightOnly.Image = ((System.Drawing.Image)(resources.GetObject("tb12_WeightOnly.Image")));
+			this.tb12_WeightOnly.Image = global::PmxEditorLib.Properties.Resources.tb12_WeightOnly;
 			this.tb12_WeightOnly.ImageTransparentColor = System.Drawing.Color.Magenta;
 			this.tb12_WeightOnly.Name = "tb12_WeightOnly";
 			this.tb12_WeightOnly.Size = new System.Drawing.Size(24, 22);
@@ -307,7 +307,7 @@ namespace PmxEditor
 			// 
 			this.tb19_Axis.CheckOnClick = true;
 			this.tb19_Axis.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-			this.tb19_Axis.Image = ((System.Drawing.Image)(resources.GetObject("tb19_Axis.Image")));
+			this.tb19_Axis.Image = global::PmxEditorLib.Properties.Resources.tb19_Axis;
 			this.tb19_Axis.ImageTransparentColor = System.Drawing.Color.Magenta;
 			this.tb19_Axis.Name = "tb19_Axis";
 			this.tb19_Axis.Size = new System.Drawing.Size(24, 22);
@@ -329,7 +329,7 @@ namespace PmxEditor
 			// 
 			this.tb15_Edge.CheckOnClick = true;
 			this.tb15_Edge.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-			this.tb15_Edge.Image = ((System.Drawing.Image)(resources.GetObject("tb15_Edge.Image")));
+			this.tb15_Edge.Image = global::PmxEditorLib.Properties.Resources.tb15_Edge;
 			this.tb15_Edge.ImageTransparentColor = System.Drawing.Color.Magenta;
 			this.tb15_Edge.Name = "tb15_Edge";
 			this.tb15_Edge.Size = new System.Drawing.Size(36, 22);
@@ -358,7 +358,7 @@ namespace PmxEditor
             this.MenuItem_Mode7_UV,
             this.MenuItem_Mode8_UVA});
 			this.tb14_ShowMode.Font = new System.Drawing.Font("メイリオ", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
-			this.tb14_ShowMode.Image = ((System.Drawing.Image)(resources.GetObject("tb14_ShowMode.Image")));
+			this.tb14_ShowMode.Image = global::PmxEditorLib.Properties.Resources.tb14_ShowMode;
 			this.tb14_ShowMode.ImageTransparentColor = System.Drawing.Color.Magenta;
 			this.tb14_ShowMode.Name = "tb14_ShowMode";
 			this.tb14_ShowMode.Size = new System.Drawing.Size(52, 22);
@@ -504,7 +504,7 @@ namespace PmxEditor
 			// 
 			this.tb17_FloorShadow.CheckOnClick = true;
 			this.tb17_FloorShadow.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-			this.tb17_FloorShadow.Image = ((System.Drawing.Image)(resources.GetObject("tb17_FloorShadow.Image")));
+			this.tb17_FloorShadow.Image = global::PmxEditorLib.Properties.Resources.tb17_FloorShadow;
 			this.tb17_FloorShadow.ImageTransparentColor = System.Drawing.Color.Magenta;
 			this.tb17_FloorShadow.Name = "tb17_FloorShadow";
 			this.tb17_FloorShadow.Size = new System.Drawing.Size(24, 22);
@@ -515,7 +515,7 @@ namespace PmxEditor
 			// 
 			this.tb18_SelfShadow.CheckOnClick = true;
 			this.tb18_SelfShadow.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-			this.tb18_SelfShadow.Image = ((System.Drawing.Image)(resources.GetObject("tb18_SelfShadow.Image")));
+			this.tb18_SelfShadow.Image = global::PmxEditorLib.Properties.Resources.tb18_SelfShadow;
 			this.tb18_SelfShadow.ImageTransparentColor = System.Drawing.Color.Magenta;
 			this.tb18_SelfShadow.Name = "tb18_SelfShadow";
 			this.tb18_SelfShadow.Size = new System.Drawing.Size(32, 22);
@@ -531,7 +531,7 @@ namespace PmxEditor
 			// 
 			this.tb16_PerseOff.CheckOnClick = true;
 			this.tb16_PerseOff.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-			this.tb16_PerseOff.Image = ((System.Drawing.Image)(resources.GetObject("tb16_PerseOff.Image")));
+			this.tb16_PerseOff.Image = global::PmxEditorLib.Properties.Resources.tb16_PerseOff;
 			this.tb16_PerseOff.ImageTransparentColor = System.Drawing.Color.Magenta;
 			this.tb16_PerseOff.Name = "tb16_PerseOff";
 			this.tb16_PerseOff.Size = new System.Drawing.Size(24, 22);

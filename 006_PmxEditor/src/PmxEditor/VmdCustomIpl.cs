@@ -1,3 +1,4 @@
+using System;
 using CommonLib.MathProc;
 using PmxLib;
 using SlimDX;
@@ -20,7 +21,7 @@ namespace PmxEditor
             : base()
         {
             this.IsLinear = true;
-            this.m_linear = new LinearInterpolation();
+            this.m_linear = new LinearInterpolation(0, 0, 1, 1);
         }
 
         /// <summary>
@@ -34,7 +35,7 @@ namespace PmxEditor
             if (ipl.P1.X == ipl.P1.Y && ipl.P2.X == ipl.P2.Y)
             {//線形補間
                 this.IsLinear = true;
-                this.m_linear = new LinearInterpolation();
+                this.m_linear = new LinearInterpolation(0, 0, 1, 1);
             }
             else
             {//ベジエ補間
@@ -58,13 +59,13 @@ namespace PmxEditor
             VmdIplData ipl = new VmdIplData();
             if (!this.IsLinear)
             {
-                // Truncates rather than rounds, so a point read as 64 and stored back can come out
-                // as 63 after the double round trip.
+                // Rounds, so a point read as 64 and stored back stays 64 after the double round
+                // trip.
                 double d = 127.0;
-                ipl.P1.X = (int)(base.X1 * d);
-                ipl.P1.Y = (int)(base.Y1 * d);
-                ipl.P2.X = (int)(base.X2 * d);
-                ipl.P2.Y = (int)(base.Y2 * d);
+                ipl.P1.X = (int)Math.Round(base.X1 * d);
+                ipl.P1.Y = (int)Math.Round(base.Y1 * d);
+                ipl.P2.X = (int)Math.Round(base.X2 * d);
+                ipl.P2.Y = (int)Math.Round(base.Y2 * d);
             }
             else
             {//線形補間扱い

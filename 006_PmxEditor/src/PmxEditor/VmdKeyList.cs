@@ -14,7 +14,7 @@ namespace PmxEditor
         /// <summary>
         /// Frame number of the previous key in the list, or -1 for the first key. It is refreshed
         /// only at the touched index on Add, Insert and RemoveAt, so the following key keeps a
-        /// stale value after an Insert.
+        /// stale value after an Insert until Normalize refreshes every key.
         /// </summary>
         public int PreFrameIndex = -1;
 
@@ -113,6 +113,10 @@ namespace PmxEditor
         public void Normalize()
         {
             this.m_keyList.Sort(new Comparison<T>(VmdFrameBase.Compare));
+            for (int i = 0; i < this.m_keyList.Count; i++)
+            {
+                this.SetPreFrameIndex(i);
+            }
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using SlimDX.Direct3D11;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

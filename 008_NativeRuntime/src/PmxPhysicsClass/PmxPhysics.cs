@@ -7,7 +7,7 @@ namespace PmxPhysicsClass {
     /// Owns one native engine object and, when set, a native soft-body buffer; callers must call
     /// Dispose, since no finalizer releases them.
     /// </summary>
-    public class PmxPhysics : IDisposable {
+    public partial class PmxPhysics : IDisposable {
         private unsafe bulletCall* m_call;
         private unsafe float* m_sbodyPosBuf;
         private unsafe float* m_sbodyNormalBuf;

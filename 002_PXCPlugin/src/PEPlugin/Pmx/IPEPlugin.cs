@@ -348,7 +348,10 @@ namespace PEPlugin.Pmx
         /// Numbers follow declaration order from 0. None and All sit beside the per-part values, so
         /// code that switches on this enum must handle both.
         /// </summary>
-        None, All, Header, ModelInfo, Vertex, Face, Material, Bone, Morph, Node, Body, Joint, SoftBody
+        None, All, Header, ModelInfo, Vertex, Face, Material, Bone, Morph, Node, Body, Joint, SoftBody,
+
+        // 同じ対象の別名
+        AllData = All, Info = ModelInfo, DisplayNode = Node
     }
 
     // PMX コネクター

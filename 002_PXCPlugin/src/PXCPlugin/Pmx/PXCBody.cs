@@ -10,7 +10,7 @@ namespace PXCPlugin.Pmx
     /// <summary>
     /// 剛体を表すクラス
     /// </summary>
-    internal sealed class PXCBody : IPXBody
+    internal class PXCBody : IPXBody
     {
         /// <summary>
         /// Starts with the defaults set by Clear.

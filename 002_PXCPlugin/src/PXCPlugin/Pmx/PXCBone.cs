@@ -13,7 +13,7 @@ namespace PXCPlugin.Pmx
     /// <summary>
     /// PXBone の実装
     /// </summary>
-    sealed class PXCBone : IPXBone
+    class PXCBone : IPXBone
     {
         /// <summary>
         /// Every new bone starts from the defaults set in Clear, so LocalX, LocalZ and PXIK are

@@ -5,7 +5,6 @@ namespace PXCPlugin.Pmx
     using PEPlugin.Pmx;
 
     using SDX = PEPlugin.SDX;
-    using OverD = PEPlugin.ISiONIDECore;
     using PMX = PEPlugin.Pmx;
     using PMD = PEPlugin.Pmd;
     using VMD = PEPlugin.Vmd;

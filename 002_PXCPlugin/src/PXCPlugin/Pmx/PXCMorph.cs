@@ -17,7 +17,7 @@ namespace PXCPlugin.Pmx
     /// Morph with a kind and a list of offsets. Nothing here checks that each offset's type matches
     /// Kind.
     /// </summary>
-    sealed class PXCMorph : IPXMorph
+    class PXCMorph : IPXMorph
     {
         public PXCMorph()
         {

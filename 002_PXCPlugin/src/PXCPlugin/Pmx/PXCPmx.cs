@@ -10,6 +10,7 @@ using SlimDX;
 using PEPlugin.Pmx;
 using PEPlugin.SDX;
 using PmxLib;
+using StreamHelper = PmxLib.PmxStreamHelper;
 
 namespace PXCPlugin.Pmx
 {

@@ -122,13 +122,13 @@ namespace PEPlugin.Pmx
 		/// </summary>
 		public PXBoneNodeItem()
 		{
-			base.ElementType = ElementType.Bone;
+			base.ElementType = PmxNode.ElementType.Bone;
 		}
 
 		public PXBoneNodeItem(PmxNode.NodeElement n)
 			: base(n)
 		{
-			base.ElementType = ElementType.Bone;
+			base.ElementType = PmxNode.ElementType.Bone;
 		}
 
 		/// <summary>
@@ -138,7 +138,7 @@ namespace PEPlugin.Pmx
 		public PXBoneNodeItem(PXBoneNodeItem item) : base(item)
 		{
 			(this as IPXBoneNodeItem).Bone = (item as IPXBoneNodeItem).Bone;
-			base.ElementType = ElementType.Bone;
+			base.ElementType = PmxNode.ElementType.Bone;
 		}
 
 		/// <summary>
@@ -185,13 +185,13 @@ namespace PEPlugin.Pmx
 		/// </summary>
 		public PXMorphNodeItem()
 		{
-			base.ElementType = ElementType.Morph;
+			base.ElementType = PmxNode.ElementType.Morph;
 		}
 
 		public PXMorphNodeItem(PmxNode.NodeElement n)
 			: base(n)
 		{
-			base.ElementType = ElementType.Morph;
+			base.ElementType = PmxNode.ElementType.Morph;
 		}
 
 		/// <summary>
@@ -201,7 +201,7 @@ namespace PEPlugin.Pmx
 			: base(item)
 		{
 			(this as IPXMorphNodeItem).Morph = (item as IPXMorphNodeItem).Morph;
-			base.ElementType = ElementType.Morph;
+			base.ElementType = PmxNode.ElementType.Morph;
 		}
 
 		/// <summary>
@@ -319,8 +319,8 @@ namespace PEPlugin.Pmx
 
 		PEPlugin.Pmd.BodyMode IPXBody.Mode
 		{
-			get { return base.Mode; }
-			set { base.Mode = value; }
+			get { return (PEPlugin.Pmd.BodyMode)base.Mode; }
+			set { base.Mode = (PmxBody.ModeType)value; }
 		}
 
 		IPXBone IPXBody.Bone { get; set; }
@@ -339,8 +339,8 @@ namespace PEPlugin.Pmx
 
 		PEPlugin.Pmd.BodyBoxKind IPXBody.BoxKind
 		{
-			get { return base.BoxType; }
-			set { base.BoxType = value; }
+			get { return (PEPlugin.Pmd.BodyBoxKind)base.BoxType; }
+			set { base.BoxType = (PmxBody.BoxKind)value; }
 		}
 
 		V3 IPXBody.BoxSize { get; set; }
@@ -494,7 +494,7 @@ namespace PEPlugin.Pmx
 		IPXBody IPXJoint.BodyA { get; set; }
 		IPXBody IPXJoint.BodyB { get; set; }
 
-		JointKind IPXJoint.Kind { get { return base.Kind; } set { base.Kind = value; } }
+		PEPlugin.Pmx.JointKind IPXJoint.Kind { get { return (PEPlugin.Pmx.JointKind)base.Kind; } set { base.Kind = (PmxJoint.JointKind)value; } }
 		V3 IPXJoint.Position { get; set; }
 		V3 IPXJoint.Rotation { get; set; }
 		V3 IPXJoint.Limit_MoveLow { get; set; }
@@ -628,7 +628,7 @@ namespace PEPlugin.Pmx
 			set { base.NameE = value; }
 		}
 
-		SoftBodyShape IPXSoftBody.Shape { get { return base.Shape; } set { base.Shape = value; } }
+		SoftBodyShape IPXSoftBody.Shape { get { return (SoftBodyShape)base.Shape; } set { base.Shape = (PmxSoftBody.ShapeKind)value; } }
 		IPXMaterial IPXSoftBody.Material { get; set; }
 
 		int IPXSoftBody.Group { get { return base.Group; } set { base.Group = value; } }

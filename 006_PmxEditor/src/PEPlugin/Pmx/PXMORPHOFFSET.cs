@@ -4,11 +4,13 @@ using System.Windows.Forms;
 using PEPlugin.SDX;
 using PMXL = PmxLib;
 using SD = System.Drawing;
-using SDX = SlimDX;
 using PLS = PEPlugin.SDX;
 
 namespace PEPlugin.Pmx
 {
+    // Declared inside the namespace so that it is found before the PEPlugin.SDX namespace.
+    using SDX = SlimDX;
+
     #region PXImpulseMorphOffset
     /// <summary>
     /// Wraps a stored impulse morph entry: the base keeps a body index and SlimDX vectors, while
@@ -164,18 +166,14 @@ namespace PEPlugin.Pmx
 
 
         /// <summary>
-        /// The stored specular is a Vector4 whose W holds the power; it is split here into a V3
-        /// colour and Power.
+        /// The stored specular colour and power are copied into the V3 colour and Power.
         /// </summary>
         public void UpdateFromBase(IPXPmx px)
         {
-            V4 tmp;
-
             ((IPXMaterialMorphOffset)this).Diffuse = (V4)this.Data.Diffuse;
 
-            tmp = new V4(this.Data.Specular);
-            ((IPXMaterialMorphOffset)this).Specular = tmp.ToV3();
-            ((IPXMaterialMorphOffset)this).Power = this.Data.Specular.W;
+            ((IPXMaterialMorphOffset)this).Specular = (V3)this.Data.Specular;
+            ((IPXMaterialMorphOffset)this).Power = this.Data.Power;
 
             ((IPXMaterialMorphOffset)this).Ambient = (V3)this.Data.Ambient;
             ((IPXMaterialMorphOffset)this).EdgeColor = (V4)this.Data.EdgeColor;
@@ -191,11 +189,8 @@ namespace PEPlugin.Pmx
 
             this.Data.Diffuse = (SDX.Vector4)self.Diffuse;
 
-            // Specular is packed back with W set from Power, the reverse of UpdateFromBase; e.g.
-            // colour (0.5, 0.5, 0.5) with power 5 is stored as (0.5, 0.5, 0.5, 5). The 1f
-            // placeholder is overwritten on the next line.
-            this.Data.Specular = (SDX.Vector4)(new V4((SDX.Vector3)self.Specular, 1f));
-            this.Data.Specular.W = self.Power;
+            this.Data.Specular = (SDX.Vector3)self.Specular;
+            this.Data.Power = self.Power;
 
             this.Data.Ambient = (SDX.Vector3)self.Ambient;
             this.Data.EdgeColor = (SDX.Vector4)self.EdgeColor;

@@ -1,5 +1,4 @@
 using System;
-using ldr;
 using PEPlugin;
 using PEPlugin.Pmx;
 using PEPlugin.Vme;

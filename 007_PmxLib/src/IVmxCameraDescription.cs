@@ -1,0 +1,7 @@
+namespace PmxLib
+{
+    // VMDのカメラフレームのディスクリプション
+    internal interface IVmxCameraDescription : IVmxSystemKeyDescription
+    {
+    }
+}

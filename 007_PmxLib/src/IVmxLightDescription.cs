@@ -1,0 +1,7 @@
+namespace PmxLib
+{
+    // VMDの照明フレームのディスクリプション
+    internal interface IVmxLightDescription : IVmxSystemKeyDescription
+    {
+    }
+}

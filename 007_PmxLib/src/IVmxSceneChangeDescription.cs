@@ -1,0 +1,7 @@
+namespace PmxLib
+{
+    // VMDのシーン切替フレームのディスクリプション
+    internal interface IVmxSceneChangeDescription : IVmxSystemKeyDescription
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace PmxLib
+{
+    // VMDのモデル表示状態フレームのディスクリプション
+    internal interface IVmxVisibleDescription : IVmxSystemKeyDescription
+    {
+    }
+}
