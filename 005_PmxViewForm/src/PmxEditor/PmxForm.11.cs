@@ -179,7 +179,7 @@ namespace PmxEditor
 				if (!DlgProc.AskYN("要进行不参照骨骼的修正吗？")) return;
 				// The undo snapshot is taken before the loop so one Undo restores every weight
 				// reassigned below.
-				UndoManager.SetUndo(LegacyUndoType.Vertex, 0);
+				UndoManager.SetUndo(LegacyUndoType.VertexList, 0);
 
 				int tCnt = 0;
 				// Valid bone indices run from 0 to tLast; with an empty bone list tLast is -1, so
@@ -231,7 +231,7 @@ namespace PmxEditor
 
 				// The snapshot is taken only after both confirmations, so cancelling either
 				// question leaves the undo history untouched.
-				UndoManager.SetUndo(LegacyUndoType.Vertex, 0);
+				UndoManager.SetUndo(LegacyUndoType.VertexList, 0);
 				CE.RepairInvalidVertexNormal(m_pmx, err);
 				System.Windows.Forms.MessageBox.Show("修正完毕了.", "完毕", System.Windows.Forms.MessageBoxButtons.OK);
 				PmxView.RegisterUpdate();
@@ -262,7 +262,7 @@ namespace PmxEditor
 			{
 				if (!DlgProc.AskYN("要全部标准化顶点的权重信息吗？")) return;
 
-				UndoManager.SetUndo(LegacyUndoType.Vertex, 0);
+				UndoManager.SetUndo(LegacyUndoType.VertexList, 0);
 				// SDEF C values are normalized first, then each vertex's weights; with the
 				// WeightSum item checked, true is passed to NormalizeWeight.
 				m_pmx.NormalizeVertex_SDEF_C0();
@@ -284,7 +284,7 @@ namespace PmxEditor
 			{
 				if (!DlgProc.AskYN("要将SDEF-C值从骨骼位置当中标准化吗？")) return;
 
-				UndoManager.SetUndo(LegacyUndoType.Vertex, 0);
+				UndoManager.SetUndo(LegacyUndoType.VertexList, 0);
 				m_pmx.NormalizeVertex_SDEF_C0();
 				System.Windows.Forms.MessageBox.Show("修正完毕了.", "完毕", System.Windows.Forms.MessageBoxButtons.OK);
 				PmxView.RegisterUpdate();
@@ -448,7 +448,7 @@ namespace PmxEditor
 				}
 				if (lst.Count <= 0) return;
 
-				UndoManager.SetUndo(LegacyUndoType.Bone, 0);
+				UndoManager.SetUndo(LegacyUndoType.BoneList, 0);
 
 				arc = lst.Count;
 				for (int i = 0; i < arc; ++i)
@@ -520,7 +520,7 @@ namespace PmxEditor
 				// in constant time.
 				Dictionary<int, int> tList = PmxLib.CP.ListToTable(lst);
 
-				UndoManager.SetUndo(LegacyUndoType.Bone, 0);
+				UndoManager.SetUndo(LegacyUndoType.BoneList, 0);
 
 				for (int i = 0; i < arc; ++i)
 				{
@@ -568,7 +568,7 @@ namespace PmxEditor
 				string tMsg = "将相对表示先返回「～尖」骨骼(不显示).可以吗？";
 				if (!DlgProc.AskYN(tMsg)) return;
 
-				UndoManager.SetUndo(LegacyUndoType.Bone, 0);
+				UndoManager.SetUndo(LegacyUndoType.BoneList, 0);
 
 				for (int j = 0; j < sel.Count; ++j)
 				{

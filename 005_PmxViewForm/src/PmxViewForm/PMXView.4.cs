@@ -330,7 +330,7 @@ namespace PmxViewForm
                 if (sel.Length <= 0) { return; }
 
                 // The whole bone list is snapshotted before any mirrored position is written.
-                m_undoManager.SetUndo(LegacyUndoType.Bone, 0);
+                m_undoManager.SetUndo(LegacyUndoType.BoneList, 0);
 
                 var selist = new List<int>();
                 for (int i = 0; i < sel.Length; i++)
@@ -550,7 +550,7 @@ namespace PmxViewForm
 
                 // The snapshot is taken after every check has passed, so a rejected or cancelled
                 // run leaves the undo history untouched.
-                m_undoManager.SetUndo(LegacyUndoType.Bone, 0);
+                m_undoManager.SetUndo(LegacyUndoType.BoneList, 0);
 
                 var ik = pmx.BoneList[ikMainSel];
                 ik.IK.Target = rootSel;

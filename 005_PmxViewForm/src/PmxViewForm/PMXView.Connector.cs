@@ -139,13 +139,13 @@ namespace PmxViewForm
             if (weight)
             {
                 var undo = m_undoManager.CreateGroupBuffer(
-                    m_undoManager.ConvertUndoBuffer(LegacyUndoType.Bone, 0),
+                    m_undoManager.ConvertUndoBuffer(LegacyUndoType.BoneList, 0),
                     m_undoManager.CreateVertexsBuffer(sel, false));
                 m_undoManager.SetUndo(undo);
             }
             else
             {
-                m_undoManager.SetUndo(LegacyUndoType.Bone, 0);
+                m_undoManager.SetUndo(LegacyUndoType.BoneList, 0);
             }
             var bone = new PmxBone();
             bone.Name = "bone" + pmx.BoneList.Count.ToString();
@@ -190,7 +190,7 @@ namespace PmxViewForm
                 r = Math.Max(r, (pmx.VertexList[sel[i]].Position - center).Length());
             }
             if (r <= 0) r = 1;
-            m_undoManager.SetUndo(LegacyUndoType.Body, 0);
+            m_undoManager.SetUndo(LegacyUndoType.BodyList, 0);
             var body = new PmxBody();
             body.Name = "body" + pmx.BodyList.Count.ToString();
             body.NameE = body.Name;
