@@ -53,13 +53,6 @@ namespace SlimDX
             Z = z;
         }
 
-        public Vector3(Vector2 value, float z)
-        {
-            X = value.X;
-            Y = value.Y;
-            Z = z;
-        }
-
         public float Length()
         {
             return (float)Math.Sqrt(X * X + Y * Y + Z * Z);

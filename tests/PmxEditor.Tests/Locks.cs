@@ -1,5 +1,10 @@
 using System;
 using System.Reflection;
+using Xunit;
+
+// The locks are one global flag, and Mono's Windows Forms and GDI+ are not safe across threads: run the
+// test classes one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace PmxEditor.Tests
 {

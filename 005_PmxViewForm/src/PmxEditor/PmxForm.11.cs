@@ -769,10 +769,10 @@ namespace PmxEditor
 				if (System.Windows.Forms.MessageBox.Show(tMsg, "确认", System.Windows.Forms.MessageBoxButtons.YesNo,
 					System.Windows.Forms.MessageBoxIcon.Question) != System.Windows.Forms.DialogResult.Yes) return;
 
-				// Vertex and bone morph snapshots are grouped so one Undo reverses the whole
-				// merge.
+				// The morph list and the display frames (which drop and shift the merged morphs)
+				// are grouped so one Undo reverses the whole merge.
 				LegacyUndoBuffer u0 = UndoManager.ConvertUndoBuffer(LegacyUndoType.Morph_Vertex, -1);
-				LegacyUndoBuffer u1 = UndoManager.ConvertUndoBuffer(LegacyUndoType.Morph_Bone, -1);
+				LegacyUndoBuffer u1 = UndoManager.ConvertUndoBuffer(LegacyUndoType.Morph_Node, -1);
 				UndoManager.SetUndo(UndoManager.CreateGroupBuffer(new LegacyUndoBuffer[] { u0, u1 }));
 
 				// Duplicates are joined from the last backwards, so removing a later morph does

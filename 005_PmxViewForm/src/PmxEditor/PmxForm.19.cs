@@ -249,7 +249,7 @@ namespace PmxEditor
 
 			this.Controls.Add(this.tabPmxData);
 			this.Controls.Add(this.menuStrip1);
-			this.Icon = ((Icon)(resources.GetObject("$this.Icon")));
+			this.Icon = global::PmxEditorLib.Properties.Resources.PmxForm_Icon;
 			this.MainMenuStrip = this.menuStrip1;
 			this.MinimumSize = new System.Drawing.Size(660, 400);
 			this.Name = "PmxForm";

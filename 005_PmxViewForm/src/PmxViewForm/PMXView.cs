@@ -1844,7 +1844,7 @@ namespace PmxViewForm
             this.tbObj1_Vertex.BackColor = System.Drawing.SystemColors.Control;
             this.tbObj1_Vertex.CheckOnClick = true;
             this.tbObj1_Vertex.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbObj1_Vertex.Image = ((System.Drawing.Image)(resources.GetObject("tbObj1_Vertex.Image")));
+            this.tbObj1_Vertex.Image = global::PmxEditorLib.Properties.Resources.tbObj1_Vertex;
             this.tbObj1_Vertex.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbObj1_Vertex.Name = "tbObj1_Vertex";
             this.tbObj1_Vertex.Size = new System.Drawing.Size(24, 22);
@@ -1856,7 +1856,7 @@ namespace PmxViewForm
             this.tbObj2_Face.BackColor = System.Drawing.SystemColors.Control;
             this.tbObj2_Face.CheckOnClick = true;
             this.tbObj2_Face.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbObj2_Face.Image = ((System.Drawing.Image)(resources.GetObject("tbObj2_Face.Image")));
+            this.tbObj2_Face.Image = global::PmxEditorLib.Properties.Resources.tbObj2_Face;
             this.tbObj2_Face.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbObj2_Face.Name = "tbObj2_Face";
             this.tbObj2_Face.Size = new System.Drawing.Size(24, 22);
@@ -1868,7 +1868,7 @@ namespace PmxViewForm
             this.tbObj3_Bone.BackColor = System.Drawing.SystemColors.Control;
             this.tbObj3_Bone.CheckOnClick = true;
             this.tbObj3_Bone.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbObj3_Bone.Image = ((System.Drawing.Image)(resources.GetObject("tbObj3_Bone.Image")));
+            this.tbObj3_Bone.Image = global::PmxEditorLib.Properties.Resources.tbObj3_Bone;
             this.tbObj3_Bone.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbObj3_Bone.Name = "tbObj3_Bone";
             this.tbObj3_Bone.Size = new System.Drawing.Size(24, 22);
@@ -1880,7 +1880,7 @@ namespace PmxViewForm
             this.tbObj4_Body.BackColor = System.Drawing.SystemColors.Control;
             this.tbObj4_Body.CheckOnClick = true;
             this.tbObj4_Body.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbObj4_Body.Image = ((System.Drawing.Image)(resources.GetObject("tbObj4_Body.Image")));
+            this.tbObj4_Body.Image = global::PmxEditorLib.Properties.Resources.tbObj4_Body;
             this.tbObj4_Body.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbObj4_Body.Name = "tbObj4_Body";
             this.tbObj4_Body.Size = new System.Drawing.Size(24, 22);
@@ -1892,7 +1892,7 @@ namespace PmxViewForm
             this.tbObj5_Joint.BackColor = System.Drawing.SystemColors.Control;
             this.tbObj5_Joint.CheckOnClick = true;
             this.tbObj5_Joint.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbObj5_Joint.Image = ((System.Drawing.Image)(resources.GetObject("tbObj5_Joint.Image")));
+            this.tbObj5_Joint.Image = global::PmxEditorLib.Properties.Resources.tbObj5_Joint;
             this.tbObj5_Joint.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbObj5_Joint.Name = "tbObj5_Joint";
             this.tbObj5_Joint.Size = new System.Drawing.Size(23, 22);
@@ -1913,7 +1913,7 @@ namespace PmxViewForm
             // tbRegion0_Point
             // 
             this.tbRegion0_Point.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbRegion0_Point.Image = ((System.Drawing.Image)(resources.GetObject("tbRegion0_Point.Image")));
+            this.tbRegion0_Point.Image = global::PmxEditorLib.Properties.Resources.tbRegion0_Point;
             this.tbRegion0_Point.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbRegion0_Point.Name = "tbRegion0_Point";
             this.tbRegion0_Point.Size = new System.Drawing.Size(24, 22);
@@ -1923,7 +1923,7 @@ namespace PmxViewForm
             // tbRegion1_Box
             // 
             this.tbRegion1_Box.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbRegion1_Box.Image = ((System.Drawing.Image)(resources.GetObject("tbRegion1_Box.Image")));
+            this.tbRegion1_Box.Image = global::PmxEditorLib.Properties.Resources.tbRegion1_Box;
             this.tbRegion1_Box.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbRegion1_Box.Name = "tbRegion1_Box";
             this.tbRegion1_Box.Size = new System.Drawing.Size(24, 22);
@@ -1933,7 +1933,7 @@ namespace PmxViewForm
             // tbRegion5_Free
             // 
             this.tbRegion5_Free.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbRegion5_Free.Image = ((System.Drawing.Image)(resources.GetObject("tbRegion5_Free.Image")));
+            this.tbRegion5_Free.Image = global::PmxEditorLib.Properties.Resources.tbRegion5_Free;
             this.tbRegion5_Free.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbRegion5_Free.Name = "tbRegion5_Free";
             this.tbRegion5_Free.Size = new System.Drawing.Size(23, 22);
@@ -1943,7 +1943,7 @@ namespace PmxViewForm
             // tbRegion2_Arc
             // 
             this.tbRegion2_Arc.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbRegion2_Arc.Image = ((System.Drawing.Image)(resources.GetObject("tbRegion2_Arc.Image")));
+            this.tbRegion2_Arc.Image = global::PmxEditorLib.Properties.Resources.tbRegion2_Arc;
             this.tbRegion2_Arc.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbRegion2_Arc.Name = "tbRegion2_Arc";
             this.tbRegion2_Arc.Size = new System.Drawing.Size(24, 22);
@@ -1953,7 +1953,7 @@ namespace PmxViewForm
             // tbRegion3_Face
             // 
             this.tbRegion3_Face.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbRegion3_Face.Image = ((System.Drawing.Image)(resources.GetObject("tbRegion3_Face.Image")));
+            this.tbRegion3_Face.Image = global::PmxEditorLib.Properties.Resources.tbRegion3_Face;
             this.tbRegion3_Face.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbRegion3_Face.Name = "tbRegion3_Face";
             this.tbRegion3_Face.Size = new System.Drawing.Size(24, 22);
@@ -1963,7 +1963,7 @@ namespace PmxViewForm
             // tbRegion4_Phi
             // 
             this.tbRegion4_Phi.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbRegion4_Phi.Image = ((System.Drawing.Image)(resources.GetObject("tbRegion4_Phi.Image")));
+            this.tbRegion4_Phi.Image = global::PmxEditorLib.Properties.Resources.tbRegion4_Phi;
             this.tbRegion4_Phi.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbRegion4_Phi.Name = "tbRegion4_Phi";
             this.tbRegion4_Phi.Size = new System.Drawing.Size(23, 22);
@@ -1985,7 +1985,7 @@ namespace PmxViewForm
             // 
             this.tbOp1_Setting.CheckOnClick = true;
             this.tbOp1_Setting.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbOp1_Setting.Image = ((System.Drawing.Image)(resources.GetObject("tbOp1_Setting.Image")));
+            this.tbOp1_Setting.Image = global::PmxEditorLib.Properties.Resources.tbOp1_Setting;
             this.tbOp1_Setting.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbOp1_Setting.Name = "tbOp1_Setting";
             this.tbOp1_Setting.Size = new System.Drawing.Size(24, 22);
@@ -1996,7 +1996,7 @@ namespace PmxViewForm
             // 
             this.tbOp2_Object.CheckOnClick = true;
             this.tbOp2_Object.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbOp2_Object.Image = ((System.Drawing.Image)(resources.GetObject("tbOp2_Object.Image")));
+            this.tbOp2_Object.Image = global::PmxEditorLib.Properties.Resources.tbOp2_Object;
             this.tbOp2_Object.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbOp2_Object.Name = "tbOp2_Object";
             this.tbOp2_Object.Size = new System.Drawing.Size(24, 22);
@@ -2007,7 +2007,7 @@ namespace PmxViewForm
             // 
             this.tbOp3_Mask.CheckOnClick = true;
             this.tbOp3_Mask.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbOp3_Mask.Image = ((System.Drawing.Image)(resources.GetObject("tbOp3_Mask.Image")));
+            this.tbOp3_Mask.Image = global::PmxEditorLib.Properties.Resources.tbOp3_Mask;
             this.tbOp3_Mask.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbOp3_Mask.Name = "tbOp3_Mask";
             this.tbOp3_Mask.Size = new System.Drawing.Size(24, 22);
@@ -2018,7 +2018,7 @@ namespace PmxViewForm
             // 
             this.tbOp4_Edit.CheckOnClick = true;
             this.tbOp4_Edit.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbOp4_Edit.Image = ((System.Drawing.Image)(resources.GetObject("tbOp4_Edit.Image")));
+            this.tbOp4_Edit.Image = global::PmxEditorLib.Properties.Resources.tbOp4_Edit;
             this.tbOp4_Edit.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbOp4_Edit.Name = "tbOp4_Edit";
             this.tbOp4_Edit.Size = new System.Drawing.Size(24, 22);
@@ -2029,7 +2029,7 @@ namespace PmxViewForm
             // 
             this.tbOp9_EditExtension.CheckOnClick = true;
             this.tbOp9_EditExtension.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbOp9_EditExtension.Image = ((System.Drawing.Image)(resources.GetObject("tbOp9_EditExtension.Image")));
+            this.tbOp9_EditExtension.Image = global::PmxEditorLib.Properties.Resources.tbOp9_EditExtension;
             this.tbOp9_EditExtension.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbOp9_EditExtension.Name = "tbOp9_EditExtension";
             this.tbOp9_EditExtension.Size = new System.Drawing.Size(24, 22);
@@ -2040,7 +2040,7 @@ namespace PmxViewForm
             // 
             this.tbOp5_Weight.CheckOnClick = true;
             this.tbOp5_Weight.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbOp5_Weight.Image = ((System.Drawing.Image)(resources.GetObject("tbOp5_Weight.Image")));
+            this.tbOp5_Weight.Image = global::PmxEditorLib.Properties.Resources.tbOp5_Weight;
             this.tbOp5_Weight.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbOp5_Weight.Name = "tbOp5_Weight";
             this.tbOp5_Weight.Size = new System.Drawing.Size(24, 22);
@@ -2051,7 +2051,7 @@ namespace PmxViewForm
             // 
             this.tbOp6_Guide.CheckOnClick = true;
             this.tbOp6_Guide.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbOp6_Guide.Image = ((System.Drawing.Image)(resources.GetObject("tbOp6_Guide.Image")));
+            this.tbOp6_Guide.Image = global::PmxEditorLib.Properties.Resources.tbOp6_Guide;
             this.tbOp6_Guide.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbOp6_Guide.Name = "tbOp6_Guide";
             this.tbOp6_Guide.Size = new System.Drawing.Size(23, 22);
@@ -2062,7 +2062,7 @@ namespace PmxViewForm
             // 
             this.tbOp7_Sub.CheckOnClick = true;
             this.tbOp7_Sub.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbOp7_Sub.Image = ((System.Drawing.Image)(resources.GetObject("tbOp7_Sub.Image")));
+            this.tbOp7_Sub.Image = global::PmxEditorLib.Properties.Resources.tbOp7_Sub;
             this.tbOp7_Sub.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbOp7_Sub.Name = "tbOp7_Sub";
             this.tbOp7_Sub.Size = new System.Drawing.Size(24, 22);
@@ -2073,7 +2073,7 @@ namespace PmxViewForm
             // 
             this.tbOp8_Transform.CheckOnClick = true;
             this.tbOp8_Transform.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbOp8_Transform.Image = ((System.Drawing.Image)(resources.GetObject("tbOp8_Transform.Image")));
+            this.tbOp8_Transform.Image = global::PmxEditorLib.Properties.Resources.tbOp8_Transform;
             this.tbOp8_Transform.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbOp8_Transform.Name = "tbOp8_Transform";
             this.tbOp8_Transform.Size = new System.Drawing.Size(23, 22);
@@ -2089,7 +2089,7 @@ namespace PmxViewForm
             // 
             this.tbOpC1_Handle.CheckOnClick = true;
             this.tbOpC1_Handle.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.tbOpC1_Handle.Image = ((System.Drawing.Image)(resources.GetObject("tbOpC1_Handle.Image")));
+            this.tbOpC1_Handle.Image = global::PmxEditorLib.Properties.Resources.tbOpC1_Handle;
             this.tbOpC1_Handle.ImageTransparentColor = System.Drawing.Color.White;
             this.tbOpC1_Handle.Name = "tbOpC1_Handle";
             this.tbOpC1_Handle.Size = new System.Drawing.Size(23, 22);
@@ -2100,7 +2100,7 @@ namespace PmxViewForm
             // 
             this.tbOpC2_MultiView.CheckOnClick = true;
             this.tbOpC2_MultiView.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.tbOpC2_MultiView.Image = ((System.Drawing.Image)(resources.GetObject("tbOpC2_MultiView.Image")));
+            this.tbOpC2_MultiView.Image = global::PmxEditorLib.Properties.Resources.tbOpC2_MultiView;
             this.tbOpC2_MultiView.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbOpC2_MultiView.Name = "tbOpC2_MultiView";
             this.tbOpC2_MultiView.Size = new System.Drawing.Size(23, 22);
@@ -2111,7 +2111,7 @@ namespace PmxViewForm
             // 
             this.tbOpC3_EffectDraw.CheckOnClick = true;
             this.tbOpC3_EffectDraw.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tbOpC3_EffectDraw.Image = ((System.Drawing.Image)(resources.GetObject("tbOpC3_EffectDraw.Image")));
+            this.tbOpC3_EffectDraw.Image = global::PmxEditorLib.Properties.Resources.tbOpC3_EffectDraw;
             this.tbOpC3_EffectDraw.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tbOpC3_EffectDraw.Name = "tbOpC3_EffectDraw";
             this.tbOpC3_EffectDraw.Size = new System.Drawing.Size(26, 22);
@@ -2241,7 +2241,7 @@ namespace PmxViewForm
             this.Controls.Add(this.vtCtrl);
             this.Controls.Add(this.tsOperate);
             this.Controls.Add(this.menuStrip1);
-            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
+            this.Icon = global::PmxEditorLib.Properties.Resources.PMXView_Icon;
             this.KeyPreview = true;
             this.MainMenuStrip = this.menuStrip1;
             this.Name = "PMXView";

@@ -838,7 +838,7 @@ namespace PmxViewForm
           // 
           this.tbAnchorVisible.CheckOnClick = true;
           this.tbAnchorVisible.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-          this.tbAnchorVisible.Image = ((System.Drawing.Image)(resources.GetObject("tbAnchorVisible.Image")));
+          this.tbAnchorVisible.Image = global::PmxEditorLib.Properties.Resources.tbAnchorVisible;
           this.tbAnchorVisible.ImageTransparentColor = System.Drawing.Color.Magenta;
           this.tbAnchorVisible.Name = "tbAnchorVisible";
           this.tbAnchorVisible.Size = new System.Drawing.Size(36, 22);
@@ -849,7 +849,7 @@ namespace PmxViewForm
           // 
           this.tbAnchorSelect.CheckOnClick = true;
           this.tbAnchorSelect.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-          this.tbAnchorSelect.Image = ((System.Drawing.Image)(resources.GetObject("tbAnchorSelect.Image")));
+          this.tbAnchorSelect.Image = global::PmxEditorLib.Properties.Resources.tbAnchorSelect;
           this.tbAnchorSelect.ImageTransparentColor = System.Drawing.Color.Magenta;
           this.tbAnchorSelect.Name = "tbAnchorSelect";
           this.tbAnchorSelect.Size = new System.Drawing.Size(36, 22);
@@ -870,7 +870,7 @@ namespace PmxViewForm
           // tbSetWeight_Visible
           // 
           this.tbSetWeight_Visible.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-          this.tbSetWeight_Visible.Image = ((System.Drawing.Image)(resources.GetObject("tbSetWeight_Visible.Image")));
+          this.tbSetWeight_Visible.Image = global::PmxEditorLib.Properties.Resources.tbSetWeight_Visible;
           this.tbSetWeight_Visible.ImageTransparentColor = System.Drawing.Color.Magenta;
           this.tbSetWeight_Visible.Name = "tbSetWeight_Visible";
           this.tbSetWeight_Visible.Size = new System.Drawing.Size(34, 22);
@@ -880,7 +880,7 @@ namespace PmxViewForm
           // tbSetWeight_All
           // 
           this.tbSetWeight_All.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-          this.tbSetWeight_All.Image = ((System.Drawing.Image)(resources.GetObject("tbSetWeight_All.Image")));
+          this.tbSetWeight_All.Image = global::PmxEditorLib.Properties.Resources.tbSetWeight_All;
           this.tbSetWeight_All.ImageTransparentColor = System.Drawing.Color.Magenta;
           this.tbSetWeight_All.Name = "tbSetWeight_All";
           this.tbSetWeight_All.Size = new System.Drawing.Size(34, 22);

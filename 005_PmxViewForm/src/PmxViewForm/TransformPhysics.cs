@@ -392,8 +392,8 @@ namespace PmxEditor
                 Matrix bone = Matrix.Translation(t.Position) * trans;
                 if (m_bodyMode[i] == PmxBody.ModeType.DynamicWithBone)
                 {
-                    // 位置はボーンのまま、回転だけを剛体から
-                    Vector3 p = t.GetTransformedBonePosition();
+                    // 位置はボーンのまま（親は演算後のもの）、回転だけを剛体から
+                    Vector3 p = Vector3.TransformCoordinate(t.Position + t.TotalTranslation, t.ParentSpace());
                     bone.M41 = p.X;
                     bone.M42 = p.Y;
                     bone.M43 = p.Z;

@@ -139,6 +139,8 @@ namespace PmxEditor
         {
             m_trans = trans;
             Morph = morph;
+            // The drawer creates the motion on first use, after the model is set.
+            m_pmx = morph.Pmx;
         }
 
         public override void SetVmd(Vmd vmd)

@@ -472,8 +472,7 @@ namespace PmxEditor
             for (int i = 0; i < pmxref.MaterialList.Count; i++)
             {
                 PmxMaterial m = pmxref.MaterialList[i];
-                // This sum is stored but nothing in this method compares it to the face total, so
-                // InvalidMaterialSumFace keeps whatever value it already had.
+                // The sum is compared with the face list length after the loop.
                 MaterialSumFaceCount += m.FaceCount;
 
                 if (string.IsNullOrEmpty(m.Name))
@@ -500,6 +499,7 @@ namespace PmxEditor
                     AnalyzeNonExistToonTexMaterials.Add(i);
             }
 
+            InvalidMaterialSumFace = MaterialSumFaceCount != pmxref.FaceList.Count;
             NameEmptyMaterials = AnalyzeNameEmptyMaterials.ToArray();
             NameDupliMaterials = AnalyzeNameDupliMaterials.ToArray();
             NonFaceMaterials = AnalyzeNonFaceMaterials.ToArray();

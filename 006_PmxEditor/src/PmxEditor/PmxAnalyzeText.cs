@@ -129,7 +129,7 @@ namespace PmxEditor
             sb.AppendLine("注册骨骼参照不正确 : " + data.NullRefferNodeBones.Length + " | ... " + (data.NullRefferNodeBones.Length <= 0 ? "○ OK" : "× Bad! 包含以下表示枠的骨骼并不正确." + Environment.NewLine + funcIntText(data.NullRefferNodeBones)));
             sb.AppendLine("注册表情变换参照不正确 : " + data.NullRefferNodeMorphs.Length + " | ... " + (data.NullRefferNodeMorphs.Length <= 0 ? "○ OK" : "× Bad! 包含以下表示枠的表情变换不正确." + Environment.NewLine + funcIntText(data.NullRefferNodeMorphs)));
             sb.AppendLine("表情枠注册 : ... " + (!data.ContainBoneExpNode ? "○ OK" : "× Bad! 表示枠里被注册表情变换."));
-            sb.AppendLine("系统枠状況 : ... " + (!data.ContainBoneExpNode ? "○ OK" : "× Bad! Root／表情枠设定不正确."));
+            sb.AppendLine("系统枠状況 : ... " + (!data.IllegalSystemNode ? "○ OK" : "× Bad! Root／表情枠设定不正确."));
 
             sb.AppendLine();
             sb.AppendLine("■刚体");

@@ -56,6 +56,18 @@ namespace PmxEditorLib.Properties
         internal static Bitmap tb17_FloorShadow { get { return CreateToolIcon("Fs", Color.Gray); } }
         internal static Bitmap tb18_SelfShadow { get { return CreateToolIcon("Ss", Color.Gray); } }
         internal static Bitmap tb16_PerseOff { get { return CreateToolIcon("P", Color.DimGray); } }
+        internal static Bitmap tbOp5_Weight { get { return CreateToolIcon("W", Color.Crimson); } }
+        internal static Bitmap tbOp8_Transform { get { return CreateToolIcon("T", Color.DimGray); } }
+        internal static Bitmap tbOp9_EditExtension { get { return CreateToolIcon("Ex", Color.DimGray); } }
+        internal static Bitmap tbOpC2_MultiView { get { return CreateToolIcon("4", Color.DarkSlateGray); } }
+        internal static Bitmap tbOpC3_EffectDraw { get { return CreateToolIcon("Fx", Color.DarkSlateGray); } }
+        internal static Bitmap tbAnchorVisible { get { return CreateToolIcon("Av", Color.DarkOrange); } }
+        internal static Bitmap tbAnchorSelect { get { return CreateToolIcon("As", Color.DarkOrange); } }
+        internal static Bitmap tbSetWeight_Visible { get { return CreateToolIcon("Wv", Color.Crimson); } }
+        internal static Bitmap tbSetWeight_All { get { return CreateToolIcon("Wa", Color.Crimson); } }
+        internal static Icon PmxForm_Icon { get { return Icon.FromHandle(CreateToolIcon("P", Color.Navy).GetHicon()); } }
+        internal static Icon PMXView_Icon { get { return Icon.FromHandle(CreateToolIcon("V", Color.Navy).GetHicon()); } }
+        internal static Icon PmxSkeletonView_Icon { get { return Icon.FromHandle(CreateToolIcon("T", Color.Navy).GetHicon()); } }
         internal static Icon MorphEditForm_Icon { get { return Icon.FromHandle(CreateToolIcon("Mo", Color.Crimson).GetHicon()); } }
 
         static Bitmap CreateToolIcon(string label, Color color)
