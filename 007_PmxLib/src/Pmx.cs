@@ -175,11 +175,18 @@ namespace PmxLib
         }
 
         /// <summary>
-        /// Empties the model (see Clear).
+        /// A new model: empty (see Clear) but for one translatable center bone with no parent, the
+        /// Root frame's only item, so that bone 0 is there for vertices and imports.
         /// </summary>
         public void Initialize()
         {
             this.Clear();
+            PmxBone bone = new PmxBone();
+            bone.Name = "センター";
+            bone.NameE = "center";
+            bone.SetFlag(PmxBone.BoneFlags.Translation, true);
+            this.BoneList.Add(bone);
+            this.RootNode.ElementList.Add(PmxNode.NodeElement.BoneElement(0));
         }
 
         /// <summary>

@@ -123,7 +123,7 @@ namespace PmxEditor.Tests
         #region File menu
 
         [Fact]
-        public void New_EmptiesModelToTheTwoSystemFramesAndClearsUndo()
+        public void New_EmptiesModelToTheCenterBoneAndTheSystemFramesAndClearsUndo()
         {
             using (new Locks())
             {
@@ -137,13 +137,15 @@ namespace PmxEditor.Tests
                 Assert.Empty(p.VertexList);
                 Assert.Empty(p.FaceList);
                 Assert.Empty(p.MaterialList);
-                Assert.Empty(p.BoneList);
+                Assert.Equal("センター", Assert.Single(p.BoneList).Name);
                 Assert.Empty(p.MorphList);
                 Assert.Empty(p.BodyList);
                 Assert.Empty(p.JointList);
                 Assert.Empty(p.SoftBodyList);
                 Assert.Equal(new[] { Pmx.RootNodeName, Pmx.ExpNodeName }, p.NodeList.Select(n => n.Name));
-                Assert.All(p.NodeList, n => Assert.True(n.SystemNode && n.ElementList.Count == 0));
+                Assert.All(p.NodeList, n => Assert.True(n.SystemNode));
+                Assert.Equal(0, Assert.Single(p.RootNode.ElementList).Index);
+                Assert.Empty(p.ExpNode.ElementList);
                 Assert.Equal("", p.ModelInfo.ModelName ?? "");
                 Assert.Equal(0, um.UndoCount);
             }

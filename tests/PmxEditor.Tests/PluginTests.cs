@@ -28,7 +28,8 @@ namespace PmxEditor.Tests
     {
         /// <summary>
         /// What PmxForm does for Connector.Pmx (PmxForm.5.cs): the add-on gets a PXPmx over a copy of
-        /// the editor's model, and Update converts it back and copies it into the editor's PmxS.
+        /// the editor's model, and Update converts it back to index form and copies it into the
+        /// editor's PmxS (the form refills its lists in place; whole-model updates only here).
         /// </summary>
         class Editor : IPXPmxConnector
         {
@@ -162,7 +163,7 @@ namespace PmxEditor.Tests
                         }
                         else if (f.Modal)
                         {
-                            others.Add(f.Text + ": " + string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)));
+                            others.Add(f.Text);
                             f.DialogResult = DialogResult.Cancel;
                         }
                     }
@@ -204,14 +205,15 @@ namespace PmxEditor.Tests
         }
 
         /// <summary>
-        /// Compiles <paramref name="code"/> against the program into a.dll in a new temp folder,
-        /// as an add-on author would build one.
+        /// Compiles <paramref name="code"/> against the program into a DLL of its own name in a new
+        /// temp folder, as an add-on author would build one.
         /// </summary>
         static string BuildAddOn(string code)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "pmxplugin" + Guid.NewGuid().ToString("N"));
+            string name = "addon" + Guid.NewGuid().ToString("N");
+            string folder = Path.Combine(Path.GetTempPath(), name);
             Directory.CreateDirectory(folder);
-            var p = new CompilerParameters { OutputAssembly = Path.Combine(folder, "a.dll") };
+            var p = new CompilerParameters { OutputAssembly = Path.Combine(folder, name + ".dll") };
             p.ReferencedAssemblies.AddRange(new[] { "System.dll", typeof(PmxS).Assembly.Location, typeof(Vector3).Assembly.Location });
             var r = new CSharpCodeProvider().CompileAssemblyFromSource(p, code);
             Assert.False(r.Errors.HasErrors, string.Join("\n", r.Output.Cast<string>()));
