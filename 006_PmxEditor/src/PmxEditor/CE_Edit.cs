@@ -156,32 +156,12 @@ namespace PmxEditor
         /// </summary>
         public static void RepairInvalidVertexNormal(PmxS pmx, List<int> err)
         {
-            var table = new Dictionary<int, Vector3>(err.Count);
-            for (int i = 0; i < err.Count; i++)
+            foreach (var pair in SumFaceNormals(pmx, err))
             {
-                if (!table.ContainsKey(err[i])) table.Add(err[i], Vector3.Zero);
-            }
-
-            var vl = pmx.VertexList;
-            var fl = pmx.FaceList;
-            for (int f = 0; f + 2 < fl.Count; f += 3)
-            {
-                int v0 = fl[f], v1 = fl[f + 1], v2 = fl[f + 2];
-                if (!(table.ContainsKey(v0) || table.ContainsKey(v1) || table.ContainsKey(v2))) continue;
-                if (!CP.InRange(vl, v0) || !CP.InRange(vl, v1) || !CP.InRange(vl, v2)) continue;
-                Vector3 fn = Vector3.Cross(vl[v1].Position - vl[v0].Position, vl[v2].Position - vl[v0].Position);
-                if (table.ContainsKey(v0)) table[v0] += fn;
-                if (table.ContainsKey(v1)) table[v1] += fn;
-                if (table.ContainsKey(v2)) table[v2] += fn;
-            }
-
-            foreach (var pair in table)
-            {
-                if (!CP.InRange(vl, pair.Key)) continue;
                 Vector3 n = pair.Value;
                 float len = n.Length();
                 // 面が無い・面積0の時は正面向き
-                vl[pair.Key].Normal = (len > 1e-6f) ? n / len : new Vector3(0, 0, -1);
+                pmx.VertexList[pair.Key].Normal = (len > 1e-6f) ? n / len : new Vector3(0, 0, -1);
             }
         }
 

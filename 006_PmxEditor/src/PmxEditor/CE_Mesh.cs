@@ -383,6 +383,18 @@ namespace PmxEditor
         /// </summary>
         public static void SetVertexNormal_FaceNormal(Pmx pmx, int[] vertices)
         {
+            foreach (var pair in SumFaceNormals(pmx, vertices))
+            {
+                float len = pair.Value.Length();
+                if (len > 1e-6f) pmx.VertexList[pair.Key].Normal = pair.Value / len;
+            }
+        }
+
+        /// <summary>
+        /// 頂点ごとに、その頂点を含む面の法線（面積の重み付き）の和を求める（範囲外の頂点は除く）
+        /// </summary>
+        static Dictionary<int, Vector3> SumFaceNormals(Pmx pmx, IEnumerable<int> vertices)
+        {
             var table = new Dictionary<int, Vector3>();
             foreach (int v in vertices)
                 if (CP.InRange(pmx.VertexList, v) && !table.ContainsKey(v)) table.Add(v, Vector3.Zero);
@@ -399,11 +411,7 @@ namespace PmxEditor
                 if (table.ContainsKey(v1)) table[v1] += fn;
                 if (table.ContainsKey(v2)) table[v2] += fn;
             }
-            foreach (var pair in table)
-            {
-                float len = pair.Value.Length();
-                if (len > 1e-6f) vl[pair.Key].Normal = pair.Value / len;
-            }
+            return table;
         }
 
         /// <summary>
