@@ -14,7 +14,6 @@ namespace PmxEditor
 		/// </summary>
 		void InitializeComponentPart8()
 		{
-			ComponentResourceManager resources = new ComponentResourceManager(typeof(PmxForm));
 			this.cmbSoftBody_Shape.TabIndex = 8;
 			// cmbSoftBody_Preset
 			this.cmbSoftBody_Preset.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Right)));

@@ -18,7 +18,6 @@ namespace PmxViewForm
         private void InitializeComponent() {
           this.components = new System.ComponentModel.Container();
 
-          System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PmxSkeletonView));
           this.menuStrip1 = new System.Windows.Forms.ExtMenuStrip();
           this.MenuItem_File = new System.Windows.Forms.ToolStripMenuItem();
           this.MenuItem_InitializeAnchor = new System.Windows.Forms.ToolStripMenuItem();

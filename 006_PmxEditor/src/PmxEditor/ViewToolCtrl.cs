@@ -77,7 +77,6 @@ namespace PmxEditor
 		//-----------------
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ViewToolCtrl));
 			this.toolStrip1 = new System.Windows.Forms.ExtToolStrip();
 			this.tb1_Bone = new System.Windows.Forms.ToolStripButton();
 			this.tb2_Vertex = new System.Windows.Forms.ToolStripButton();
