@@ -205,14 +205,22 @@ namespace PmxViewForm
                 ve.SelectedNormalColor = Color.FromArgb(m_data.NormalSColor);
                 m_draw.SetVertexPointSize(m_data.PointSize, false);
                 m_draw.SetNormalLength(m_data.NormalLength, false);
+                m_draw.Option_Bone.Enable = m_data.ShowBone;
+                m_draw.PmxModel.EnableEdge = m_data.EdgeEnable;
+                m_draw.PmxModel.ShowSelfShadow = m_data.SelfShadow;
+                m_draw.PmxModel.ShowFloorShadow = m_data.FloorShadow;
+                m_draw.PrimaryCC.Camera.OrthoProjection = m_data.PerseOff;
+                m_draw.PrimaryCC.Update();
             }
             if (m_draw.Option_Body != null)
             {
+                m_draw.Option_Body.Enable = m_data.ShowBody;
                 m_draw.Option_Body.EnableSolid = m_data.ShowSolidBody;
                 m_draw.Option_Body.SelectedColor = Color.FromArgb(m_data.BodySColor);
             }
             if (m_draw.Option_Joint != null)
             {
+                m_draw.Option_Joint.Enable = m_data.ShowJoint;
                 m_draw.Option_Joint.BoxSize = m_data.JointSize;
                 m_draw.Option_Joint.SetColor(Color.FromArgb(m_data.JointSColor));
             }

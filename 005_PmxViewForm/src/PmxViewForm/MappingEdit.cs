@@ -238,6 +238,7 @@ namespace PmxViewForm
             p.OnlyWeightVertex = chkOnlyWeight.Checked;
             p.OnlySelected = chkOnlySelected.Checked;
             m_draw.Mapping.Parameter = p;
+            m_draw.SelectArcSize = p.Size;
             m_draw.Mapping.OnMappingParameterChanged();
         }
     }

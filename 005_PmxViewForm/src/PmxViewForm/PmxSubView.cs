@@ -125,7 +125,7 @@ namespace PmxViewForm
 
         public bool[] GetJointVisibles()
         {
-            int n = SubDraw.Pmx.JointList.Count;
+            int n = SubDraw.Pmx != null ? SubDraw.Pmx.JointList.Count : 0;
             var table = SubDraw.Option_Joint.UnvisibleTable;
             var ret = new bool[n];
             for (int i = 0; i < n; i++) ret[i] = !table.ContainsKey(i);
@@ -134,7 +134,7 @@ namespace PmxViewForm
 
         public void SetJointVisibles(bool[] v)
         {
-            if (v == null) return;
+            if (v == null || SubDraw.Pmx == null) return;
             var table = SubDraw.Option_Joint.UnvisibleTable;
             int n = Math.Min(v.Length, SubDraw.Pmx.JointList.Count);
             for (int i = 0; i < n; i++)

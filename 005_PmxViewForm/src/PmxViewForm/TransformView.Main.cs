@@ -562,7 +562,7 @@ namespace PmxViewForm
 
         public bool[] GetJointVisibles()
         {
-            int n = TransDraw.Pmx.JointList.Count;
+            int n = TransDraw.Pmx != null ? TransDraw.Pmx.JointList.Count : 0;
             var table = TransDraw.Option_Joint.UnvisibleTable;
             var ret = new bool[n];
             for (int i = 0; i < n; i++) ret[i] = !table.ContainsKey(i);
@@ -571,7 +571,7 @@ namespace PmxViewForm
 
         public void SetJointVisibles(bool[] v)
         {
-            if (v == null) return;
+            if (v == null || TransDraw.Pmx == null) return;
             var table = TransDraw.Option_Joint.UnvisibleTable;
             int n = Math.Min(v.Length, TransDraw.Pmx.JointList.Count);
             for (int i = 0; i < n; i++)

@@ -623,6 +623,7 @@ namespace PmxViewForm
                 }
 
                 TransDraw.SetSelectedIndices(PMXDraw.SelectObjectType.Bone, new int[] { index }, true);
+                this.LockControl(TransDraw.Pmx.BoneList[index]);
 
                 //骨を移動変形モードの場合、ハンドルを設定する
                 if (TransDraw.SelectMode == PMXDraw.SelectModeType.Phi

@@ -396,12 +396,12 @@ namespace PmxEditor
         #region バッファ
         protected override void CreateVertexBuffer()
         {
-            base.CreateVertexBuffer();
             if (m_efVb != null)
             {
                 m_efVb.Dispose();
                 m_efVb = null;
             }
+            base.CreateVertexBuffer();
             if (m_vertexCount <= 0)
                 return;
             m_efVb = new VertexBuffer(Device, EfVertex.StrideSize * m_vertexCount, Usage.None, VertexFormat.None, Pool.Managed);
