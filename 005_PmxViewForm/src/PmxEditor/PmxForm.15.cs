@@ -326,7 +326,7 @@ namespace PmxEditor
                     }
                     else if (e.SelectObject == PmxViewForm.PMXDraw.SelectObjectType.Face && tabix == 2)
                     {
-                        int count = PmxView.PmxDraw.GetSelectedCount(PmxViewForm.PMXDraw.SelectObjectType.Face);
+                        int count = PmxView.PmxDraw.GetSelectedCount(PmxViewForm.PMXDraw.SelectObjectType.Face) / 3;
                         if (count > 1)
                         {
                             if (this.MultiSelectFlags.Face)

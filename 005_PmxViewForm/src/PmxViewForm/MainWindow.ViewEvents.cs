@@ -439,7 +439,7 @@ namespace PmxViewForm
                 m_undoManager.SetUndo(LegacyUndoType.Normal, -1);
 
                 int[] indices = PmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Face, true);
-                CE.SetVertexNormal_FaceNormal(PmxDraw.Pmx, indices);
+                CE.SetVertexNormal_FaceNormal(PmxDraw.Pmx, CE.GetVertexIndex_Face(PmxDraw.Pmx.FaceList, new List<int>(indices)).ToArray());
 
                 PmxDraw.UpdateModel();
                 PmxDraw.SetUpdateTypeFlag(PMXDraw.UpdateType.Vertex, true);

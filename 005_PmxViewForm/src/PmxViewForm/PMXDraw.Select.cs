@@ -305,11 +305,11 @@ namespace PmxViewForm
             }
             if (type == SelectObjectType.Face)
             {
-                // 面は先頭頂点位置（3の倍数）で持つ
-                src = src.Select(i => (i / 3) * 3).Where(i => i + 2 < count && IsEnableFace(m_pmx, i));
+                // 面は1面につき FaceList 上の3つの位置で持つ
+                src = src.Select(i => (i / 3) * 3).Where(i => i + 2 < count && IsEnableFace(m_pmx, i)).SelectMany(i => new[] { i, i + 1, i + 2 });
             }
             int[] ix = src.Distinct().ToArray();
-            if (!MultiSelect && ix.Length > 1) ix = new int[] { ix[0] };
+            if (!MultiSelect && ix.Length > 1) ix = ix.Take(type == SelectObjectType.Face ? 3 : 1).ToArray();
 
             switch (type)
             {

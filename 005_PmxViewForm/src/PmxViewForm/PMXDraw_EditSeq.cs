@@ -185,7 +185,7 @@ namespace PmxViewForm
 
             if (sparam.BoneIndices.Length > 0)
             {
-                var b = m_undoManager.ConvertUndoBuffer(LegacyUndoType.Weight_Bone, -1);
+                var b = m_undoManager.ConvertUndoBuffer(LegacyUndoType.BoneList, -1);
                 buffers.Add(b);
             }
 

@@ -309,7 +309,7 @@ namespace PmxViewForm
                 m_undoManager.SetUndo(
                     m_undoManager.CreateGroupBuffer(
                     m_undoManager.ConvertUndoBuffer(LegacyUndoType.FaceList, -1),
-                    m_undoManager.ConvertUndoBuffer(LegacyUndoType.Material, 0),
+                    m_undoManager.ConvertUndoBuffer(LegacyUndoType.MaterialList, 0),
                     m_undoManager.ConvertUndoBuffer(LegacyUndoType.VertexFugou, -1)));
 
                 CE.RemoveFaces(PmxDraw.Pmx, ix);
@@ -343,7 +343,7 @@ namespace PmxViewForm
                 // finds nothing adds no undo step.
                 var undo = m_undoManager.CreateGroupBuffer(
                     m_undoManager.ConvertUndoBuffer(LegacyUndoType.FaceList, -1),
-                    m_undoManager.ConvertUndoBuffer(LegacyUndoType.Material, 0),
+                    m_undoManager.ConvertUndoBuffer(LegacyUndoType.MaterialList, 0),
                     m_undoManager.ConvertUndoBuffer(LegacyUndoType.VertexFugou, -1));
 
                 int[] faces = CE.GetBadFaceIndices(PmxDraw.Pmx, ix);
@@ -386,7 +386,7 @@ namespace PmxViewForm
                 // undo step.
                 var undo = m_undoManager.CreateGroupBuffer(
                     m_undoManager.ConvertUndoBuffer(LegacyUndoType.FaceList, -1),
-                    m_undoManager.ConvertUndoBuffer(LegacyUndoType.Material, 0),
+                    m_undoManager.ConvertUndoBuffer(LegacyUndoType.MaterialList, 0),
                     m_undoManager.ConvertUndoBuffer(LegacyUndoType.VertexFugou, -1));
 
                 // Runs before the duplicate search, and the search works on the list it produces.
@@ -427,7 +427,7 @@ namespace PmxViewForm
                     return;
                 var undo = m_undoManager.CreateGroupBuffer(
                     m_undoManager.ConvertUndoBuffer(LegacyUndoType.FaceList, -1),
-                    m_undoManager.ConvertUndoBuffer(LegacyUndoType.Material, 0),
+                    m_undoManager.ConvertUndoBuffer(LegacyUndoType.MaterialList, 0),
                     m_undoManager.ConvertUndoBuffer(LegacyUndoType.VertexFugou, -1));
 
                 CE.NormalizeFaceList(PmxDraw.Pmx);
@@ -467,7 +467,7 @@ namespace PmxViewForm
                 m_undoManager.SetUndo(
                     m_undoManager.CreateGroupBuffer(
                     m_undoManager.ConvertUndoBuffer(LegacyUndoType.FaceList, -1),
-                    m_undoManager.ConvertUndoBuffer(LegacyUndoType.Material, 0),
+                    m_undoManager.ConvertUndoBuffer(LegacyUndoType.MaterialList, 0),
                     m_undoManager.ConvertUndoBuffer(LegacyUndoType.VertexFugou, -1)));
 
                 // Picks a material name for the new material from the existing MaterialList.

@@ -378,30 +378,38 @@ namespace PmxViewForm
                     return;
                 }
 
-                // All snapshots are taken before anything is removed. Deleting bones snapshots
-                // material, face and bone data together, and deleting bodies snapshots both Rigid
-                // and Body.
+                // All snapshots are taken before anything is removed, each of a whole list (Rigid
+                // is the whole body list). Removing bones or bodies renumbers what refers to them,
+                // so those lists are snapshotted too: vertex weights, morphs, display frames and
+                // bodies for bones; joints, morphs and soft bodies for bodies.
                 var undoList = new List<LegacyUndoBuffer>();
                 if (boneCount > 0)
                 {
-                    undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.Material, 0));
-                    undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.Face, 0));
-                    undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.Bone, 0));
+                    undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.MaterialList, 0));
+                    undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.FaceList, 0));
+                    undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.BoneList, 0));
+                    undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.VertexList, 0));
+                    undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.MorphList, 0));
+                    undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.NodeList, 0));
+                    undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.BodyList, 0));
                 }
                 if (bodyCount > 0)
                 {
                     undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.Rigid, 0));
                     undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.Body, 0));
+                    undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.JointList, 0));
+                    undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.MorphList, 0));
+                    undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.SoftBodyList, 0));
                 }
                 if (jointCount > 0)
                 {
-                    undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.Joint, 0));
+                    undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.JointList, 0));
                 }
                 // This Skeleton check matches the one guarding anchor removal below. Keep them in
                 // step so the undo entry covers exactly what is removed.
                 if (PmxDraw.Pmx.Skeleton != null && anchorCount > 0)
                 {
-                    undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.Anchor, 0));
+                    undoList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.AnchorList, 0));
                 }
 
                 // With only anchors selected and no Skeleton, nothing is recorded and nothing is

@@ -286,7 +286,7 @@ namespace PmxViewForm
         int[] IPEPMDViewConnector.GetSelectedFaceIndices()
         {
             // プラグインには面番号（FaceListの3つ組の番号）で渡す
-            return PmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Face, true).Select(i => i / 3).ToArray();
+            return PmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Face, true).Select(i => i / 3).Distinct().ToArray();
         }
         void IPEPMDViewConnector.SetSelectedFaceIndices(int[] indices)
         {
