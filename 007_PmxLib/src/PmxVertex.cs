@@ -263,12 +263,12 @@ namespace PmxLib
         }
 
         /// <summary>
-        /// Orders the weights, scales them to sum to 1 and updates the deform type.
+        /// Orders the weights, scales them to sum to 1 when sum is set and updates the deform type.
         /// </summary>
-        public void NormalizeWeight(bool bdef2)
+        public void NormalizeWeight(bool sum)
         {
             this.NormalizeWeightOrder();
-            this.NormalizeWeightSum(bdef2);
+            if (sum) this.NormalizeWeightSum(false);
             this.UpdateDeformType();
         }
 

@@ -381,6 +381,8 @@ namespace PmxEditor.Tests
             using (new Locks())
             {
                 var p = Model();
+                p.MaterialList[0].Power = 5;
+                p.MaterialList[1].Power = 20;
                 var um = new LegacyUndoManager(p);
                 byte[] before = Bytes(p);
 
@@ -389,6 +391,15 @@ namespace PmxEditor.Tests
                 Assert.Equal(0.25f, p.MaterialList[0].Diffuse.Alpha);
                 Assert.Equal(1f, p.MaterialList[0].Diffuse.Red);
                 Assert.Equal(0.25f, p.MaterialList[1].Diffuse.Alpha);
+                AssertUndoRedo(um, p, before);
+
+                // The specular swatch with both selected (PictClicked): the colour goes into a
+                // fresh template, and only the colour is copied.
+                before = Bytes(p);
+                var spe = new PmxMaterial { Specular = new Color3(0.5f, 0.25f, 1) };
+                MultiUpdate(um, LegacyUndoType.Material, PmxEditItem.Material_Specular, spe, PmxEdit.UpdateItem_Material, p.MaterialList, 0, 1);
+                Assert.Equal(new[] { 0.5f, 0.5f }, p.MaterialList.Select(m => m.Specular.Red));
+                Assert.Equal(new[] { 5f, 20f }, p.MaterialList.Select(m => m.Power));
                 AssertUndoRedo(um, p, before);
 
                 // The IK bone's target, then its link (an IK-link edit is undone through the bone).
@@ -475,28 +486,37 @@ namespace PmxEditor.Tests
         #region Edit menu
 
         [Fact]
-        public void NormalizeWeights_SortsAndScalesToOne()
+        public void NormalizeWeights_SortsAndScalesToOneWhenTheSumItemIsChecked()
         {
             using (new Locks())
             {
-                // MenuItem_Vertex_Normalize_Click (weight-sum item unchecked)
+                // MenuItem_Vertex_Normalize_Click, the weight-sum item checked (its default)
                 var p = Model();
                 var v = p.VertexList[2];
                 v.Deform = PmxVertex.DeformType.BDEF4;
                 v.Weight[0].Bone = 0; v.Weight[0].Value = 1;
                 v.Weight[1].Bone = 1; v.Weight[1].Value = 3;
+                v.Weight[2].Bone = 2; v.Weight[2].Value = 4;
                 var um = new LegacyUndoManager(p);
                 byte[] before = Bytes(p);
                 um.SetUndo(LegacyUndoType.VertexList, 0);
                 p.NormalizeVertex_SDEF_C0();
-                for (int i = 0; i < p.VertexList.Count; ++i) p.VertexList[i].NormalizeWeight(false);
+                for (int i = 0; i < p.VertexList.Count; ++i) p.VertexList[i].NormalizeWeight(true);
 
-                Assert.Equal(PmxVertex.DeformType.BDEF2, v.Deform);
-                Assert.Equal(new[] { 1, 0 }, new[] { v.Weight[0].Bone, v.Weight[1].Bone });
-                Assert.Equal(0.75f, v.Weight[0].Value, 5);
-                Assert.Equal(0.25f, v.Weight[1].Value, 5);
+                Assert.Equal(PmxVertex.DeformType.BDEF4, v.Deform);
+                Assert.Equal(new[] { 2, 1, 0, -1 }, v.Weight.Select(w => w.Bone));
+                Assert.Equal(new[] { 0.5f, 0.375f, 0.125f, 0f }, v.Weight.Select(w => w.Value));
                 Assert.Equal(1f, p.VertexList[0].Weight[0].Value);
                 AssertUndoRedo(um, p, before);
+
+                // Unchecked, the weights are sorted but keep their sum.
+                v.ClearWeight();
+                v.Weight[0].Bone = 0; v.Weight[0].Value = 0.25f;
+                v.Weight[1].Bone = 1; v.Weight[1].Value = 0.5f;
+                v.NormalizeWeight(false);
+                Assert.Equal(PmxVertex.DeformType.BDEF2, v.Deform);
+                Assert.Equal(new[] { 1, 0 }, new[] { v.Weight[0].Bone, v.Weight[1].Bone });
+                Assert.Equal(new[] { 0.5f, 0.25f }, new[] { v.Weight[0].Value, v.Weight[1].Value });
             }
         }
 
@@ -778,6 +798,76 @@ namespace PmxEditor.Tests
                 Has(text, "材质面的总数 : 3 | ... × Bad!");
                 Has(text, "系统枠状況 : ... × Bad!");
                 Has(text, "表情枠注册 : ... ○ OK");
+            }
+        }
+
+        #endregion
+
+        #region Morph conversion, undo of bone and morph commands
+
+        [Fact]
+        public void JoinToGroupAndFlipMorph_MakeTheirKinds()
+        {
+            using (new Locks())
+            {
+                // CMenuItem_Morph_JoinToFlip / _JoinToGroup -> PmxForm.JoinToGroupMorph(indices, true / false)
+                var p = Model();
+                var um = new LegacyUndoManager(p);
+                byte[] before = Bytes(p);
+                Assert.True(PmxEdit.JoinToGroupMorph(p, new[] { 0, 1 }, true, um));
+                Assert.Equal(PmxMorph.OffsetKind.Flip, p.MorphList[2].Kind);
+                Assert.Equal(new[] { 0, 1 }, p.MorphList[2].OffsetList.Select(o => o.BaseIndex));
+                AssertUndoRedo(um, p, before);
+
+                Assert.True(PmxEdit.JoinToGroupMorph(p, new[] { 0 }, false, um));
+                Assert.Equal(PmxMorph.OffsetKind.Group, p.MorphList[3].Kind);
+            }
+        }
+
+        [Fact]
+        public void UndoOfToOffsetAndOfANewMorph_RestoresEveryReference()
+        {
+            using (new Locks())
+            {
+                // MenuItem_Bone_ToOffset_Click: the hidden, unreferenced 手先 (3) becomes 手's offset
+                // and is removed, which moves 手 and everything on it from 4 to 3.
+                var p = Model();
+                var tip = new PmxBone { Name = "手先", Parent = 4, Position = new Vector3(0, 4, 0) };
+                tip.SetFlag(PmxBone.BoneFlags.CanVisible, false);
+                p.BoneList.Add(tip);
+                var hand = new PmxBone { Name = "手", Parent = 1, Position = new Vector3(0, 3, 0), To_Bone = 3 };
+                hand.SetFlag(PmxBone.BoneFlags.To_Bone, true);
+                p.BoneList.Add(hand);
+                p.VertexList[3].Weight[0].Bone = 4;
+                p.BodyList[1].Bone = 4;
+                p.NodeList[2].ElementList.Add(PmxNode.NodeElement.BoneElement(4));
+                var um = new LegacyUndoManager(p);
+                byte[] before = Bytes(p);
+                um.SetUndo(LegacyUndoType.All, 0);
+                hand.To_Offset = p.BoneList[hand.To_Bone].Position - hand.Position;
+                hand.SetFlag(PmxBone.BoneFlags.To_Bone, false);
+                Assert.True(PmxEdit.RemoveBones(p, new[] { 3 }, true, null));
+
+                Assert.Equal(new[] { "センター", "腕", "腕IK", "手" }, p.BoneList.Select(b => b.Name));
+                Assert.Equal(new Vector3(0, 1, 0), p.BoneList[3].To_Offset);
+                Assert.Equal(3, p.VertexList[3].Weight[0].Bone);
+                Assert.Equal(3, p.BodyList[1].Bone);
+                AssertUndoRedo(um, p, before);
+
+                // EditVertexMorph(-1), OK in MorphEditForm: the new morph is added last and entered
+                // in the expression frame; one Undo takes both away.
+                p = Model();
+                um = new LegacyUndoManager(p);
+                before = Bytes(p);
+                LegacyUndoBuffer buffer1 = um.ConvertUndoBuffer(LegacyUndoType.MorphBool, 0);
+                LegacyUndoBuffer buffer2 = um.ConvertUndoBuffer(LegacyUndoType.AddMorph, 0);
+                var morph = new PmxMorph { Name = "new", Kind = PmxMorph.OffsetKind.Vertex, Panel = 3 };
+                morph.OffsetList.Add(new PmxVertexMorph(2, new Vector3(1, 0, 0)));
+                p.MorphList.Add(morph);
+                p.ExpNode.ElementList.Add(new PmxNode.NodeElement() { ElementType = PmxNode.ElementType.Morph, Index = p.MorphList.Count - 1 });
+                um.SetUndo(um.CreateGroupBuffer(buffer1, buffer2));
+                Assert.Equal(new[] { 0, 1, 2 }, p.ExpNode.ElementList.Select(e => e.Index));
+                AssertUndoRedo(um, p, before);
             }
         }
 

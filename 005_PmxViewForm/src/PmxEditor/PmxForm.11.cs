@@ -520,7 +520,7 @@ namespace PmxEditor
 				// in constant time.
 				Dictionary<int, int> tList = PmxLib.CP.ListToTable(lst);
 
-				UndoManager.SetUndo(LegacyUndoType.BoneList, 0);
+				UndoManager.SetUndo(LegacyUndoType.All, 0);
 
 				for (int i = 0; i < arc; ++i)
 				{

@@ -298,7 +298,7 @@ namespace PmxEditor
                     v.Weight[wi].Bone = boneWeightList[vi][wi].BoneIndex;
                     v.Weight[wi].Value = boneWeightList[vi][wi].Weight;
                 }
-                v.NormalizeWeight(false);
+                v.NormalizeWeight(true);
             }
         }
 

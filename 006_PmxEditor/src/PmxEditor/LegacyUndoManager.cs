@@ -526,9 +526,10 @@ namespace PmxEditor
                 case LegacyUndoType.AddMorph:
                 case LegacyUndoType.Morph_Vertex:
                 case LegacyUndoType.Morph_Bone:
-                case LegacyUndoType.MorphBool:
                 case LegacyUndoType.MorphMake:
                     return LegacyUndoType.MorphList;
+                case LegacyUndoType.MorphBool:
+                    return LegacyUndoType.ExpList;
 
                 case LegacyUndoType.EditNode:
                 case LegacyUndoType.PmxNode:

@@ -686,7 +686,7 @@ namespace PmxEditor
         /// <summary>
         /// 複数モーフをグループモーフにまとめる (末尾に追加)
         /// </summary>
-        /// <param name="table">各モーフの係数を1にする(false:同じ)</param>
+        /// <param name="table">反転モーフにする(false:グループモーフ)</param>
         public static bool JoinToGroupMorph(PmxS pmx, int[] ix, bool table, LegacyUndoManager undo, Action<PmxS> updateProc = null)
         {
             int[] sel = ValidDescIndices(pmx.MorphList, ix).Reverse().ToArray();
@@ -694,7 +694,7 @@ namespace PmxEditor
             if (undo != null) undo.SetUndo(LegacyUndoType.MorphList, -1);
             PmxMorph g = new PmxMorph();
             g.Name = CE.GetNewMorphName(pmx.MorphList, "Group");
-            g.Kind = PmxMorph.OffsetKind.Group;
+            g.Kind = table ? PmxMorph.OffsetKind.Flip : PmxMorph.OffsetKind.Group;
             g.Panel = pmx.MorphList[sel[0]].Panel;
             for (int i = 0; i < sel.Length; i++)
             {

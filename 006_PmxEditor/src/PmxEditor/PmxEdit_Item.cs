@@ -173,7 +173,7 @@ namespace PmxEditor
             if (IsVectorItem(item, PmxEditItem.Material_Specular, 4, out c))
             {
                 // 4番目の成分は Power
-                if (c < 0) { dst.Specular = src.Specular; dst.Power = src.Power; }
+                if (c < 0) dst.Specular = src.Specular;
                 else if (c == 3) dst.Power = src.Power;
                 else dst.Specular = CopyComp(dst.Specular, src.Specular, c);
                 return;

@@ -319,7 +319,7 @@ namespace PmxEditor
                 }
             }
 
-            vi.NormalizeWeight(false);
+            vi.NormalizeWeight(true);
 
             return vi;
         }

@@ -118,7 +118,10 @@ namespace PmxEditor
                     }
 
                     if (ofd.ShowDialog() == DialogResult.OK)
+                    {
+                        txtDllPath.Text = ofd.FileName;
                         OpenPluginDll(ofd.FileName);
+                    }
                 }
 
             }
