@@ -156,8 +156,12 @@ namespace PmxEditor.Tests
         {
             using (new Locks())
             {
-                // TextCopyEvent_SaveAll to a file, then LoadFromCSV into a new model.
+                // TextCopyEvent_SaveAll to a file, then LoadFromCSV into a new model; an impulse
+                // morph's rows come before the rows of the bodies it names.
                 var a = Model();
+                var push = new PmxMorph { Name = "push", Kind = PmxMorph.OffsetKind.Impulse, Panel = 4 };
+                push.OffsetList.Add(new PmxImpulseMorph { Index = 1, Velocity = new Vector3(0, 1, 0) });
+                a.MorphList.Add(push);
                 string path = Temp(".csv");
                 try
                 {

@@ -20,8 +20,8 @@ namespace PmxEditor.Tests
     {
         // root (0,0,0); tail (0,2,0) has no parent bone, tip (0,4,0) hangs on tail.
         // body 0 follows root at (0,1,0), body 1 is simulated on tail at (0,3,0), joint 0 joins them.
-        // withSide adds side (0,4,0) on tail, with body 2 at (0,5,0) in "physics + bone position" mode
-        // jointed to body 1.
+        // withSide adds side (0,4,0) on tail, with body 1 at (0,5,0) in "physics + bone position" mode
+        // put before tail's body (now 2) in the list and jointed to it.
         static PmxS ChainModel(bool withSide)
         {
             var pmx = new PmxS();
@@ -34,8 +34,9 @@ namespace PmxEditor.Tests
             if (withSide)
             {
                 pmx.BoneList.Add(new PmxBone { Name = "side", Position = new Vector3(0, 4, 0), Parent = 1 });
-                pmx.BodyList.Add(new PmxBody { Name = "b2", Bone = 3, Position = new Vector3(0, 5, 0), Mode = PmxBody.ModeType.DynamicWithBone });
-                pmx.JointList.Add(new PmxJoint { Name = "j1", BodyA = 1, BodyB = 2, Position = new Vector3(0, 4, 0) });
+                pmx.BodyList.Insert(1, new PmxBody { Name = "b2", Bone = 3, Position = new Vector3(0, 5, 0), Mode = PmxBody.ModeType.DynamicWithBone });
+                pmx.JointList[0].BodyB = 2;
+                pmx.JointList.Add(new PmxJoint { Name = "j1", BodyA = 2, BodyB = 1, Position = new Vector3(0, 4, 0) });
             }
             return pmx;
         }
@@ -203,7 +204,7 @@ namespace PmxEditor.Tests
                     // physics: the bone takes the whole of its body's move
                     AssertNear(root, model[1].TransformMatrix);
                     // physics + bone position: the body's turn, at the bone's own place on its
-                    // (simulated) parent
+                    // (simulated) parent, though its body comes first in the list
                     AssertNear(RotationPart(root), RotationPart(model[3].BoneMatrix));
                     AssertNear(Vector3.TransformCoordinate(new Vector3(5, 4, 0), root), model[3].GetTransformedBonePosition());
                 }

@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using Microsoft.CSharp;
 using PEPlugin;
 using PEPlugin.Pmx;
+using PEPlugin.Vmd;
 using PmxLib;
 using SlimDX;
 using Xunit;
@@ -72,22 +73,26 @@ namespace PmxEditor.Tests
 
         /// <summary>
         /// The form's and the views' connectors (list boxes, view refresh): every call answers
-        /// nothing, and one that returns another connector returns another of these.
+        /// nothing, or what <paramref name="answers"/> holds under its name, and one that returns
+        /// another connector returns another of these.
         /// </summary>
         class Quiet : RealProxy
         {
-            Quiet(Type t) : base(t) { }
+            Dictionary<string, object> m_answers;
 
-            public static T Of<T>()
+            Quiet(Type t, Dictionary<string, object> answers = null) : base(t) { m_answers = answers ?? new Dictionary<string, object>(); }
+
+            public static T Of<T>(Dictionary<string, object> answers = null)
             {
-                return (T)new Quiet(typeof(T)).GetTransparentProxy();
+                return (T)new Quiet(typeof(T), answers).GetTransparentProxy();
             }
 
             public override IMessage Invoke(IMessage msg)
             {
                 var call = (IMethodCallMessage)msg;
                 Type rt = ((MethodInfo)call.MethodBase).ReturnType;
-                object ret = rt.IsInterface ? new Quiet(rt).GetTransparentProxy()
+                object ret = m_answers.ContainsKey(call.MethodName) ? m_answers[call.MethodName]
+                    : rt.IsInterface ? new Quiet(rt).GetTransparentProxy()
                     : rt.IsValueType && rt != typeof(void) ? Activator.CreateInstance(rt) : null;
                 return new ReturnMessage(ret, null, 0, call.LogicalCallContext, call);
             }
@@ -391,6 +396,48 @@ public class BoxOut : IPEExportPlugin
                 Assert.Equal("renamed", pmx.BoneList[0].Name);
                 Assert.EndsWith("終了.", output.Text);
                 manager.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// The view's connector as an add-on calls it: IsShaderMode answers the view's effect
+        /// drawing, and BootupVmdView(IPXPmx, IPEVmd) shows the model it is handed (the keys name
+        /// its bones by index) playing the motion on the keys' own curves.
+        /// </summary>
+        [Fact]
+        public void ViewConnectorShowsTheHandedModelAndMotion()
+        {
+            using (new Locks())
+            {
+                var view = ViewTests.OpenView(ViewTests.TinyModel());
+                var connector = (PEPlugin.View.IPEPMDViewConnector)view;
+                Form vmdView = null;
+                try
+                {
+                    Assert.False(connector.IsShaderMode);
+
+                    var pmx = new PmxS();
+                    Bone(pmx, "センター", -1, 0, 0);
+                    Bone(pmx, "下半身", 0, 0, 1);
+                    // センター moves 30 along X from frame 0 to 30, on a curve that stays low till late
+                    var keys = new List<IPEVmdBoneKey> { new PEVmdBoneKey(), new PEVmdBoneKey { FrameIndex = 30, Translation = new PEPlugin.SDX.V3(30, 0, 0) } };
+                    keys[1].IplX = new PEVmdIPL { X1 = 127, Y1 = 0, X2 = 127, Y2 = 0 };
+                    var motion = Quiet.Of<IPEVmd>(new Dictionary<string, object> { { "get_Bone", keys } });
+                    connector.BootupVmdView(new PXPmx(pmx), motion);
+                    vmdView = (Form)typeof(PmxViewForm.PMXView).GetField("m_vmdView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+                    var draw = (PmxViewForm.PMXDrawTransform)vmdView.GetType().GetProperty("Draw").GetValue(vmdView);
+
+                    Assert.Equal(new[] { "センター", "下半身" }, draw.Pmx.BoneList.Select(b => b.Name));
+                    // frame 15 (the drawer counts two steps a frame): x = 1 - (1 - t)^3 = 1/2, y = t^3
+                    Assert.Equal(30, draw.UpdateMotionState(30));
+                    Assert.Equal(30 * Math.Pow(1 - Math.Pow(0.5, 1 / 3.0), 3), draw.TransformModel[0].Translation.X, 3);
+                }
+                finally
+                {
+                    if (vmdView != null) vmdView.Close();
+                    view.Close();
+                    view.Dispose();
+                }
             }
         }
 

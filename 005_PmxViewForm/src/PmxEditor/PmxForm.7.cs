@@ -89,7 +89,7 @@ namespace PmxEditor
                         SetCtrl_Header();
                         updateModelSelectivly = false;
                         break;
-                    case LegacyUndoType.ModelComment:
+                    case LegacyUndoType.ModelInfo:
                         tabpage = TabPage.Info;
                         SetCtrl_ModelInfo();
                         updateModelSelectivly = false;

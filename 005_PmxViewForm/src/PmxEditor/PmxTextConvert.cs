@@ -407,9 +407,9 @@ namespace PmxEditor
             if (all || obj == PmxObject.VertexList) ReadVertices(pmx, of(T_Vertex));
             if (all || obj == PmxObject.MaterialList) ReadMaterials(pmx, of(T_Material), of(T_Face).ToList());
             if (all || obj == PmxObject.BoneList) ReadBones(pmx, of(T_Bone).ToList(), of(T_IKLink).ToList());
+            if (all || obj == PmxObject.RigidList) ReadBodies(pmx, of(T_Body));
             if (all || obj == PmxObject.MorphList) ReadMorphs(pmx, of(T_Morph).ToList(), rows);
             if (all || obj == PmxObject.NodeList) ReadNodes(pmx, of(T_Node).ToList(), of(T_NodeItem).ToList());
-            if (all || obj == PmxObject.RigidList) ReadBodies(pmx, of(T_Body));
             if (all || obj == PmxObject.JointList) ReadJoints(pmx, of(T_Joint));
             if (all || obj == PmxObject.SoftList) ReadSoftBodies(pmx, of(T_SoftBody).ToList(), of(T_SoftBodyAnchor).ToList(), of(T_SoftBodyPin).ToList());
         }

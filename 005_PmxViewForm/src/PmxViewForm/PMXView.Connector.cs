@@ -341,7 +341,7 @@ namespace PmxViewForm
         }
         bool IPEPMDViewConnector.IsShaderMode
         {
-            get { return true; }
+            get { return EffectDraw; }
         }
         IPEVector3[] IPEPMDViewConnector.GetViewAxis()
         {
@@ -365,11 +365,13 @@ namespace PmxViewForm
         }
         void IPEPMDViewConnector.BootupVmdView(IPEPmd pmd, IPEVmd vmd)
         {
-            ShowVmdView(new PmxS(PmxDraw.Pmx), vmd != null ? ToVmd(vmd) : null, null);
+            ShowVmdView(new PmxS(PmxDraw.Pmx), vmd != null ? ToVmd(vmd, PmxDraw.Pmx) : null, null);
         }
         void IPEPMDViewConnector.BootupVmdView(IPXPmx pmx, IPEVmd vmd)
         {
-            ShowVmdView(new PmxS(PmxDraw.Pmx), vmd != null ? ToVmd(vmd) : null, null);
+            PXPmx pp = (PXPmx)pmx;
+            pp.ConvertToBase(PmxUpdateObject.All);
+            ShowVmdView(new PmxS(pp), vmd != null ? ToVmd(vmd, pp) : null, null);
         }
         void IPEPMDViewConnector.PlayVmdView()
         {
@@ -399,10 +401,9 @@ namespace PmxViewForm
         }
         #endregion
 
-        // プラグインのモーションを名前付きのVMDにする（番号は表示中のモデルのもの）
-        Vmd ToVmd(IPEVmd src)
+        // プラグインのモーションを名前付きのVMDにする（番号は pmx のもの）
+        Vmd ToVmd(IPEVmd src, Pmx pmx)
         {
-            var pmx = PmxDraw.Pmx;
             var vmd = new Vmd();
             vmd.ModelName = src.ModelName;
             foreach (var k in src.Bone)
@@ -413,6 +414,10 @@ namespace PmxViewForm
                 m.FrameIndex = k.FrameIndex;
                 m.Position = new V3(k.Translation);
                 m.Rotate = new Q(k.Rotation);
+                m.IPL.MoveX = new PEVmdIPL(k.IplX).ToIplData();
+                m.IPL.MoveY = new PEVmdIPL(k.IplY).ToIplData();
+                m.IPL.MoveZ = new PEVmdIPL(k.IplZ).ToIplData();
+                m.IPL.Rotate = new PEVmdIPL(k.IplR).ToIplData();
                 vmd.MotionList.Add(m);
             }
             foreach (var k in src.Morph)
@@ -423,6 +428,19 @@ namespace PmxViewForm
                 m.FrameIndex = k.FrameIndex;
                 m.Value = k.Value;
                 vmd.MorphList.Add(m);
+            }
+            foreach (var k in src.Camera)
+            {
+                var c = new VmdCamera();
+                c.FrameIndex = k.FrameIndex;
+                c.Distance = k.Distance;
+                c.Position = new V3(k.Position);
+                c.Rotate = new V3(k.Angle);
+                c.ViewAngle = k.FOV;
+                c.Pers = k.IsPers;
+                IPEVmdIPL[] ipl = { k.IplX, k.IplY, k.IplZ, k.IplR, k.IplD, k.IplFOV };
+                for (int i = 0; i < ipl.Length; i++) c.IPL[i] = new PEVmdIPL(ipl[i]).ToIplData();
+                vmd.CameraList.Add(c);
             }
             return vmd;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using SlimDX;
 using PmxLib;
 using PmxPhysicsClass;
@@ -380,7 +381,9 @@ namespace PmxEditor
         public void UpdateBoneTransform(TransformModel model, bool child)
         {
             bool[] moved = new bool[model.Transform.Length];
-            for (int i = 0; i < m_bodyRest.Length; i++)
+            // 変形順（親が先）に書き戻す
+            var deform = model.OrderA.Concat(model.OrderB).Select(t => t.Index).ToList();
+            foreach (int i in Enumerable.Range(0, m_bodyRest.Length).OrderBy(x => deform.IndexOf(m_bodyBone[x])))
             {
                 int b = m_bodyBone[i];
                 if (!IsBone(model, b)) continue;
