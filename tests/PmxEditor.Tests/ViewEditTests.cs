@@ -78,6 +78,12 @@ namespace PmxEditor.Tests
                     AssertNear(new Vector3(3, 1, 0), pmx.BoneList[1].Position);
                     Run(view, "MenuItem_Undo");
                     AssertNear(new Vector3(0, 1, 0), pmx.BoneList[1].Position);
+                    // so does aligning it to the guide position
+                    view.GuideView.SetGuidePosition(new Vector3(3, 0, 0));
+                    Run(view, "MenuItem_SetObjectPos_GuidPos_XYZ");
+                    AssertNear(new Vector3(3, 0, 0), pmx.BoneList[1].Position);
+                    Run(view, "MenuItem_Undo");
+                    AssertNear(new Vector3(0, 1, 0), pmx.BoneList[1].Position);
 
                     // deleting the arm hands its vertices to the root and unbinds its body; undo gives all back
                     Assert.Empty(Run(view, "MenuItem_RemoveBBJ"));

@@ -60,7 +60,7 @@ namespace PmxViewForm
                 // overwrite each selected position with pos.
                 index = PmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Bone, true);
                 buffer = m_undoManager.CreateGroupBuffer(
-                    new LegacyUndoBuffer[] { buffer, m_undoManager.ConvertUndoBuffer(LegacyUndoType.Bone, 0) });
+                    new LegacyUndoBuffer[] { buffer, m_undoManager.ConvertUndoBuffer(LegacyUndoType.BoneList, 0) });
                 undoset = true;
 
                 for (int i = 0; i < index.Length; i++)
@@ -76,7 +76,7 @@ namespace PmxViewForm
             {
                 index = PmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Body, true);
                 buffer = m_undoManager.CreateGroupBuffer(
-                    new LegacyUndoBuffer[] { buffer, m_undoManager.ConvertUndoBuffer(LegacyUndoType.Body, 0) });
+                    new LegacyUndoBuffer[] { buffer, m_undoManager.ConvertUndoBuffer(LegacyUndoType.BodyList, 0) });
                 undoset = true;
 
                 for (int i = 0; i < index.Length; i++)
@@ -92,7 +92,7 @@ namespace PmxViewForm
             {
                 index = PmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Joint, true);
                 buffer = m_undoManager.CreateGroupBuffer(
-                    new LegacyUndoBuffer[] { buffer, m_undoManager.ConvertUndoBuffer(LegacyUndoType.Joint, 0) });
+                    new LegacyUndoBuffer[] { buffer, m_undoManager.ConvertUndoBuffer(LegacyUndoType.JointList, 0) });
                 undoset = true;
 
                 for (int i = 0; i < index.Length; i++)
@@ -110,7 +110,7 @@ namespace PmxViewForm
                 // before the enable flag is used.
                 index = PmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.AnchorVertex, true);
                 buffer = m_undoManager.CreateGroupBuffer(
-                    new LegacyUndoBuffer[] { buffer, m_undoManager.ConvertUndoBuffer(LegacyUndoType.Anchor, 0) });
+                    new LegacyUndoBuffer[] { buffer, m_undoManager.ConvertUndoBuffer(LegacyUndoType.AnchorList, 0) });
                 undoset = true;
 
                 WeightAnchorManager anchorMgr = PmxDraw.Pmx.Skeleton.AnchorManager;

@@ -548,7 +548,7 @@ namespace PmxViewForm
                 m_undoManager.SetUndo(
                     m_undoManager.CreateGroupBuffer(
                     m_undoManager.ConvertUndoBuffer(LegacyUndoType.MaterialSizingList, 0),
-                    m_undoManager.ConvertUndoBuffer(LegacyUndoType.Vertex, 0),
+                    m_undoManager.ConvertUndoBuffer(LegacyUndoType.FaceList, 0),
                     m_undoManager.ConvertUndoBuffer(LegacyUndoType.VertexFugou, 0)));
                 PmxExclude.Exclude(PmxDraw.Pmx, efix);
                 PmxDraw.UpdateModel();

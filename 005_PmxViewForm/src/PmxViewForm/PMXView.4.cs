@@ -790,7 +790,7 @@ namespace PmxViewForm
                 if (chk)
                 {
                     sel = PmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Bone, true);
-                    undo = m_undoManager.CreateGroupBuffer(undo, m_undoManager.ConvertUndoBuffer(LegacyUndoType.Bone, 0));
+                    undo = m_undoManager.CreateGroupBuffer(undo, m_undoManager.ConvertUndoBuffer(LegacyUndoType.BoneList, 0));
                     isUndo = true;
 
                     for (int i = 0; i < sel.Length; i++)
@@ -820,7 +820,7 @@ namespace PmxViewForm
                 if (chk)
                 {
                     sel = PmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Body, true);
-                    undo = m_undoManager.CreateGroupBuffer(undo, m_undoManager.ConvertUndoBuffer(LegacyUndoType.Body, 0));
+                    undo = m_undoManager.CreateGroupBuffer(undo, m_undoManager.ConvertUndoBuffer(LegacyUndoType.BodyList, 0));
                     isUndo = true;
 
                     for (int i = 0; i < sel.Length; i++)
@@ -850,7 +850,7 @@ namespace PmxViewForm
                 if (chk)
                 {
                     sel = PmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Joint, true);
-                    undo = m_undoManager.CreateGroupBuffer(undo, m_undoManager.ConvertUndoBuffer(LegacyUndoType.Joint, 0));
+                    undo = m_undoManager.CreateGroupBuffer(undo, m_undoManager.ConvertUndoBuffer(LegacyUndoType.JointList, 0));
                     isUndo = true;
 
                     for (int i = 0; i < sel.Length; i++)
