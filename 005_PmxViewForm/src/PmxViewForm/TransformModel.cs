@@ -39,6 +39,14 @@ namespace PmxEditor
         private TransformBoneData[] m_order = new TransformBoneData[0];
         private int[] m_orderIndex = new int[0];
 
+        /// <summary>
+        /// ボーンの変形順（物理前→物理後）での位置
+        /// </summary>
+        public int OrderIndexOf(int bone)
+        {
+            return m_orderIndex[bone];
+        }
+
         public TransformModel()
         {
             Transform = new TransformBoneData[0];

@@ -382,8 +382,7 @@ namespace PmxEditor
         {
             bool[] moved = new bool[model.Transform.Length];
             // 変形順（親が先）に書き戻す
-            var deform = model.OrderA.Concat(model.OrderB).Select(t => t.Index).ToList();
-            foreach (int i in Enumerable.Range(0, m_bodyRest.Length).OrderBy(x => deform.IndexOf(m_bodyBone[x])))
+            foreach (int i in Enumerable.Range(0, m_bodyRest.Length).OrderBy(x => IsBone(model, m_bodyBone[x]) ? model.OrderIndexOf(m_bodyBone[x]) : -1))
             {
                 int b = m_bodyBone[i];
                 if (!IsBone(model, b)) continue;
