@@ -230,13 +230,13 @@ namespace PmxEditor
             // draw, so their hooks are in place when drawing starts.
             m_pmxDrawEdit.InitializeDevice();
 
-            // ボーンガイドの描画をオフ
-            m_pmxDrawEdit.Option_Bone.Enable = false;
-            m_pmxDrawEdit.Option_SelectedFace.Enable = false; // 選択面表示オフ
-
             // Applies the left view settings now that the device exists. Calling this before
             // InitializeDevice would have no device to apply them to.
             m_settingViewL.InitializeView();
+
+            // ボーンガイドの描画をオフ
+            m_pmxDrawEdit.Option_Bone.Enable = false;
+            m_pmxDrawEdit.Option_SelectedFace.Enable = false; // 選択面表示オフ
 
             //----表示設定2
             m_pmxDrawCheck = new PMXDraw(this, this.pict2);
@@ -248,11 +248,11 @@ namespace PmxEditor
 
             m_pmxDrawCheck.InitializeDevice();
 
+            m_settingViewR.InitializeView();
+
             // ボーンガイドの描画をオフ
             m_pmxDrawCheck.Option_Bone.Enable = false;
             m_pmxDrawCheck.Option_SelectedFace.Enable = false; // 選択面表示オフ
-
-            m_settingViewR.InitializeView();
             
             //----副画面
             m_subView = new PmxViewForm.PmxSubView();

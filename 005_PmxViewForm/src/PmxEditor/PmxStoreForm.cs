@@ -72,13 +72,13 @@ namespace PmxEditor
             // 初期設定
             this.PmxDraw.CC.WheelAreaFlag = false;
 
+            this.SettingView.InitializeView();
+
             this.PmxDraw.Option_Bone.Enable = false;
             this.PmxDraw.Option_VertexEf.EnableVertex = false;
             this.PmxDraw.Option_VertexEf.EnableVertexIndex = false;
             this.PmxDraw.Option_VertexEf.EnableSelectedVertex = false;
             this.PmxDraw.Option_SelectedFace.Enable = false;
-
-            this.SettingView.InitializeView();
 
             this.cmCtrl.SetPmxDraw(this.PmxDraw);
 

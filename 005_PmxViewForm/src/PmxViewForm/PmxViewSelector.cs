@@ -699,7 +699,7 @@ namespace PmxViewForm
 				}
 				if (selectFace != null && selectFace.Length >= 0)
 				{
-					int[] resultFace = selectFace.Intersect(targets).ToArray();
+					int[] resultFace = selectFace;	// SetSelectedIndices drops the faces the mask hides
 					m_pmxDraw.SetSelectedIndices(PMXDraw.SelectObjectType.Face, resultFace, true);
 				}
 				m_pmxDraw.UpdateDraw();
