@@ -26,17 +26,17 @@ namespace PXCPlugin.Pmx
 
         /// <summary>
         /// Copy constructor. Parent, ToBone, AppendParent and the IK target stay shared references
-        /// to the same bones, so a copied bone still points into the source model. Only LocalX,
-        /// LocalZ and the IK data get their own copies.
+        /// to the same bones, so a copied bone still points into the source model. The vectors and
+        /// the IK data get their own copies.
         /// </summary>
         public PXCBone(PXCBone b)
         {
             ((IPXBone)this).Name = ((IPXBone)b).Name;
             ((IPXBone)this).NameE = ((IPXBone)b).NameE;
-            ((IPXBone)this).Position = ((IPXBone)b).Position;
+            ((IPXBone)this).Position = ((IPXBone)b).Position.Clone();
             ((IPXBone)this).Parent = ((IPXBone)b).Parent;
             ((IPXBone)this).ToBone = ((IPXBone)b).ToBone;
-            ((IPXBone)this).ToOffset = ((IPXBone)b).ToOffset;
+            ((IPXBone)this).ToOffset = ((IPXBone)b).ToOffset.Clone();
             ((IPXBone)this).IsRotation = ((IPXBone)b).IsRotation;
             ((IPXBone)this).IsTranslation = ((IPXBone)b).IsTranslation;
             ((IPXBone)this).Visible = ((IPXBone)b).Visible;
@@ -51,7 +51,7 @@ namespace PXCPlugin.Pmx
             ((IPXBone)this).Level = ((IPXBone)b).Level;
             ((IPXBone)this).AppendParent = ((IPXBone)b).AppendParent;
             ((IPXBone)this).AppendRatio = ((IPXBone)b).AppendRatio;
-            ((IPXBone)this).FixAxis = ((IPXBone)b).FixAxis;
+            ((IPXBone)this).FixAxis = ((IPXBone)b).FixAxis.Clone();
             ((IPXBone)this).ExternalKey = ((IPXBone)b).ExternalKey;
             ((IPXBone)this).IsIK = ((IPXBone)b).IsIK;
             this.LocalX = b.LocalX.Clone();
