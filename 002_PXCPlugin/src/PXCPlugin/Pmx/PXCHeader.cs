@@ -132,9 +132,9 @@ namespace PXCPlugin.Pmx
             ((IPXVertex)this).Weight4 = ((IPXVertex)v).Weight4;
             ((IPXVertex)this).QDEF = ((IPXVertex)v).QDEF;
             ((IPXVertex)this).SDEF = ((IPXVertex)v).SDEF;
-            ((IPXVertex)this).SDEF_C = ((IPXVertex)v).SDEF_C;
-            ((IPXVertex)this).SDEF_R0 = ((IPXVertex)v).SDEF_R0;
-            ((IPXVertex)this).SDEF_R1 = ((IPXVertex)v).SDEF_R1;
+            ((IPXVertex)this).SDEF_C = ((IPXVertex)v).SDEF_C.Clone();
+            ((IPXVertex)this).SDEF_R0 = ((IPXVertex)v).SDEF_R0.Clone();
+            ((IPXVertex)this).SDEF_R1 = ((IPXVertex)v).SDEF_R1.Clone();
             ((IPXVertex)this).EdgeScale = ((IPXVertex)v).EdgeScale;
         }
 
