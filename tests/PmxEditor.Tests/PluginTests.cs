@@ -368,6 +368,52 @@ public class BoxOut : IPEExportPlugin
         }
 
         /// <summary>
+        /// The add-on model (PXCPlugin's IPXPmx) written with ToStream reads back whole, also with a
+        /// bone whose append flag is set but that has no append parent.
+        /// </summary>
+        [Fact]
+        public void AddOnModelWithAnAppendBoneButNoParent_SavesAndReadsBack()
+        {
+            using (new Locks())
+            {
+                IPXPmx pmx = new PXCPlugin.Pmx.PXCPmx();
+                IPXBone a = new PXCPlugin.Pmx.PXCBone();
+                a.Name = "a";
+                a.IsAppendRotation = true;
+                pmx.Bone.Add(a);
+                IPXBone b = new PXCPlugin.Pmx.PXCBone();
+                b.Name = "b";
+                pmx.Bone.Add(b);
+                var ms = new MemoryStream();
+                pmx.ToStream(ms);
+                ms.Position = 0;
+                IPXPmx back = new PXCPlugin.Pmx.PXCPmx();
+                back.FromStream(ms);
+                Assert.Equal(pmx.Bone.Select(x => x.Name), back.Bone.Select(x => x.Name));
+            }
+        }
+
+        /// <summary>
+        /// Normalize drops a material morph offset whose material is no longer in the add-on model,
+        /// and keeps the one for all materials (no material).
+        /// </summary>
+        [Fact]
+        public void AddOnModelNormalize_DropsOffsetsOfARemovedMaterial_ButKeepsAllMaterials()
+        {
+            IPXPmx pmx = new PXCPlugin.Pmx.PXCPmx();
+            IPXMorph mp = new PXCPlugin.Pmx.PXCMorph();
+            mp.Kind = MorphKind.Material;
+            IPXMaterialMorphOffset gone = new PXCPlugin.Pmx.PXCMaterialMorphOffset();
+            gone.Material = new PXCPlugin.Pmx.PXCMaterial();
+            IPXMaterialMorphOffset all = new PXCPlugin.Pmx.PXCMaterialMorphOffset();
+            mp.Offsets.Add(gone);
+            mp.Offsets.Add(all);
+            pmx.Morph.Add(mp);
+            pmx.Normalize();
+            Assert.Same(all, pmx.Morph.Single().Offsets.Single());
+        }
+
+        /// <summary>
         /// The C# script add-on: a script that renames a bone, run from the script window with the
         /// write-back footer switched on by its "//+F" marker, renames it in the editor's model.
         /// </summary>

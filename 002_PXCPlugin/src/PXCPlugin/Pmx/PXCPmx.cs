@@ -208,7 +208,6 @@ namespace PXCPlugin.Pmx
 			{
 				IPXMorph mp = this.PXMorph[mi];
 				// Only one kind is relinked per morph, chosen by the first matching Is* flag.
-				// Impulse offsets are not covered here and keep their source bodies.
 				if (mp.IsGroup)
 				{
 					for (int oi = 0; oi < mp.Offsets.Count; oi++)
@@ -275,6 +274,20 @@ namespace PXCPlugin.Pmx
 							if (this.m_vxTable.ContainsKey(off.Vertex))
 							{
 								off.Vertex = this.PXVertex[this.m_vxTable[off.Vertex]];
+							}
+						}
+					}
+				}
+				else if (mp.IsImpulse)
+				{
+					for (int oi = 0; oi < mp.Offsets.Count; oi++)
+					{
+						IPXImpulseMorphOffset off = mp.Offsets[oi] as IPXImpulseMorphOffset;
+						if (off.Body != null)
+						{
+							if (this.m_bdxTable.ContainsKey(off.Body))
+							{
+								off.Body = this.PXBody[this.m_bdxTable[off.Body]];
 							}
 						}
 					}
@@ -571,7 +584,7 @@ namespace PXCPlugin.Pmx
 						{
 							for (int li = bn.IK.Links.Count - 1; li >= 0; li--)
 							{
-								if (!this.m_bxTable.ContainsKey(bn.IK.Links[li].Bone))
+								if (bn.IK.Links[li].Bone == null || !this.m_bxTable.ContainsKey(bn.IK.Links[li].Bone))
 								{
 									bn.IK.Links.RemoveAt(li);
 								}
@@ -649,6 +662,18 @@ namespace PXCPlugin.Pmx
 					{
 						if (mp.Offsets.Count > 0)
 						{
+							for (int oi = mp.Offsets.Count - 1; oi >= 0; oi--)
+							{
+								IPXMaterialMorphOffset off = mp.Offsets[oi] as IPXMaterialMorphOffset;
+								if (off != null)
+								{
+									// A null material is the offset for all materials (-1) and stays.
+									if (off.Material != null && !this.m_mtxTable.ContainsKey(off.Material))
+									{
+										mp.Offsets.RemoveAt(oi);
+									}
+								}
+							}
 							if (mp.Offsets.Count <= 0) remove.Add(mi);
 						}
 					}
@@ -1645,11 +1670,8 @@ namespace PXCPlugin.Pmx
 				if (bn.IsAppendRotation || bn.IsAppendTranslation)
 				{
 					int appIndex = this.SafeGetIndex(m_bxTable, bn.AppendParent);
-					if (appIndex >= 0)
-					{
-						StreamHelper.WriteElement_Int32(s, appIndex, boneSize, true);
-						StreamHelper.WriteElement_Float(s, bn.AppendRatio);
-					}
+					StreamHelper.WriteElement_Int32(s, appIndex, boneSize, true);
+					StreamHelper.WriteElement_Float(s, bn.AppendRatio);
 				}
 				if (bn.IsFixAxis)
 				{
