@@ -62,9 +62,12 @@ namespace PmxEditor
         /// <param name="items"></param>
         public void AddRangeDelayed(object[] items)
         {
-            for (int i = 0; i < items.Length; i++)
+            lock (this.m_dataQue)
             {
-                this.m_dataQue.Enqueue(items[i]);
+                for (int i = 0; i < items.Length; i++)
+                {
+                    this.m_dataQue.Enqueue(items[i]);
+                }
             }
 
             // Starts a worker only when none runs; otherwise the running loop picks up the new
@@ -95,12 +98,15 @@ namespace PmxEditor
                     List<object> arrayListTemp = new List<object>();
                     // Takes at most UnitCount items per batch, e.g. 250 items go out as 100, 100
                     // and 50.
-                    for (int i = 0; i < this.UnitCount; i++)
+                    lock (_que)
                     {
-                        if (_que.Count <= 0)
-                            break;
-                        else
-                            arrayListTemp.Add(_que.Dequeue());
+                        for (int i = 0; i < this.UnitCount; i++)
+                        {
+                            if (_que.Count <= 0)
+                                break;
+                            else
+                                arrayListTemp.Add(_que.Dequeue());
+                        }
                     }
 
                     // ReportProgress marshals the batch to the UI thread, where
@@ -115,7 +121,10 @@ namespace PmxEditor
                     {
                         // Drops the remaining items so a later AddRangeDelayed does not add stale
                         // ones.
-                        _que.Clear();
+                        lock (_que)
+                        {
+                            _que.Clear();
+                        }
                         break;
                     }
                 }
