@@ -1970,14 +1970,13 @@ namespace PmxEditor
                 // mirror point is unedited stays unchanged.
                 if (near >= 0 && dic.ContainsKey(near))
                 {
-                    // The offset is taken from the current m_editPmx minus base, so mirroring
-                    // again after more edits adds the difference again on top of the target's own
-                    // position.
+                    // The offset is taken from the current m_editPmx minus base and is applied to
+                    // the target's base position, so mirroring again gives the same result.
                     var os = m_editPmx.VertexList[near].Position - m_pmx.VertexList[near].Position;
                     os.X = -os.X;
                     
                     // 編集が直に適用される
-                    m_editPmx.VertexList[index].Position += os;
+                    m_editPmx.VertexList[index].Position = m_pmx.VertexList[index].Position + os;
                 }
             }
 
