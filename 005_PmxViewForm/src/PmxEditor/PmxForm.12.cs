@@ -182,7 +182,7 @@ namespace PmxEditor
                 {
                     // A new process of the same executable is started with the path as its
                     // command-line argument.
-                    Process.Start(Application.ExecutablePath, path);
+                    Process.Start(Application.ExecutablePath, string.IsNullOrEmpty(path) ? path : "\"" + path + "\"");
                 };
                 // A model without a file path cannot be reopened as is, so the second process is
                 // started with an empty argument, which gives the initial state.
