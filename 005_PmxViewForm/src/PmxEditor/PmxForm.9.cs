@@ -164,7 +164,8 @@ namespace PmxEditor
             }
             catch (Exception)
             {
-
+                MessageBox.Show("初始化失败了", "错误",
+                    MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
 
@@ -222,7 +223,8 @@ namespace PmxEditor
             }
             catch (Exception)
             {
-
+                MessageBox.Show("初始化失败了", "错误",
+                    MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
         #endregion
@@ -495,7 +497,7 @@ namespace PmxEditor
 
             // Index 0 of the bone combo is an extra leading entry, so it maps to -1. Every other
             // entry maps to its combo index minus one.
-            b.Bone = cmbBody_Bone.SelectedIndex - 1;
+            if ( cmbBody_Bone.SelectedIndex >= 0 ) b.Bone = cmbBody_Bone.SelectedIndex - 1;
             if ( rdBody1_Bone.Checked ) b.Mode = PmxBody.ModeType.ByBone;
             else if ( rdBody1_Calc.Checked ) b.Mode = PmxBody.ModeType.BodySimulation;
             else if ( rdBody1_CalcWithBone.Checked ) b.Mode = PmxBody.ModeType.StrongBodySimulation;
