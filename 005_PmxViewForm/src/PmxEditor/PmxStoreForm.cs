@@ -251,11 +251,10 @@ namespace PmxEditor
                     return;
                 }
 
-                // Inserting at index + 1 puts the copy just after the original, which stays at
-                // index, so removing index leaves the item one slot lower. Example: with index 2,
-                // the copy goes to 3, the original at 2 is removed and the item ends at 2 + 1 - 1
-                // = 2 ... shifted to 3 after the original goes.
-                PmxList.Insert(index + 1, PmxList[index]);
+                // Inserting at index + 2 puts the copy just after the next item, while the original
+                // stays at index, so removing index leaves the item one slot lower. Example: with
+                // index 2, the copy goes to 4, the original at 2 is removed and the item ends at 3.
+                PmxList.Insert(index + 2, PmxList[index]);
                 PmxList.RemoveAt(index);
                 InitializePmxList();
                 lstPmx.SelectedIndex = index + 1;
