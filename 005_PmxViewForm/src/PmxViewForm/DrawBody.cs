@@ -648,7 +648,7 @@ namespace PmxViewForm
                     if (t < distance)
                     {
                         distance = t;
-                        index = n;
+                        index = i;
                     }
                 }
             }
@@ -661,8 +661,8 @@ namespace PmxViewForm
         public bool IsRayCrossBody(Vector3 org, Vector3 dir, int index, bool onlyShow = true)
         {
             int n = CE.GetRayCrossFace(this.SolidPmx[index], org, dir);
-            // Only n is checked against Visible, not index.
-            if (onlyShow && CP.InRange(this.Visible, n) && !this.Visible[n])
+            // Visibility is looked up by the body index.
+            if (onlyShow && CP.InRange(this.Visible, index) && !this.Visible[index])
             { n = -1; }
             return n >= 0;
         }
