@@ -492,23 +492,23 @@ namespace PmxViewForm
         /// <summary>
         /// Draws the handles on top of the scene: the depth buffer is cleared and depth testing is
         /// switched off, so the handles are never hidden by the model behind them. Ambient, light
-        /// colour and the depth setting are restored only when no exception is thrown, because the
-        /// catch block does not restore them.
+        /// colour and the depth setting are restored in the finally block, even when an exception
+        /// is thrown.
         /// </summary>
         protected override void Draw(object sender, SDXLib.D3DManager.RenderEventArgs e)
         {
             if (!this.Enable) return;
+            bool bz = m_manager.ZBufferEnable;
+            var a_amb = m_manager.Ambient;
+            var oldColor = m_manager.GetLightColor();
             try
             {
                 Device dev = m_manager.Direct3DDevice;
                 dev.Clear(ClearFlags.ZBuffer, System.Drawing.Color.Black, 1.0f, 0);
 
-                bool bz = m_manager.ZBufferEnable;
                 m_manager.ZBufferEnable = false;
 
-                var a_amb = m_manager.Ambient;
                 m_manager.Ambient = System.Drawing.Color.White;
-                var oldColor = m_manager.GetLightColor();
                 m_manager.SetLightColor(new Color4(System.Drawing.Color.Gray));
                 if (FitScreen)
                 {
@@ -561,14 +561,16 @@ namespace PmxViewForm
                     HandleObject[i].Draw(this,e);
                 }
 
-                m_manager.ZBufferEnable = bz;
-                m_manager.Ambient = a_amb;
-                m_manager.SetLightColor(oldColor);
-
 
             }
             catch (Exception)
             {
+            }
+            finally
+            {
+                m_manager.ZBufferEnable = bz;
+                m_manager.Ambient = a_amb;
+                m_manager.SetLightColor(oldColor);
             }
 
 
