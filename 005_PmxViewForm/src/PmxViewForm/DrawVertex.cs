@@ -223,10 +223,14 @@ namespace PmxViewForm
             int[] argb = new int[num];
             if (m_enableBoneWeight)
             {
-                Color[] colors = BoneWeight.GetVertexColor(m_pmx, VertexIndex, WeightBoneIndex);
+                int count = m_pmx.VertexList.Count;
                 for (int i = 0; i < num; i++)
                 {
-                    argb[i] = colors[i].ToArgb();
+                    int idx = VertexIndex[i];
+                    if (idx >= 0 && idx < count)
+                    {
+                        argb[i] = BoneWeight.GetVertexColor(m_pmx, new int[] { idx }, WeightBoneIndex)[0].ToArgb();
+                    }
                 }
             }
             else
