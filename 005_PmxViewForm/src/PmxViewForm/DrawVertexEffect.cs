@@ -1062,11 +1062,6 @@ namespace PmxViewForm
         /// <param name="clear">是否清空其他标记</param>
         public void SetSelected(int[] vx, bool flag = true, bool clear = true)
         {
-            for (int i = 0; i < Flags.Length; ++i)
-            {
-                Flags[i].Selected = flag;
-            }
-
             if (vx == null)
             {
                 for (int i = 0; i < Flags.Length; ++i)
@@ -1076,9 +1071,12 @@ namespace PmxViewForm
             }
             else
             {
-                for (int i = 0; i < Flags.Length; ++i)
+                if (clear)
                 {
-                    Flags[i].Selected = !flag;
+                    for (int i = 0; i < Flags.Length; ++i)
+                    {
+                        Flags[i].Selected = !flag;
+                    }
                 }
                 foreach (var v in vx)
                 {
@@ -1327,7 +1325,7 @@ namespace PmxViewForm
             Pmx = pmx;
             TransformedTexture = tex; // 获取变换后的纹理坐标序列
 
-            if (Flags == null)
+            if (Flags == null || (resetFlags && Flags.Length != pmx.VertexList.Count))
             {
                 Flags = new VertexFlag[pmx.VertexList.Count];
             }
@@ -2468,6 +2466,8 @@ namespace PmxViewForm
             {
                 if (rect.Width * rect.Height <= 1) return new int[0];
             }
+            rect.Intersect(new Rectangle(0, 0, width, height));
+            if (rect.Width <= 0 || rect.Height <= 0) return new int[0];
 
             // The dictionary is used only as a set, to drop duplicate indices when a vertex covers
             // several pixels.
