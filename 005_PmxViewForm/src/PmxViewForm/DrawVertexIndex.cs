@@ -472,13 +472,21 @@ v.Data = mul(a, g_vp);
 
             //テクスチャからデータを取り出す
             Texture tex = m_bufTex[this.CurrentTargetIndex].TargetTexture;
+            SurfaceDescription texDesc = m_bufTex[this.CurrentTargetIndex].TargetSurface.Description;
+            rect = Rectangle.Intersect(rect, new Rectangle(0, 0, texDesc.Width, texDesc.Height));
+            if (rect.Width <= 0 || rect.Height <= 0) return new int[0];
 
             Dictionary<int, int> outIndices = new Dictionary<int, int>(m_pmx.VertexList.Count);
             try
             {
                 DataRectangle dataRect = tex.LockRectangle(0, rect, LockFlags.None);
                 // Reads width times height 32-bit pixels.
-                int[] data = dataRect.Data.ReadRange<int>(rect.Width * rect.Height);
+                int[] data = new int[rect.Width * rect.Height];
+                for (int y = 0; y < rect.Height; y++)
+                {
+                    dataRect.Data.Position = (long)y * dataRect.Pitch;
+                    dataRect.Data.ReadRange<int>(data, y * rect.Width, rect.Width);
+                }
                 foreach (int c in data)
                 {
                     int idx = ToIndex(Color.FromArgb(c));
