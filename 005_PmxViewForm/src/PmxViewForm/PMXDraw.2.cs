@@ -491,13 +491,13 @@ namespace PmxViewForm
                 PmxModel.IsNonMaterialDraw = true;
                 PmxModel.EnableEdge = false;
                 PmxModel.ShowFloorShadow = false;
-                bool shadow = PmxModel.EnableShadow;
+                bool shadow = PmxModel.DrawShadowMap;
                 PmxModel.DrawShadowMap = false;
                 PmxModel.DrawEffect(true, false);
                 // The original projection is always put back after the overlay, so later passes do
                 // not inherit the depth shift.
                 Manager.Direct3DDevice.SetTransform(TransformState.Projection, orgMat);
-                PmxModel.EnableShadow = shadow;
+                PmxModel.DrawShadowMap = shadow;
             }
             // These restores cancel every temporary change made by the switch and by the overlay:
             // shading, fill, culling, edge and floor shadow. The edge and floor values were saved
