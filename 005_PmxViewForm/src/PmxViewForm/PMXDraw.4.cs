@@ -212,6 +212,7 @@ namespace PmxViewForm
 								int bix = m_exPara.BodyList[0];
 								buf = m_undoManager.ConvertUndoBuffer(LegacyUndoType.PmxBody_Set, bix);
 								Pmx.BodyList[bix].Bone = GetSelectedIndex(SelectObjectType.Bone);
+								updateType.Body = true;
 								m_exPara.BodyList.Clear();
 								ClearSelected();
 							}
