@@ -20,6 +20,22 @@ namespace PmxViewForm
 
         public partial class ProjectedPosManager
         {
+            // One pending slot per Create method: 0 anchors, 1 bones, 2 bodies, 3 joints, 4 vertices.
+            private bool[] m_forcePending = new bool[5];
+
+            private bool TakeForceUpdate(int slot)
+            {
+                if (ForceUpdate)
+                {
+                    for (int i = 0; i < m_forcePending.Length; i++)
+                        m_forcePending[i] = true;
+                    ForceUpdate = false;
+                }
+                bool pending = m_forcePending[slot];
+                m_forcePending[slot] = false;
+                return pending;
+            }
+
             /// <summary>
             /// Recomputes projected bone positions only when forced, when nothing is cached yet, or
             /// when the world-view-projection matrix or viewport differs from the values stored in
@@ -32,14 +48,14 @@ namespace PmxViewForm
                 GetDeviceParameter(out matWVP, out viewport);
 
                 // ボーン位置の算出
-                if (ForceUpdate || BonePosition.Length <= 0 || matWVP != PreMatrix[1] || viewport != PreViewport[1])
+                if (TakeForceUpdate(1) || BonePosition.Length <= 0 || matWVP != PreMatrix[1] || viewport != PreViewport[1])
                 {
                     BonePosition = PmxEditor.CE.GetProjectedPosition(m_drawBone.BonePositions, m_drawBone.Manager.Direct3DDevice);
                     PreMatrix[1] = matWVP;
                     PreViewport[1] = viewport;
 
-                    // ForceUpdate is shared by all four Create methods, so whichever runs first
-                    // clears it and the others then rely only on their own cache checks.
+                    // ForceUpdate is shared by all the Create methods; whichever runs first
+                    // turns it into a pending flag per slot, so each method still recomputes once.
                     ForceUpdate = false;
                 }
             }
@@ -53,7 +69,7 @@ namespace PmxViewForm
                 GetDeviceParameter(out matWVP, out viewport);
 
                 // 剛体位置の算出
-                if (ForceUpdate || BodyPosition.Length <= 0 || matWVP != PreMatrix[2] || viewport != PreViewport[2])
+                if (TakeForceUpdate(2) || BodyPosition.Length <= 0 || matWVP != PreMatrix[2] || viewport != PreViewport[2])
                 {
                     BodyPosition = m_drawBody.GetProjectedBodyPosition();
                     PreMatrix[2] = matWVP;
@@ -72,7 +88,7 @@ namespace PmxViewForm
                 GetDeviceParameter(out matWVP, out viewport);
 
                 // ジョイント位置の算出
-                if (ForceUpdate || JointPosition.Length <= 0 || matWVP != PreMatrix[3] || viewport != PreViewport[3])
+                if (TakeForceUpdate(3) || JointPosition.Length <= 0 || matWVP != PreMatrix[3] || viewport != PreViewport[3])
                 {
                     JointPosition = m_drawJoint.GetProjectedJointPosition();
                     PreMatrix[3] = matWVP;
@@ -96,7 +112,7 @@ namespace PmxViewForm
                 // Anchor positions are also recomputed when the anchor vertex count differs from
                 // the count cached at the last projection, because added or removed anchors change
                 // the array even if the camera and viewport are unchanged.
-                if (ForceUpdate || AnchorVertexPosition.Length <= 0 ||
+                if (TakeForceUpdate(0) || AnchorVertexPosition.Length <= 0 ||
                     matWVP != PreMatrix[0] || viewport != PreViewport[0] ||
                     PreAnchorVertexPosCount != count)
                 {
