@@ -128,6 +128,23 @@ namespace PmxEditor.Tests
         }
 
         [Fact]
+        public void CancelledNearVertexNormalAverageChangesNothing()
+        {
+            using (new Locks())
+            {
+                var pmx = Quad();
+                var view = OpenView(pmx);
+                try
+                {
+                    view.PmxDraw.SetSelectedIndices(PMXDraw.SelectObjectType.Vertex, new[] { 0, 1 });
+                    // the distance box is cancelled, so no result box follows
+                    Assert.Equal(new[] { "邻近顶点距离" }, Run(view, "MenuItem_Normal_NearAvg").ToArray());
+                }
+                finally { view.Close(); view.Dispose(); }
+            }
+        }
+
+        [Fact]
         public void FaceCommandsActOnTheSelectedFaces()
         {
             using (new Locks())

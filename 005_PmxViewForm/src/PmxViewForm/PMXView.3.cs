@@ -757,6 +757,10 @@ namespace PmxViewForm
 							error = true;
 						}
 					}
+					else
+					{
+						return;
+					}
 				}
 				if (error)
 				{
