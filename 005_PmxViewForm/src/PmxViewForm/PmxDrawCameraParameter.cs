@@ -20,7 +20,8 @@ namespace PmxViewForm
             // A new controller is made on every call, so calling this again replaces the previous
             // CC for the same target control.
             CC = new CameraControler(camera);
-            CC.RegisterBaseControlEvent(manager, TargetControl);
+            // Without reg only the manager is kept; a null control registers no events.
+            CC.RegisterBaseControlEvent(manager, reg ? TargetControl : null);
 
             // Set after the base events are registered, on the new controller.
             CC.CancelWheelAsAlt = true;
