@@ -244,7 +244,7 @@ namespace PmxViewForm
 
 					Pmx.Skeleton.ToFile(_ofd.FileName, all);
 					// m_pksPath is updated only after ToFile returns. If it throws, the caller
-					// swallows the exception and the remembered path stays the same.
+					// shows an error and the remembered path stays the same.
 					m_pksPath = _ofd.FileName;
 				}
 			}
@@ -258,7 +258,7 @@ namespace PmxViewForm
 			}
 			catch (System.Exception)
 			{
-
+				MessageBox.Show("骨架数据保存失败了.", "错误", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 		}
 
@@ -270,7 +270,7 @@ namespace PmxViewForm
 			}
 			catch (System.Exception)
 			{
-
+				MessageBox.Show("骨架数据保存失败了.", "错误", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 		}
 
