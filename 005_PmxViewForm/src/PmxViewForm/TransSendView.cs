@@ -620,105 +620,111 @@ namespace PmxViewForm
 
                 bool isNonIK = false;
                 Dictionary<int, SlimDX.Quaternion> nonIkTable = null;
-                //IK除去
-                if (chkNonIK.Checked)
+                try
                 {
-                    int count = clNonIK.CheckedIndices.Count;
-                    if (count > 0)
+                    //IK除去
+                    if (chkNonIK.Checked)
                     {
-                        int[] indices = new int[count];
-                        clNonIK.CheckedIndices.CopyTo(indices, 0);
-
-                        nonIkTable = new Dictionary<int, SlimDX.Quaternion>();
-                        var pmx = m_parentView.TransDraw.Pmx;
-                        var trans = m_parentView.TransDraw.TransformModel;
-                        //回転を統合
-                        Action<int> marge = (index) =>
+                        int count = clNonIK.CheckedIndices.Count;
+                        if (count > 0)
                         {
-                            var td = trans[index];
-                            //初回のみ
-                            if (!nonIkTable.ContainsKey(index))
-                            {
-                                nonIkTable.Add(index, td.Rotation);
-                            }
-                            // Folds the solver rotation into the bone's own rotation so the sent
-                            // pose shows the solved chain without the solver. The pre-fold
-                            // rotation is stored only the first time a bone is seen, so a bone
-                            // shared by several chosen chains is still restored to its original
-                            // value.
-                            td.Rotation = td.Rotation * td.IKRotation;
-                        };
+                            int[] indices = new int[count];
+                            clNonIK.CheckedIndices.CopyTo(indices, 0);
 
-                        //名前参照テーブル
-                        var bl = CP.ListToTable(pmx.BoneList);
-                        var ikBoneArray = CEnum.EnumIKBone(pmx).ToArray();
-                        for (int i = 0; i < indices.Length; i++)
-                        {
-                            // Checked positions in the list match the order of CEnum.EnumIKBone,
-                            // which is the order InitializeList used to build the items. A
-                            // position past the end of the array is skipped.
-                            if (CP.InRange(ikBoneArray, indices[i]))
+                            nonIkTable = new Dictionary<int, SlimDX.Quaternion>();
+                            var pmx = m_parentView.TransDraw.Pmx;
+                            var trans = m_parentView.TransDraw.TransformModel;
+                            //回転を統合
+                            Action<int> marge = (index) =>
                             {
-                                var b = ikBoneArray[indices[i]];
-                                //リンクの末端から
-                                for (int linkIndex = b.IK.LinkList.Count - 1; linkIndex >= 0; linkIndex--)
+                                var td = trans[index];
+                                //初回のみ
+                                if (!nonIkTable.ContainsKey(index))
                                 {
-                                    marge(b.IK.LinkList[linkIndex].Bone);
+                                    nonIkTable.Add(index, td.Rotation);
+                                }
+                                // Folds the solver rotation into the bone's own rotation so the sent
+                                // pose shows the solved chain without the solver. The pre-fold
+                                // rotation is stored only the first time a bone is seen, so a bone
+                                // shared by several chosen chains is still restored to its original
+                                // value.
+                                td.Rotation = td.Rotation * td.IKRotation;
+                            };
+
+                            //名前参照テーブル
+                            var bl = CP.ListToTable(pmx.BoneList);
+                            var ikBoneArray = CEnum.EnumIKBone(pmx).ToArray();
+                            for (int i = 0; i < indices.Length; i++)
+                            {
+                                // Checked positions in the list match the order of CEnum.EnumIKBone,
+                                // which is the order InitializeList used to build the items. A
+                                // position past the end of the array is skipped.
+                                if (CP.InRange(ikBoneArray, indices[i]))
+                                {
+                                    var b = ikBoneArray[indices[i]];
+                                    //リンクの末端から
+                                    for (int linkIndex = b.IK.LinkList.Count - 1; linkIndex >= 0; linkIndex--)
+                                    {
+                                        marge(b.IK.LinkList[linkIndex].Bone);
+                                    }
                                 }
                             }
+                            isNonIK = true;
                         }
-                        isNonIK = true;
+                    }
+
+                    //ウエイト
+                    int WaitMS = 500;
+                    // If the text is not an integer, the wait falls back to 500 ms. The box's default
+                    // text is 200.
+                    if (!int.TryParse(txtSendWait.Text, out WaitMS)) { WaitMS = 500; }
+
+                    //Vpdの発送
+                    if (chkVpdBone.Checked || chkVpdBoneAll.Checked)
+                    {
+
+                        SendVpd(p, chkVpdBoneAll.Checked, WaitMS);
+                    }
+
+                    //Vmdの発送
+                    bool vmd = false;
+                    // Any one of the four motion options is enough to send a motion file. Bones are
+                    // included by the combined box or the bone box, and morphs by the combined box or
+                    // the morph box.
+                    if (chkVmdCamera.Checked || chkVmd.Checked)
+                    {
+                        vmd = true;
+                    }
+                    else if (chkVmdBone.Checked || chkVmdMorph.Checked)
+                    {
+                        vmd = true;
+                    }
+                    if (vmd)
+                    {
+                        SendVmd(
+                            p,
+                            chkVmd.Checked || chkVmdBone.Checked,
+                            chkVmd.Checked || chkVmdMorph.Checked,
+                            chkVmdCamera.Checked,
+                            WaitMS
+                        );
                     }
                 }
-
-                //ウエイト
-                int WaitMS = 500;
-                // If the text is not an integer, the wait falls back to 500 ms. The box's default
-                // text is 200.
-                if (!int.TryParse(txtSendWait.Text, out WaitMS)) { WaitMS = 500; }
-
-                //Vpdの発送
-                if (chkVpdBone.Checked || chkVpdBoneAll.Checked)
+                finally
                 {
+                    // The process handle is released before the IK rotations are restored.
+                    p.Dispose();
 
-                    SendVpd(p, chkVpdBoneAll.Checked, WaitMS);
-                }
-
-                //Vmdの発送
-                bool vmd = false;
-                // Any one of the four motion options is enough to send a motion file. Bones are
-                // included by the combined box or the bone box, and morphs by the combined box or
-                // the morph box.
-                if (chkVmdCamera.Checked || chkVmd.Checked)
-                {
-                    vmd = true;
-                }
-                else if (chkVmdBone.Checked || chkVmdMorph.Checked)
-                {
-                    vmd = true;
-                }
-                if (vmd)
-                {
-                    SendVmd(
-                        p,
-                        chkVmd.Checked || chkVmdBone.Checked,
-                        chkVmd.Checked || chkVmdMorph.Checked,
-                        chkVmdCamera.Checked,
-                        WaitMS
-                    );
-                }
-                // The process handle is released before the IK rotations are restored.
-                p.Dispose();
-
-                //IK除去を戻す
-                if (isNonIK && nonIkTable != null)
-                {
-                    int[] indices = nonIkTable.Keys.ToArray();
-                    var trans = m_parentView.TransDraw.TransformModel;
-                    for (int i = 0; i < indices.Length; i++)
+                    //IK除去を戻す
+                    if (isNonIK && nonIkTable != null)
                     {
-                        var td = trans[indices[i]];
-                        td.Rotation = nonIkTable[indices[i]];
+                        int[] indices = nonIkTable.Keys.ToArray();
+                        var trans = m_parentView.TransDraw.TransformModel;
+                        for (int i = 0; i < indices.Length; i++)
+                        {
+                            var td = trans[indices[i]];
+                            td.Rotation = nonIkTable[indices[i]];
+                        }
                     }
                 }
             }
