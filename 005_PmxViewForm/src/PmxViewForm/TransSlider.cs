@@ -5,6 +5,7 @@ using System.Windows.Forms.Integration;
 using System.Drawing;
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using SlimDX;
 using PEPlugin.Pmx;
@@ -187,10 +188,12 @@ namespace PmxViewForm
             ClearApSliders();
 
             var pmx = m_parentView.TransDraw.Pmx;
-            // With no model loaded, the panel is left empty, but the pose and slider arrays keep
+            // With no model loaded, the panel and slider arrays are left empty, but the poses keep
             // their old contents.
             if (pmx == null)
             {
+                BoneSliderValue = new PSliderBoneData[0];
+                MorphSliderValue = new PSliderMorphData[0];
                 return;
             }
 
@@ -906,10 +909,9 @@ namespace PmxViewForm
 
             public Vector3 GetTranslation()
             {
-                // Unlike GetRotation and the morph blend, TranslationA is not weighted by (1 -
-                // Value). At Value 0 this gives A; at Value 1 it gives A + B, not B. For example,
-                // A=(1,0,0) and B=(3,0,0) give (4,0,0) at Value 1.
-                return TranslationA + Value * TranslationB;
+                // Like GetRotation and the morph blend, a linear blend: at Value 0 this gives A;
+                // at Value 1 it gives B.
+                return (1 - Value) * TranslationA + Value * TranslationB;
             }
 
             public Quaternion GetRotation()
@@ -1067,14 +1069,13 @@ namespace PmxViewForm
                 {
                     var p = ps[i];
                     txt.AppendLine("\"" + p.BoneName + "\"");
-                    // Numbers use the current culture's ToString, and FromLines parses with the
-                    // current culture too. A culture whose decimal separator is a comma changes
-                    // the field count, and those records fail on load.
+                    // Numbers are written with the invariant culture, and FromLines parses with
+                    // the invariant culture too, so the field count does not depend on the culture.
                     txt.AppendLine(
-                          p.TranslationA.X.ToString() + "," + p.TranslationA.Y.ToString() + "," + p.TranslationA.Z.ToString() + ","
-                        + p.TranslationB.X.ToString() + "," + p.TranslationB.Y.ToString() + "," + p.TranslationB.Z.ToString() + ","
-                        + p.RotationA.X.ToString() + "," + p.RotationA.Y.ToString() + "," + p.RotationA.Z.ToString() + "," + p.RotationA.W.ToString() + ","
-                        + p.RotationB.X.ToString() + "," + p.RotationB.Y.ToString() + "," + p.RotationB.Z.ToString() + "," + p.RotationB.W.ToString()
+                          p.TranslationA.X.ToString(CultureInfo.InvariantCulture) + "," + p.TranslationA.Y.ToString(CultureInfo.InvariantCulture) + "," + p.TranslationA.Z.ToString(CultureInfo.InvariantCulture) + ","
+                        + p.TranslationB.X.ToString(CultureInfo.InvariantCulture) + "," + p.TranslationB.Y.ToString(CultureInfo.InvariantCulture) + "," + p.TranslationB.Z.ToString(CultureInfo.InvariantCulture) + ","
+                        + p.RotationA.X.ToString(CultureInfo.InvariantCulture) + "," + p.RotationA.Y.ToString(CultureInfo.InvariantCulture) + "," + p.RotationA.Z.ToString(CultureInfo.InvariantCulture) + "," + p.RotationA.W.ToString(CultureInfo.InvariantCulture) + ","
+                        + p.RotationB.X.ToString(CultureInfo.InvariantCulture) + "," + p.RotationB.Y.ToString(CultureInfo.InvariantCulture) + "," + p.RotationB.Z.ToString(CultureInfo.InvariantCulture) + "," + p.RotationB.W.ToString(CultureInfo.InvariantCulture)
                         );
                 }
 
@@ -1125,20 +1126,20 @@ namespace PmxViewForm
                     try
                     {
                         int st2 = 0;
-                        float.TryParse(values[st2++], out p.TranslationA.X);
-                        float.TryParse(values[st2++], out p.TranslationA.Y);
-                        float.TryParse(values[st2++], out p.TranslationA.Z);
-                        float.TryParse(values[st2++], out p.TranslationB.X);
-                        float.TryParse(values[st2++], out p.TranslationB.Y);
-                        float.TryParse(values[st2++], out p.TranslationB.Z);
-                        float.TryParse(values[st2++], out p.RotationA.X);
-                        float.TryParse(values[st2++], out p.RotationA.Y);
-                        float.TryParse(values[st2++], out p.RotationA.Z);
-                        float.TryParse(values[st2++], out p.RotationA.W);
-                        float.TryParse(values[st2++], out p.RotationB.X);
-                        float.TryParse(values[st2++], out p.RotationB.Y);
-                        float.TryParse(values[st2++], out p.RotationB.Z);
-                        float.TryParse(values[st2++], out p.RotationB.W);
+                        float.TryParse(values[st2++], NumberStyles.Float, CultureInfo.InvariantCulture, out p.TranslationA.X);
+                        float.TryParse(values[st2++], NumberStyles.Float, CultureInfo.InvariantCulture, out p.TranslationA.Y);
+                        float.TryParse(values[st2++], NumberStyles.Float, CultureInfo.InvariantCulture, out p.TranslationA.Z);
+                        float.TryParse(values[st2++], NumberStyles.Float, CultureInfo.InvariantCulture, out p.TranslationB.X);
+                        float.TryParse(values[st2++], NumberStyles.Float, CultureInfo.InvariantCulture, out p.TranslationB.Y);
+                        float.TryParse(values[st2++], NumberStyles.Float, CultureInfo.InvariantCulture, out p.TranslationB.Z);
+                        float.TryParse(values[st2++], NumberStyles.Float, CultureInfo.InvariantCulture, out p.RotationA.X);
+                        float.TryParse(values[st2++], NumberStyles.Float, CultureInfo.InvariantCulture, out p.RotationA.Y);
+                        float.TryParse(values[st2++], NumberStyles.Float, CultureInfo.InvariantCulture, out p.RotationA.Z);
+                        float.TryParse(values[st2++], NumberStyles.Float, CultureInfo.InvariantCulture, out p.RotationA.W);
+                        float.TryParse(values[st2++], NumberStyles.Float, CultureInfo.InvariantCulture, out p.RotationB.X);
+                        float.TryParse(values[st2++], NumberStyles.Float, CultureInfo.InvariantCulture, out p.RotationB.Y);
+                        float.TryParse(values[st2++], NumberStyles.Float, CultureInfo.InvariantCulture, out p.RotationB.Z);
+                        float.TryParse(values[st2++], NumberStyles.Float, CultureInfo.InvariantCulture, out p.RotationB.W);
                     }
                     catch { }
                     ps.Add(p);
@@ -1445,9 +1446,8 @@ namespace PmxViewForm
                     }
 
                 }
-                catch (Exception) { }
-                // Returns true even when reading throws, since the catch is empty. The caller then
-                // gets ps and ms as null or partly set and treats them as empty.
+                catch (Exception) { return false; }
+                // Returns false when reading throws, so the caller reports the failure.
                 return true;
             }
         }
