@@ -897,8 +897,7 @@ namespace PmxViewForm
                 // 0番
                 if (v.Weight[0].Bone == m_boneIndex)
                 {
-                    // Weight is added to the current value. A newly claimed slot starts from the
-                    // previous bone's value, not from 0.
+                    // Weight is added to the current value. A newly claimed slot starts from 0.
                     v.Weight[0].Value += wt;
                     v.Weight[0].Value = (v.Weight[0].Value < 0) ? 0 : v.Weight[0].Value;
                     v.Weight[0].Value = (v.Weight[0].Value > 1) ? 1 : v.Weight[0].Value;
@@ -945,11 +944,14 @@ namespace PmxViewForm
                         ci = 0;
                     }
                     
+                    // 減算モードでは新しいボーンを追加しない
+                    if (wt <= 0) { continue; }
+
                     // ウェイト設定
                     if (ci == 0)
                     {
                         v.Weight[0].Bone = m_boneIndex;
-                        v.Weight[0].Value += wt;
+                        v.Weight[0].Value = wt;
                         v.Weight[0].Value = (v.Weight[0].Value < 0) ? 0 : v.Weight[0].Value;
                         v.Weight[0].Value = (v.Weight[0].Value > 1) ? 1 : v.Weight[0].Value;
 
@@ -962,7 +964,7 @@ namespace PmxViewForm
                     else if (ci == 1)
                     {
                         v.Weight[1].Bone = m_boneIndex;
-                        v.Weight[1].Value += wt;
+                        v.Weight[1].Value = wt;
                         v.Weight[1].Value = (v.Weight[1].Value < 0) ? 0 : v.Weight[1].Value;
                         v.Weight[1].Value = (v.Weight[1].Value > 1) ? 1 : v.Weight[1].Value;
 
@@ -1137,9 +1139,9 @@ namespace PmxViewForm
             Vector2 p0 = new Vector2(ps0.X, ps0.Y);
             Vector2 p1 = new Vector2(ps1.X, ps1.Y);
             Vector2 line = p1 - p0;
-            // A zero-length drag makes length 0, and the float division then gives infinity or NaN
-            // for dCoef. Unlike SetMapping_Blend, there is no early return for this.
+            // A zero-length drag has no direction, so like SetMapping_Blend it returns early.
             float length = line.Length();
+            if (length == 0) { return null; }
             line.Normalize();
             
             // Weight changes linearly along the drag. Example: w0 1, w1 0 and length 100 give
