@@ -120,7 +120,9 @@ namespace CommonLib.Common
 			//ティック初期化
 			m_nextTick = now;
 			m_runFlag.IsLock = true;
-			m_frameProc = new MethodInvoker(FrameProc);
+			// A loop of an earlier run that has not yet ended sees another number and stops.
+			int runId = ++m_runId;
+			m_frameProc = new MethodInvoker(() => FrameProc(runId));
 			// FrameProc runs on a pool thread, so Tick and TickSkip are raised off the calling
 			// thread.
 			m_result = m_frameProc.BeginInvoke(null, null);
@@ -152,17 +154,19 @@ namespace CommonLib.Common
 			public bool IsLock = false;
 		}
 		private LockKey m_runFlag;
+		//最新のRunの番号
+		private int m_runId = 0;
 
 		/// <summary>
         /// 処理本体
         /// </summary>
-        private void FrameProc()
+        private void FrameProc(int runId)
         {
 			try
 			{
-				// Read on every pass; clearing it in Stop ends the loop after the current
-				// iteration.
-				while (m_runFlag.IsLock == true)
+				// Read on every pass; clearing it in Stop, or a later Run, ends the loop after
+				// the current iteration.
+				while (m_runFlag.IsLock == true && runId == m_runId)
 				{
 					uint curTick = 0;
 					bool lockObj = false;
