@@ -165,6 +165,7 @@ namespace PEPlugin.Pmd
                 }
 
                 var k3 = (IPEIK)(k2);
+                linkCount = k3.Links.Count;
                 var plk = (k as PmxLib.PmxIK);
                 // Reusing existing link entries when counts agree keeps their other settings;
                 // otherwise the list is replaced with fresh entries.
