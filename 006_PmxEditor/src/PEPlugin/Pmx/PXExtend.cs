@@ -705,6 +705,8 @@ namespace PEPlugin.Pmx
 		{
 			this.Body = ac.Body;
 			this.Vertex = ac.Vertex;
+			(this as IPXSoftBodyAnchor).Body = (ac as IPXSoftBodyAnchor).Body;
+			(this as IPXSoftBodyAnchor).Vertex = (ac as IPXSoftBodyAnchor).Vertex;
 		}
 
 		/// <summary>
