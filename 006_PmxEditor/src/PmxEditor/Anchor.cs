@@ -328,7 +328,7 @@ namespace PmxEditor
                     {
                         foreach(int j in matToVxTable[i].Keys)
                         {
-                            maskMatVxTable.Add(j, 0);
+                            maskMatVxTable[j] = 0;
                         }
                     }
                 }
@@ -344,7 +344,7 @@ namespace PmxEditor
                     {
                         foreach (int j in matToVxTable[i].Keys)
                         {
-                            exceptMatVxTable.Add(j, 0);
+                            exceptMatVxTable[j] = 0;
                         }
                     }
                 }
