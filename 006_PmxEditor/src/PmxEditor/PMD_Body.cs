@@ -215,6 +215,7 @@ namespace PmxEditor
             BoxType = body.BoxType;
             BoxSize = body.BoxSize;
             Position = body.Position;
+            PositionFromBone = body.PositionFromBone;
             Rotation = body.Rotation;
             Mass = body.Mass;
             PositionDamping = body.PositionDamping;
