@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using SlimDX;
@@ -67,14 +68,14 @@ namespace PmxEditor
                         angle.Low = new Vector3();
                         angle.High = new Vector3();
                         // A value that fails to parse leaves its component at 0, because TryParse
-                        // writes 0 on failure. Parsing uses the current culture, so the decimal
-                        // separator depends on locale.
-                        float.TryParse(args[1], out angle.Low.X);
-                        float.TryParse(args[2], out angle.High.X);
-                        float.TryParse(args[3], out angle.Low.Y);
-                        float.TryParse(args[4], out angle.High.Y);
-                        float.TryParse(args[5], out angle.Low.Z);
-                        float.TryParse(args[6], out angle.High.Z);
+                        // writes 0 on failure. Parsing uses the invariant culture, so the decimal
+                        // separator is always '.'.
+                        float.TryParse(args[1], NumberStyles.Float, CultureInfo.InvariantCulture, out angle.Low.X);
+                        float.TryParse(args[2], NumberStyles.Float, CultureInfo.InvariantCulture, out angle.High.X);
+                        float.TryParse(args[3], NumberStyles.Float, CultureInfo.InvariantCulture, out angle.Low.Y);
+                        float.TryParse(args[4], NumberStyles.Float, CultureInfo.InvariantCulture, out angle.High.Y);
+                        float.TryParse(args[5], NumberStyles.Float, CultureInfo.InvariantCulture, out angle.Low.Z);
+                        float.TryParse(args[6], NumberStyles.Float, CultureInfo.InvariantCulture, out angle.High.Z);
 
                         // The file holds degrees, and the stored value is in radians. For example,
                         // 90 becomes about 1.5708.
