@@ -430,6 +430,24 @@ namespace PmxEditor.Tests
         }
 
         [Fact]
+        public void MaterialCopiedAsTextUnderACommaLocale_PastesBackItsValues()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            using (new Locks())
+            {
+                try
+                {
+                    // CMenuItem_Material_Copy / _Paste: ToText, then FromText onto the target.
+                    System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                    var src = new PmxMaterial { Diffuse = new Color4(1, 0.25f, 0.5f, 0.75f), Power = 2.5f, EdgeSize = 1.5f };
+                    var m = PmxMaterialText.FromText(new PmxMaterial(), PmxMaterialText.ToText(src));
+                    Assert.Equal(new[] { 0.25f, 0.5f, 0.75f, 2.5f, 1.5f }, new[] { m.Diffuse.Red, m.Diffuse.Green, m.Diffuse.Blue, m.Power, m.EdgeSize });
+                }
+                finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+            }
+        }
+
+        [Fact]
         public void EditMorphOffsetAndFramePages()
         {
             using (new Locks())

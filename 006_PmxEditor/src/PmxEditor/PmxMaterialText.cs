@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -30,15 +31,15 @@ namespace PmxEditor
         //色要素を文字として転送 (RGB)
         private static string ToText(Color3 col)
         {
-            // Writes floats in the current culture; where the decimal separator is a comma, the
-            // numbers blend into the field separators and do not read back.
-            return string.Join(",", new float[] { col.Red, col.Green, col.Blue });
+            // Writes floats in the invariant culture so the decimal separator never clashes with
+            // the field separators.
+            return string.Join(",", new float[] { col.Red, col.Green, col.Blue }.Select(v => v.ToString(CultureInfo.InvariantCulture)));
         }
 
         //色要素を文字として転送 (RGBA)
         private static string ToText(Color4 col)
         {
-            return string.Join(",", new float[] { col.Red, col.Green, col.Blue, col.Alpha });
+            return string.Join(",", new float[] { col.Red, col.Green, col.Blue, col.Alpha }.Select(v => v.ToString(CultureInfo.InvariantCulture)));
         }
 
         //文字列から色要素へ (RGB)
@@ -50,9 +51,9 @@ namespace PmxEditor
             {
                 // Missing parts throw IndexOutOfRange, which the catch swallows, so parts before
                 // the gap are kept and the rest stay 0. For example "0.5,1" gives (0.5,1,0).
-                float.TryParse(vs[0], out col.Red);
-                float.TryParse(vs[1], out col.Green);
-                float.TryParse(vs[2], out col.Blue);
+                float.TryParse(vs[0], NumberStyles.Float, CultureInfo.InvariantCulture, out col.Red);
+                float.TryParse(vs[1], NumberStyles.Float, CultureInfo.InvariantCulture, out col.Green);
+                float.TryParse(vs[2], NumberStyles.Float, CultureInfo.InvariantCulture, out col.Blue);
             }
             catch
             {
@@ -70,10 +71,10 @@ namespace PmxEditor
             string[] vs = s.Split(',');
             try
             {
-                float.TryParse(vs[0], out col.Red);
-                float.TryParse(vs[1], out col.Green);
-                float.TryParse(vs[2], out col.Blue);
-                float.TryParse(vs[3], out col.Alpha);
+                float.TryParse(vs[0], NumberStyles.Float, CultureInfo.InvariantCulture, out col.Red);
+                float.TryParse(vs[1], NumberStyles.Float, CultureInfo.InvariantCulture, out col.Green);
+                float.TryParse(vs[2], NumberStyles.Float, CultureInfo.InvariantCulture, out col.Blue);
+                float.TryParse(vs[3], NumberStyles.Float, CultureInfo.InvariantCulture, out col.Alpha);
             }
             catch
             {
@@ -164,7 +165,7 @@ namespace PmxEditor
                 case MaterialType.Specular:
                     // Power is written as a fourth value so FromText can read it back through
                     // ToCol4 as alpha.
-                    s = Specular + " " + ToText(m.Specular) + "," + m.Power.ToString();
+                    s = Specular + " " + ToText(m.Specular) + "," + m.Power.ToString(CultureInfo.InvariantCulture);
                     break;
                 case MaterialType.Ambient:
                     s = Ambient + " " + ToText(m.Ambient);
@@ -187,7 +188,7 @@ namespace PmxEditor
                     // them only when exactly six are present.
                     s = Edge + " "
                         + (m.GetFlag(PmxMaterial.MaterialFlags.DrawEdge) ? "1" : "0") + ","
-                        + m.EdgeSize.ToString() + "," + ToText(m.EdgeColor);
+                        + m.EdgeSize.ToString(CultureInfo.InvariantCulture) + "," + ToText(m.EdgeColor);
                     break;
                 case MaterialType.Texture:
                     s = Texture + " \"" + m.Tex + "\"";
@@ -339,11 +340,11 @@ namespace PmxEditor
                 if (vs.Length == 6)
                 {
                     m.SetFlag(PmxMaterial.MaterialFlags.DrawEdge, vs[0].Trim() == "1");
-                    float.TryParse(vs[1].Trim(), out m.EdgeSize);
-                    float.TryParse(vs[2].Trim(), out m.EdgeColor.Red);
-                    float.TryParse(vs[3].Trim(), out m.EdgeColor.Green);
-                    float.TryParse(vs[4].Trim(), out m.EdgeColor.Blue);
-                    float.TryParse(vs[5].Trim(), out m.EdgeColor.Alpha);
+                    float.TryParse(vs[1].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out m.EdgeSize);
+                    float.TryParse(vs[2].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out m.EdgeColor.Red);
+                    float.TryParse(vs[3].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out m.EdgeColor.Green);
+                    float.TryParse(vs[4].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out m.EdgeColor.Blue);
+                    float.TryParse(vs[5].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out m.EdgeColor.Alpha);
                 }
             }
 
