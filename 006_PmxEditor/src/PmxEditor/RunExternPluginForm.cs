@@ -30,9 +30,8 @@ namespace PmxEditor
         public PEPlugin.Info.PluginInfo<PEPlugin.IPEPlugin> [] Plugins { get; private set; }
         public CPluginInfo[] CPlugins { get; private set; }
         /// <summary>
-        /// Selects which array cmbPlugins indexes into. The combo index is used directly as an
-        /// array index, which assumes every module in that array was non-null when the list was
-        /// built.
+        /// Selects which array cmbPlugins indexes into. The combo index counts only the entries
+        /// of that array whose module was non-null when the list was built.
         /// </summary>
         public bool IsCPlugin { get; private set; }
 
@@ -290,7 +289,14 @@ namespace PmxEditor
                     if (Plugins == null || Plugins.Length <= 0)
                         return;
 
-                    PEPlugin.IPEPlugin plugin = Plugins[index].Module;
+                    int pos = 0;
+                    for (int n = index; pos < Plugins.Length; pos++)
+                        if (Plugins[pos].Module != null && n-- == 0)
+                            break;
+                    if (pos >= Plugins.Length)
+                        return;
+
+                    PEPlugin.IPEPlugin plugin = Plugins[pos].Module;
                     if (plugin == null)
                         return;
 
@@ -314,7 +320,13 @@ namespace PmxEditor
                 {
                     if (CPlugins == null || CPlugins.Length <= 0)
                         return;
-                    CPluginInfo plugin = CPlugins[index];
+                    int pos = 0;
+                    for (int n = index; pos < CPlugins.Length; pos++)
+                        if (CPlugins[pos].Module != null && n-- == 0)
+                            break;
+                    if (pos >= CPlugins.Length)
+                        return;
+                    CPluginInfo plugin = CPlugins[pos];
                     if (plugin == null)
                         return;
 
