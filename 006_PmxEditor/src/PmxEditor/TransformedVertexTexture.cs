@@ -42,7 +42,7 @@ namespace PmxEditor
             var d = this.Manager.Direct3DDevice;
 
             m_efPN = DataTextureDual.Float4x2v.GetEffect(d);
-            m_efUVA = DataTextureDual.Float4x2v.GetEffect(d);
+            m_efUVA = DataTextureQuad.Float4x4v.GetEffect(d);
             // Effects are registered so the manager can restore them after a device reset. Dispose
             // removes them again before disposing.
             this.Manager.RestoreManager.AppendEffect(m_efPN);
