@@ -87,11 +87,14 @@ namespace PmxEditor
 
         private Pose GetPose(int frameIndex, bool posFlag, bool qFlag)
         {
-            // An empty list gives ~0 from the search, and the ipos >= keyCount branch then reads
-            // index -1 and throws.
+            // An empty list returns the zero translation and identity rotation.
             Pose p = new Pose(Vector3.Zero, Quaternion.Identity);
 
             int keyCount = this.m_keyList.Count;
+            if (keyCount == 0)
+            {
+                return p;
+            }
             int ix = this.FindFrameIndex(frameIndex);
             if (ix >= 0)
             {
