@@ -323,5 +323,33 @@ namespace PmxEditor.Tests
                 }
             }
         }
+
+        [Fact]
+        public void MotionList_AfterAMoveToTheTop_AddingAListedFileAgainPlaysThatFile()
+        {
+            using (new Locks())
+            using (VmdListView list = new VmdListView())
+            {
+                string a = TempPath(".vmd"), b = TempPath(".vmd");
+                try
+                {
+                    MakeMotion().ToFile(a);
+                    MakeMotion().ToFile(b);
+                    string ran = null;
+                    list.Run += (sender, e) => ran = e.Info.VmdPath;
+                    list.AddVmd(a, false);
+                    list.AddVmd(b, false);
+                    ((ListBox)Member(list, "lstVmd")).SelectedIndex = list.VmdCount - 1;
+                    Click(Member(list, "MenuItem_MoveTop"));
+                    list.AddVmd(a);
+                    Assert.Equal(a, ran);
+                }
+                finally
+                {
+                    File.Delete(a);
+                    File.Delete(b);
+                }
+            }
+        }
     }
 }

@@ -302,6 +302,14 @@ namespace PmxViewForm
       }
       return infoList.Count - 1;
     }
+    // パステーブルをリストの並びに合わせて作り直す
+    void RebuildPathTable()
+    {
+      m_pathTable.Clear();
+      for (int i = 0; i < m_infoList.Count; i++) {
+        m_pathTable[m_infoList[i].VmdPath] = i;
+      }
+    }
     #endregion
     #region リストボックスイベント
     /// <summary>
@@ -494,6 +502,7 @@ namespace PmxViewForm
         VmdInfo info = m_infoList[index];
         m_infoList.RemoveAt(index);
         m_infoList.Insert(index - 1, info);
+        RebuildPathTable();
         InitializeListBox(false);
         lstVmd.SelectedIndex = index - 1;
       }
@@ -516,6 +525,7 @@ namespace PmxViewForm
         VmdInfo info = m_infoList[index];
         m_infoList.RemoveAt(index);
         m_infoList.Insert(index + 1, info);
+        RebuildPathTable();
         InitializeListBox(false);
         lstVmd.SelectedIndex = index + 1;
       }
@@ -537,6 +547,7 @@ namespace PmxViewForm
         VmdInfo info = m_infoList[index];
         m_infoList.RemoveAt(index);
         m_infoList.Insert(0, info);
+        RebuildPathTable();
         InitializeListBox(false);
         lstVmd.SelectedIndex = 0;
       }
@@ -558,6 +569,7 @@ namespace PmxViewForm
         // Dropping the path from the table lets the same file be added again later.
         m_pathTable.Remove(m_infoList[index].VmdPath);
         m_infoList.RemoveAt(index);
+        RebuildPathTable();
         InitializeListBox(false);
         // Selects the row that moved into the removed slot, or else the new last row. Removing row
         // 4 of 5 selects row 3. An empty list gives -1, which clears the selection.
