@@ -754,13 +754,12 @@ namespace SDXLib
                 }
                 if (WheelAreaFlag)
                 {
-                    // This assumes sender is a Form, because the wheel handler is hooked to a
-                    // form. Both the area origin and the cursor are converted to screen
-                    // coordinates, so they can be compared.
-                    Form form = sender as Form;
-                    Point pos = form.PointToScreen(renderArea.Location);
+                    // The area origin is converted through its parent, and the cursor through the
+                    // sending control, to screen coordinates, so they can be compared.
+                    Control form = sender as Control;
+                    Point pos = renderArea.Parent != null ? renderArea.Parent.PointToScreen(renderArea.Location) : renderArea.Location;
                     var rect = new Rectangle(pos, renderArea.Size);
-                    if (!rect.Contains(form.PointToScreen(e.Location)))
+                    if (!rect.Contains(form != null ? form.PointToScreen(e.Location) : Control.MousePosition))
                     {
                         return;
                     }
