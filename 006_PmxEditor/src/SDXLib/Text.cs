@@ -70,9 +70,9 @@ namespace SDXLib
             }
             Font = new SlimDX.Direct3D9.Font(d3d, f);
             m_d3d = d3d;
-            // The size stored here is the font's Height in pixels, not the point size that was
-            // passed in. For that reason, reading Size and writing it back can change the font.
-            m_size = f.Height;
+            // The size stored here is the font's size in points, rounded to a whole number, so
+            // reading Size and writing it back keeps the same font size.
+            m_size = (int)Math.Round(f.SizeInPoints);
             m_fontName = f.FontFamily.Name;
         }
         public void CreateFont(Device d3d, string fontName, int fontSize)
