@@ -191,12 +191,12 @@ namespace PmxLib
             : base(k)
         {
             Value = k.Value;
-            // The clone shares the curve objects with the source, so clearing or reading into one
-            // key changes the other's curves.
-            BP_X = k.BP_X;
-            BP_Y = k.BP_Y;
-            BP_Z = k.BP_Z;
-            BP_W = k.BP_W;
+            // The clone holds its own copies of the curve objects, so the two keys stay
+            // independent.
+            BP_X = (k.BP_X as VmxBezierPoint).Clone();
+            BP_Y = (k.BP_Y as VmxBezierPoint).Clone();
+            BP_Z = (k.BP_Z as VmxBezierPoint).Clone();
+            BP_W = (k.BP_W as VmxBezierPoint).Clone();
         }
         //------------------
         //初期化
@@ -211,7 +211,7 @@ namespace PmxLib
         //バッファを読み込んで（されて）値を初期化
         public override void ReadBuffer(Stream s, IVmxKeyDescription d)
         {
-            // Clear resets Value and the shared curve objects before reading.
+            // Clear resets Value and the curve objects before reading.
             Clear();
             var kd = d as IVmxMaterialDescription;
             if (kd == null)
