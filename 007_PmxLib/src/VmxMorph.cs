@@ -22,7 +22,7 @@ namespace PmxLib
         public VmxMorphDescription()
             : base()
         {
-            KeyName = SystemKeyName(VmxSystemKeyType.Bone);
+            KeyName = SystemKeyName(VmxSystemKeyType.Morph);
             KeyType = VmxSystemKeyType.Morph;
             Clear();
         }
