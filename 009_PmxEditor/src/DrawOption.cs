@@ -417,6 +417,11 @@ namespace PmxEditor
 
 			try
 			{
+				int count = m_lineManager.Count;
+				for (int i = 0; i < count; i++)
+				{
+					m_lineManager[i].WorldTransform = m_initilaizeWorld[i] * m_transform[i];
+				}
 				m_lineManager.Draw(sender, e);
 			}
 			catch (Exception) { }
