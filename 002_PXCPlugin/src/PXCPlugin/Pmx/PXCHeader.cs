@@ -244,9 +244,8 @@ namespace PXCPlugin.Pmx
     }
 
     /// <summary>
-    /// Material properties plus the faces drawn with it. Scalars, strings and vectors are assigned
-    /// straight across in the copy constructor. Unlike PXCVertex, vector members are not cloned, so
-    /// a copied material shares those vector objects with the source.
+    /// Material properties plus the faces drawn with it. Scalars and strings are assigned straight
+    /// across in the copy constructor, and vector members are cloned as in PXCVertex.
     /// </summary>
     internal sealed class PXCMaterial : PEPlugin.Pmx.IPXMaterial, System.ICloneable
     {
@@ -262,9 +261,9 @@ namespace PXCPlugin.Pmx
         {
             ((IPXMaterial)this).Name = ((IPXMaterial)m).Name;
             ((IPXMaterial)this).NameE = ((IPXMaterial)m).NameE;
-            ((IPXMaterial)this).Diffuse = ((IPXMaterial)m).Diffuse;
-            ((IPXMaterial)this).Specular = ((IPXMaterial)m).Specular;
-            ((IPXMaterial)this).Ambient = ((IPXMaterial)m).Ambient;
+            ((IPXMaterial)this).Diffuse = ((IPXMaterial)m).Diffuse.Clone();
+            ((IPXMaterial)this).Specular = ((IPXMaterial)m).Specular.Clone();
+            ((IPXMaterial)this).Ambient = ((IPXMaterial)m).Ambient.Clone();
             ((IPXMaterial)this).Power = ((IPXMaterial)m).Power;
             ((IPXMaterial)this).BothDraw = ((IPXMaterial)m).BothDraw;
             ((IPXMaterial)this).Shadow = ((IPXMaterial)m).Shadow;
@@ -274,7 +273,7 @@ namespace PXCPlugin.Pmx
             ((IPXMaterial)this).PrimitiveType = ((IPXMaterial)m).PrimitiveType;
             ((IPXMaterial)this).Edge = ((IPXMaterial)m).Edge;
             ((IPXMaterial)this).EdgeSize = ((IPXMaterial)m).EdgeSize;
-            ((IPXMaterial)this).EdgeColor = ((IPXMaterial)m).EdgeColor;
+            ((IPXMaterial)this).EdgeColor = ((IPXMaterial)m).EdgeColor.Clone();
             ((IPXMaterial)this).Tex = ((IPXMaterial)m).Tex;
             ((IPXMaterial)this).Sphere = ((IPXMaterial)m).Sphere;
             ((IPXMaterial)this).SphereMode = ((IPXMaterial)m).SphereMode;
