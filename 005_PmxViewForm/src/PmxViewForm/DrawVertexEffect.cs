@@ -2475,7 +2475,12 @@ namespace PmxViewForm
             try
             {
                 DataRectangle data = rb.TargetTex.LockRectangle(0, rect, LockFlags.None);
-                var v4s = data.Data.ReadRange<Vector4>(rect.Width * rect.Height);
+                var v4s = new Vector4[rect.Width * rect.Height];
+                for (int y = 0; y < rect.Height; y++)
+                {
+                    data.Data.Position = (long)y * data.Pitch;
+                    data.Data.ReadRange<Vector4>(v4s, y * rect.Width, rect.Width);
+                }
                 foreach (var v in v4s)
                 {
                     // Stored indices are offset by one, so background pixels cleared to zero
