@@ -1094,7 +1094,7 @@ namespace PmxViewForm
                 // moved: a forced request, an empty cache, a new world-view-projection matrix, a
                 // new viewport, or a different count of visible vertices. Otherwise the cached
                 // array is reused as it stands.
-                if (ForceUpdate || VertexPosition.Length <= 0 || wvp != PreMatrix[0] || vp != PreViewport[0] || PreVertexPosCount != visibleCount)
+                if (TakeForceUpdate(4) || VertexPosition.Length <= 0 || wvp != PreMatrix[0] || vp != PreViewport[0] || PreVertexPosCount != visibleCount)
                 {
                     VertexPosition = m_drawVertex.GetVertexPositions(true);
                     
@@ -1104,8 +1104,8 @@ namespace PmxViewForm
                     // compares against VisibleCount. If the two ever differ, the cache is rebuilt
                     // on every call.
                     PreVertexPosCount = VertexPosition.Length;
-                    // ForceUpdate is a one-shot request. It is cleared only after a rebuild, so
-                    // setting it from outside triggers exactly one recomputation.
+                    // ForceUpdate is a one-shot request for each Create method: TakeForceUpdate
+                    // keeps it pending per slot, so the other methods still see it once.
                     ForceUpdate = false;
                 }
             }
