@@ -561,28 +561,33 @@ namespace PmxViewForm
                     var l = this.m_manager.GetLightColor();
                     this.m_manager.SetLightColor(new SlimDX.Color4(System.Drawing.Color.Black));
                     
-                    
-                    int n = SolidObject.Length;
-                    for (int i = 0; i < n; ++i)
+                    try
                     {
-                        if (this.Visible[i])
+                        int n = SolidObject.Length;
+                        for (int i = 0; i < n; ++i)
                         {
-                            this.SolidObject[i].Draw(this, e);
-                            if (m_axis[i]!=null && m_axis[i].Enable)
+                            if (this.Visible[i])
                             {
-                                // Axes are drawn in the body's world matrix and the previous world
-                                // transform is restored at once for the next solid.
-                                m_manager.Direct3DDevice.SetTransform(TransformState.World, this.m_initilaizeWorld[i]);
-                                m_axis[i].DrawModel();
-                                m_manager.Direct3DDevice.SetTransform(TransformState.World, currentWorld);
+                                this.SolidObject[i].Draw(this, e);
+                                if (m_axis[i]!=null && m_axis[i].Enable)
+                                {
+                                    // Axes are drawn in the body's world matrix and the previous world
+                                    // transform is restored at once for the next solid.
+                                    m_manager.Direct3DDevice.SetTransform(TransformState.World, this.m_initilaizeWorld[i]);
+                                    m_axis[i].DrawModel();
+                                    m_manager.Direct3DDevice.SetTransform(TransformState.World, currentWorld);
+                                }
                             }
                         }
                     }
-                    m_manager.Direct3DDevice.SetTransform(TransformState.World, currentWorld);
+                    finally
+                    {
+                        m_manager.Direct3DDevice.SetTransform(TransformState.World, currentWorld);
 
-                    this.m_manager.ZBufferEnable = z;
-                    this.m_manager.Ambient = amb;
-                    this.m_manager.SetLightColor(l);
+                        this.m_manager.ZBufferEnable = z;
+                        this.m_manager.Ambient = amb;
+                        this.m_manager.SetLightColor(l);
+                    }
                 }
 
                 if (this.Enable)
