@@ -767,16 +767,22 @@ namespace PmxViewForm
                 Color4 light = m_manager.GetLightColor();
                 m_manager.SetLightColor( new Color4( Color.Black ) );
                 int acount = SolidObject.Length;
-                for ( int i = 0; i < acount; i++ )
+                try
                 {
-                    // Relies on Visible and SolidObject having the same length, which Initialize
-                    // ensures.
-                    if ( Visible[i] ) SolidObject[i].Draw( this, e );
+                    for ( int i = 0; i < acount; i++ )
+                    {
+                        // Relies on Visible and SolidObject having the same length, which Initialize
+                        // ensures.
+                        if ( Visible[i] ) SolidObject[i].Draw( this, e );
+                    }
                 }
-                m_manager.Direct3DDevice.SetTransform( TransformState.World, world );
-                m_manager.ZBufferEnable = zEnable;
-                m_manager.Ambient = ambient;
-                m_manager.SetLightColor( light );
+                finally
+                {
+                    m_manager.Direct3DDevice.SetTransform( TransformState.World, world );
+                    m_manager.ZBufferEnable = zEnable;
+                    m_manager.Ambient = ambient;
+                    m_manager.SetLightColor( light );
+                }
 
                 acount = Visible.Length;
                 for ( int i = 0; i < acount; i++ )
