@@ -1309,7 +1309,7 @@ namespace PmxViewForm
                     var p = ps[i];
                     txt.AppendLine("\"" + p.MorphName + "\"");
                     txt.AppendLine(
-                          p.MorphValueA.ToString() + "," + p.MorphValueB.ToString()
+                          p.MorphValueA.ToString(CultureInfo.InvariantCulture) + "," + p.MorphValueB.ToString(CultureInfo.InvariantCulture)
                         );
                 }
 
@@ -1350,8 +1350,8 @@ namespace PmxViewForm
                     try
                     {
                         int st2 = 0;
-                        float.TryParse(values[st2++], out p.MorphValueA);
-                        float.TryParse(values[st2++], out p.MorphValueB);
+                        float.TryParse(values[st2++], NumberStyles.Float, CultureInfo.InvariantCulture, out p.MorphValueA);
+                        float.TryParse(values[st2++], NumberStyles.Float, CultureInfo.InvariantCulture, out p.MorphValueB);
                     }
                     catch { }
                     ps.Add(p);
