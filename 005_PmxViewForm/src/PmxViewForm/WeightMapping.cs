@@ -1073,11 +1073,14 @@ namespace PmxViewForm
                         ci = 0;
                     }
                     
+                    // 減算モードでは新しいボーンを追加しない
+                    if (wt <= 0) { continue; }
+
                     // ウェイト設定
                     if (ci == 0)
                     {
                         v.Weight[0].Bone = m_boneIndex;
-                        v.Weight[0].Value += wt;
+                        v.Weight[0].Value = wt;
                         v.Weight[0].Value = (v.Weight[0].Value < 0) ? 0 : v.Weight[0].Value;
                         v.Weight[0].Value = (v.Weight[0].Value > 1) ? 1 : v.Weight[0].Value;
 
@@ -1090,7 +1093,7 @@ namespace PmxViewForm
                     else if (ci == 1)
                     {
                         v.Weight[1].Bone = m_boneIndex;
-                        v.Weight[1].Value += wt;
+                        v.Weight[1].Value = wt;
                         v.Weight[1].Value = (v.Weight[1].Value < 0) ? 0 : v.Weight[1].Value;
                         v.Weight[1].Value = (v.Weight[1].Value > 1) ? 1 : v.Weight[1].Value;
 
