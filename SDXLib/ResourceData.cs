@@ -36,7 +36,7 @@ namespace SDXLib
 namespace PmxEditorLib.Properties
 {
     /// <summary>
-    /// 描画用のエフェクト（006_PmxEditor/src/SDXLib/Resources）
+    /// 描画用のエフェクト（SDXLib/Resources）
     /// </summary>
     internal partial class Resources
     {
@@ -54,7 +54,7 @@ namespace PmxEditorLib.Properties
 namespace PmxEditor.Properties
 {
     /// <summary>
-    /// 補助表示（剛体・アンカー・操作ハンドル）の形状モデル（006_PmxEditor/src/SDXLib/Resources）
+    /// 補助表示（剛体・アンカー・操作ハンドル）の形状モデル（SDXLib/Resources）
     /// </summary>
     internal partial class Resources
     {
