@@ -28,7 +28,7 @@ namespace PmxEditor.Tests
     public class PluginTests
     {
         /// <summary>
-        /// What PmxForm does for Connector.Pmx (PmxForm.5.cs): the add-on gets a PXPmx over a copy of
+        /// What PmxForm does for Connector.Pmx (PmxForm.Plugins.cs): the add-on gets a PXPmx over a copy of
         /// the editor's model, and Update converts it back to index form and copies it into the
         /// editor's PmxS (the form refills its lists in place; whole-model updates only here).
         /// </summary>
