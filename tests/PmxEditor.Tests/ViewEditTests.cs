@@ -171,7 +171,7 @@ namespace PmxEditor.Tests
                     Assert.Equal(new[] { 1, 2, 3, 3, 0, 1 }, pmx.FaceList.ToArray());
 
                     // face (3,0,1) goes to a new material with its own copies of the shared vertices 1 and 3
-                    // (the view's redraw of the larger model is issue 14's item 1, not asked here)
+                    // (the view's redraw of the larger model is not checked here)
                     draw.SetSelectedIndices(PMXDraw.SelectObjectType.Face, new[] { 3 });
                     Run(view, "MenuItem_SelectFace_Truncate_SeparateVertex");
                     Assert.Equal(3, pmx.MaterialList.Count);
