@@ -12,9 +12,7 @@ namespace PmxPhysicsClass {
             return iRet;
         }
         unsafe public int AddJoint(int bodyA,int bodyB) {
-            int iRet;
-            iRet = m_call->addJoint(bodyA,bodyB);
-            return iRet;
+            return m_call->addJoint(bodyA,bodyB);
         }
         unsafe public float[] GetBodyMatrix(int x) {
             return GetMatrixBuffer(m_call->getBodyMatrix(x));

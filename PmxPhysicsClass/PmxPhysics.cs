@@ -59,18 +59,14 @@ namespace PmxPhysicsClass {
             return;
         }
         unsafe public float GetFps() {
-            float dRet;
-            dRet = (float)m_call->getFps();
-            return dRet;
+            return (float)m_call->getFps();
         }
         unsafe public void SetFps(float fps) {
             m_call->SetFps((float)fps);
             return;
         }
         unsafe public bool Step(int frame) {
-            bool boolRet;
-            boolRet = m_call->step(frame);
-            return boolRet;
+            return m_call->step(frame);
         }
         unsafe public void SetData1C(int x,bool f) {
             m_call->SetData1C(x,f);
