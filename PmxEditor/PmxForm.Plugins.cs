@@ -259,8 +259,7 @@ namespace PmxEditor
             PmxS pmx = new PmxS(m_pmx);
             lock (pmx)
             {
-                PXPmx ppmx = new PXPmx(pmx);
-                return ppmx;
+                return new PXPmx(pmx);
             }
         }
 
@@ -597,8 +596,7 @@ namespace PmxEditor
         {
             lock (m_pmx)
             {
-                PEPmd pmd = new PEPmd(m_pmx);
-                return pmd;
+                return new PEPmd(m_pmx);
             }
         }
 
