@@ -247,8 +247,7 @@ namespace PmxViewForm
             Vector3 posA = Vector3.TransformCoordinate(m_stCrossPos, m_stWVP);
             Vector3 posV = Vector3.TransformCoordinate(new Vector3(pos.X, pos.Y, 0), m_stIVP);
             posV.Z = posA.Z;
-            Vector3 posRet = Vector3.TransformCoordinate(posV, m_stIWVP);
-            return posRet;
+            return Vector3.TransformCoordinate(posV, m_stIWVP);
 
         }
 
