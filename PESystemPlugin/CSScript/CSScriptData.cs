@@ -118,10 +118,7 @@ namespace PESystemPlugin.CSScript {
             // to what the serializer reads.
             XmlNodeReader reader = new XmlNodeReader(doc.DocumentElement);
 
-            CSScriptData data = null;
-            data = (CSScriptData)s.Deserialize(reader);
-
-            return data;
+            return (CSScriptData)s.Deserialize(reader);
         }
     }
 }
