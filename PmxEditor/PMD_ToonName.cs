@@ -24,8 +24,8 @@ namespace PmxEditor
         public static Dictionary<string, int> GetDefaultToonTable()
         {
             // Maps each default name back to its zero-based index; Add throws if a name repeats.
-            var toons = new Dictionary<string, int>(10);
-            for (int t = 0; t < 10; t++)
+            var toons = new Dictionary<string, int>(MMD_Pmd.ToonCount);
+            for (int t = 0; t < MMD_Pmd.ToonCount; t++)
             {
                 toons.Add(GetDefaultToonName(t), t);
 
