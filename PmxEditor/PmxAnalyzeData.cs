@@ -385,7 +385,7 @@ namespace PmxEditor
 
 
             // 基本情報
-            BadUVACount = pmxref.Header.ElementFormat.UVACount < 0 || 4 < pmxref.Header.ElementFormat.UVACount;
+            BadUVACount = pmxref.Header.ElementFormat.UVACount < 0 || PmxVertex.MaxUVACount < pmxref.Header.ElementFormat.UVACount;
             ModelNameEmpty = string.IsNullOrEmpty(pmxref.ModelInfo.ModelName);
             CommentEmpty = string.IsNullOrEmpty(pmxref.ModelInfo.Comment);
             // Only the number of vertices with bad normals is kept here, not which vertices they
