@@ -266,7 +266,7 @@ namespace PmxViewForm
             private static PmxS CreateVertexColorModel(PmxS org)
             {
                 PmxS pmx = new PmxS();
-                pmx.Header.ElementFormat.UVACount = 4;
+                pmx.Header.ElementFormat.UVACount = PmxVertex.MaxUVACount;
 
                 int cur = 0;
                 foreach (var mat in org.MaterialList)
