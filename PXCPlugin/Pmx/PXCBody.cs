@@ -63,7 +63,7 @@ namespace PXCPlugin.Pmx
             ((IPXBody)this).RotationDamping = 0.5f;
             ((IPXBody)this).Restitution = 0;
             ((IPXBody)this).Friction = 0.5f;
-            this.PXPassGroup = new bool[16];
+            this.PXPassGroup = new bool[PmxLib.PmxBodyPassGroup.GroupCount];
         }
 
         #region IPXBody メンバ

@@ -123,7 +123,7 @@ namespace PXCPlugin.Pmx
 
             // One flag per collision group, so the array length is 16; callers index it directly
             // and it is never resized here.
-            PXPassGroup = new bool[16];
+            PXPassGroup = new bool[PmxBodyPassGroup.GroupCount];
             PXAnchors = new List<IPXSoftBodyAnchor>();
             PXPins = new List<IPXVertex>();
         }
