@@ -384,7 +384,7 @@ namespace PmxEditor
             if (IsVectorItem(item, PmxEditItem.Body_BoxSize, 3, out c)) { dst.BoxSize = CopyComp(dst.BoxSize, src.BoxSize, c); return; }
             if (IsVectorItem(item, PmxEditItem.Body_Position, 3, out c)) { dst.Position = CopyComp(dst.Position, src.Position, c); return; }
             if (IsVectorItem(item, PmxEditItem.Body_Rotation, 3, out c)) { dst.Rotation = CopyComp(dst.Rotation, src.Rotation, c); return; }
-            if (IsVectorItem(item, PmxEditItem.Body_PassGroup, 16, out c)) { CopyPassGroup(item, PmxEditItem.Body_PassGroup, src.PassGroup, dst.PassGroup); return; }
+            if (IsVectorItem(item, PmxEditItem.Body_PassGroup, PmxBodyPassGroup.GroupCount, out c)) { CopyPassGroup(item, PmxEditItem.Body_PassGroup, src.PassGroup, dst.PassGroup); return; }
 
             switch (item)
             {
@@ -434,7 +434,7 @@ namespace PmxEditor
         public static void UpdateItem_SoftBody(PmxEditItem item, PmxSoftBody src, PmxSoftBody dst)
         {
             int c;
-            if (IsVectorItem(item, PmxEditItem.SoftBody_PassGroup, 16, out c)) { CopyPassGroup(item, PmxEditItem.SoftBody_PassGroup, src.PassGroup, dst.PassGroup); return; }
+            if (IsVectorItem(item, PmxEditItem.SoftBody_PassGroup, PmxBodyPassGroup.GroupCount, out c)) { CopyPassGroup(item, PmxEditItem.SoftBody_PassGroup, src.PassGroup, dst.PassGroup); return; }
 
             var s = src.Config;
             var d = dst.Config;
