@@ -351,7 +351,7 @@ namespace PmxEditor
             val = cmbInfo_UVA_Count.SelectedIndex;
             // The UVA count is only accepted within the range 0 to 4, so with no selection (-1)
             // the current count is kept.
-            if (PmxLib.CP.InRange(0, 4, val))
+            if (PmxLib.CP.InRange(0, PmxVertex.MaxUVACount, val))
                 header.ElementFormat.UVACount = val;
             return true;
         }
