@@ -432,7 +432,7 @@ namespace PmxEditor
                         
                         // Any combo index outside the ten system toons leaves the text box
                         // unchanged.
-                        if (st < 0 || 10 <= st) return;
+                        if (st < 0 || SystemToon.ToonCount <= st) return;
 
                         // Only the text box is set here. Its own TextChanged handler then carries
                         // the change into the material and the undo record.
