@@ -86,7 +86,7 @@ namespace PXCPlugin.Pmx
         /// </summary>
         public static bool[] FromFlagBits(ushort bits)
         {
-            bool[] r = new bool[16];
+            bool[] r = new bool[PmxLib.PmxBodyPassGroup.GroupCount];
             ushort fb = 1;
             for (int i = 0; i < r.Length; i++)
             {
