@@ -9,12 +9,12 @@ namespace PmxViewForm
         public partial class SplitViewManager
         {
             // イベントの保持
-            private EventHandler gd;
-            private EventHandler ge;
-            private EventHandler gf;
-            private EventHandler gg;
-            private EventHandler gh;
-            private EventHandler gi;
+            private EventHandler m_resizing;
+            private EventHandler m_resized;
+            private EventHandler m_beginBorderChange;
+            private EventHandler m_endBorderChange;
+            private EventHandler m_splitShowChanging;
+            private EventHandler m_splitShowChanged;
 
             // 境界ドラッグの状態
             private BorderAreaType m_border = BorderAreaType.None;
@@ -63,32 +63,32 @@ namespace PmxViewForm
             /// </summary>
             public event EventHandler Resizing
             {
-                add { gd += value; }
-                remove { gd -= value; }
+                add { m_resizing += value; }
+                remove { m_resizing -= value; }
             }
             /// <summary>
             /// 親のサイズ変更でビューを配置し直した後
             /// </summary>
             public event EventHandler Resized
             {
-                add { ge += value; }
-                remove { ge -= value; }
+                add { m_resized += value; }
+                remove { m_resized -= value; }
             }
             /// <summary>
             /// 境界のドラッグ開始
             /// </summary>
             public event EventHandler BeginBorderChange
             {
-                add { gf += value; }
-                remove { gf -= value; }
+                add { m_beginBorderChange += value; }
+                remove { m_beginBorderChange -= value; }
             }
             /// <summary>
             /// 境界のドラッグ終了
             /// </summary>
             public event EventHandler EndBorderChange
             {
-                add { gg += value; }
-                remove { gg -= value; }
+                add { m_endBorderChange += value; }
+                remove { m_endBorderChange -= value; }
             }
         }
     }

@@ -33,8 +33,8 @@ namespace PmxViewForm
             /// </summary>
             public event EventHandler SplitShowChanging
             {
-                add { gh += value; }
-                remove { gh -= value; }
+                add { m_splitShowChanging += value; }
+                remove { m_splitShowChanging -= value; }
             }
 
             /// <summary>
@@ -42,8 +42,8 @@ namespace PmxViewForm
             /// </summary>
             public event EventHandler SplitShowChanged
             {
-                add { gi += value; }
-                remove { gi -= value; }
+                add { m_splitShowChanged += value; }
+                remove { m_splitShowChanged -= value; }
             }
             #endregion
 
@@ -79,13 +79,13 @@ namespace PmxViewForm
                 {
                     if (!AutoResize) return;
 
-                    if (gd != null)
-                        gd(this, EventArgs.Empty);
+                    if (m_resizing != null)
+                        m_resizing(this, EventArgs.Empty);
 
                     UpdateViewSize();
 
-                    if (ge != null)
-                        ge(this, EventArgs.Empty);
+                    if (m_resized != null)
+                        m_resized(this, EventArgs.Empty);
                 };
  
                 //交差点は10ピクセル固定
@@ -108,8 +108,8 @@ namespace PmxViewForm
                     // IsSplit is set before the first event, so handlers of both events already
                     // see the new SplitShow value.
                     IsSplit = value;
-                    if (gh != null)
-                        gh(this, EventArgs.Empty);
+                    if (m_splitShowChanging != null)
+                        m_splitShowChanging(this, EventArgs.Empty);
 
                     // 分割表示状態を更新
                     if (value)
@@ -127,8 +127,8 @@ namespace PmxViewForm
                         SplitView[0].Dock = DockStyle.Fill;
                     }
 
-                    if (gi != null)
-                        gi(this, EventArgs.Empty);
+                    if (m_splitShowChanged != null)
+                        m_splitShowChanged(this, EventArgs.Empty);
                 }
             }
 
@@ -308,8 +308,8 @@ namespace PmxViewForm
                     if (m_border != BorderAreaType.None)
                     {
                         m_stFlag = true;
-                        if (gf != null)
-                            gf(this, EventArgs.Empty);
+                        if (m_beginBorderChange != null)
+                            m_beginBorderChange(this, EventArgs.Empty);
                     }
 
                 }
@@ -395,8 +395,8 @@ namespace PmxViewForm
                 m_stFlag = false;
 
 
-                if (gg != null)
-                    gg(this, EventArgs.Empty);
+                if (m_endBorderChange != null)
+                    m_endBorderChange(this, EventArgs.Empty);
             }
             #endregion
 
