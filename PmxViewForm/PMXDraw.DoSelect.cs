@@ -198,9 +198,9 @@ namespace PmxViewForm
 						{
 							// The anchor-selected event fires before the selection is replaced.
 							// Handlers therefore still see the previous selection.
-							if(hd != null)
+							if(m_anchorSelected != null)
 								//デバイスアンカー設定イベントを処理する
-								hd(this, new AnchorSelectedEventArgs(anchorIndex));
+								m_anchorSelected(this, new AnchorSelectedEventArgs(anchorIndex));
 
 							indx = skeleton.GetAnchorVertexIndices(anchorIndex);
 

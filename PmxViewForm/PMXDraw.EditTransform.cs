@@ -995,7 +995,7 @@ namespace PmxViewForm
                 // listeners.
                 if (m_enableHandleEdit == value) return;
                 m_enableHandleEdit = value;
-                if (he != null) he(this, EventArgs.Empty);//値が変更されたイベント
+                if (m_enableHandleEditChanged != null) m_enableHandleEditChanged(this, EventArgs.Empty);//値が変更されたイベント
             }
         }
         #endregion

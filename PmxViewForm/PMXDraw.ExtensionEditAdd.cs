@@ -179,9 +179,9 @@ namespace PmxViewForm
                     {
                         EndKnifeEdit();
                     }
-                    if(gy != null)
+                    if(m_enableKnifeEditChanged != null)
                     {
-                        gy(this, EventArgs.Empty);
+                        m_enableKnifeEditChanged(this, EventArgs.Empty);
                     }
                 }
             }
@@ -191,8 +191,8 @@ namespace PmxViewForm
         /// </summary>
         private event EventHandler EnableKnifeEditChanged
         {
-            add { gy += value; }
-            remove { gy -= value; }
+            add { m_enableKnifeEditChanged += value; }
+            remove { m_enableKnifeEditChanged -= value; }
         }
         /// <summary>
         /// 可視面への切断
@@ -911,7 +911,7 @@ namespace PmxViewForm
                 // change event has a subscriber.
                 return
                     PmxModel != null &&
-                    gz != null &&
+                    m_enableEffectDrawChanged != null &&
                     PmxModel.ExtEffectDraw;
             }
             set
@@ -941,17 +941,17 @@ namespace PmxViewForm
                     ReleaseEffectDraw();
                     PmxModel.ExtEffectDraw = value;
                 }
-                if (gz != null)
+                if (m_enableEffectDrawChanged != null)
                 {
-                    gz(this, EventArgs.Empty);
+                    m_enableEffectDrawChanged(this, EventArgs.Empty);
                 }
             }
         }
 
         public event EventHandler EnableEffectDrawChanged
         {
-            add { gz += value; }
-            remove { gz -= value; }
+            add { m_enableEffectDrawChanged += value; }
+            remove { m_enableEffectDrawChanged -= value; }
         }
         /// <summary>
         /// 読み込むエフェクトファイルのフルパスを格納する。検出を省略したい場合に指定する。

@@ -70,8 +70,8 @@ namespace PmxViewForm
 
         public event EventHandler EnableHandleEditChanged
         {
-            add { he += value; }
-            remove { he -= value; }
+            add { m_enableHandleEditChanged += value; }
+            remove { m_enableHandleEditChanged -= value; }
         }
 
         public DragEventManager HandleEditDragManager { get; private set; }

@@ -67,10 +67,10 @@ namespace PmxViewForm
         // エフェクト描画中
         private bool m_ef;
         // イベント
-        private EventHandler gy;
-        private EventHandler gz;
-        private EventHandler he;
-        private EventHandler<AnchorSelectedEventArgs> hd;
+        private EventHandler m_enableKnifeEditChanged;
+        private EventHandler m_enableEffectDrawChanged;
+        private EventHandler m_enableHandleEditChanged;
+        private EventHandler<AnchorSelectedEventArgs> m_anchorSelected;
 
         // マウス選択
         private bool m_selecting;
@@ -86,8 +86,8 @@ namespace PmxViewForm
         /// </summary>
         public event EventHandler<AnchorSelectedEventArgs> AnchorSelected
         {
-            add { hd += value; }
-            remove { hd -= value; }
+            add { m_anchorSelected += value; }
+            remove { m_anchorSelected -= value; }
         }
         /// <summary>
         /// 拡張編集の面作成を取り消した
