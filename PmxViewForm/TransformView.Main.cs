@@ -63,8 +63,8 @@ namespace PmxViewForm
         /// </summary>
         public event DragEventHandler OnDragFiles
         {
-            add { ii += value; }
-            remove { ii -= value; }
+            add { m_onDragFiles += value; }
+            remove { m_onDragFiles -= value; }
         }
 
         public TransformView()
@@ -101,7 +101,7 @@ namespace PmxViewForm
                         LoadVpd(files[0]);
                         return;
                     }
-                    if (ii != null) ii(this, e);
+                    if (m_onDragFiles != null) m_onDragFiles(this, e);
                 }
                 catch (Exception) { }
             };

@@ -266,7 +266,7 @@ namespace PmxViewForm
 
         private bool m_updateCancel = false;
 
-        private DragEventHandler ii;
+        private DragEventHandler m_onDragFiles;
 
         public bool CtrlPanelState
         {
