@@ -428,11 +428,11 @@ namespace SDXLib
 
         //カメラの座標が変化した時、マルチビューなどみたい箇所に座標を連動させたいときに
         //呼ばれるイベントを登録する
-        private EventHandler og;
+        private EventHandler m_mouseControled;
         public event EventHandler MouseControled
         {
-            add { og += value; }
-            remove { og -= value; }
+            add { m_mouseControled += value; }
+            remove { m_mouseControled -= value; }
         }
 
         public void RegisterBaseControlEvent(D3DManager manager)
@@ -564,9 +564,9 @@ namespace SDXLib
 
                     // Listeners get this event after each mouse-driven change, for example to keep
                     // other views in sync.
-                    if (this.og != null)
+                    if (this.m_mouseControled != null)
                     {
-                        this.og(this, EventArgs.Empty);
+                        this.m_mouseControled(this, EventArgs.Empty);
                     }
                 }
             }
@@ -688,9 +688,9 @@ namespace SDXLib
                     m_posDragR = e.Location;
                     this.Render();
 
-                    if (this.og != null)
+                    if (this.m_mouseControled != null)
                     {
-                        this.og(this, EventArgs.Empty);
+                        this.m_mouseControled(this, EventArgs.Empty);
                     }
                 }
                 if (m_flagDragM)
@@ -714,9 +714,9 @@ namespace SDXLib
                     m_posDragM = e.Location;
                     this.Render();
 
-                    if (this.og != null)
+                    if (this.m_mouseControled != null)
                     {
-                        this.og(this, EventArgs.Empty);
+                        this.m_mouseControled(this, EventArgs.Empty);
                     }
                 }
             }
@@ -787,9 +787,9 @@ namespace SDXLib
                 }
                 this.Render();
 
-                if (this.og != null)
+                if (this.m_mouseControled != null)
                 {
-                    this.og(this, EventArgs.Empty);
+                    this.m_mouseControled(this, EventArgs.Empty);
                 }
             }
             catch (Exception)
