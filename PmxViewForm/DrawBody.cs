@@ -69,23 +69,23 @@ namespace PmxViewForm
                                 } return m_capsulePmx; }
         }
         bool m_enableSolid;
-        event EventHandler ui;
+        event EventHandler m_enableSolidChanged;
         public bool EnableSolid
         {
             get { return m_enableSolid; }
             set
             {
                 m_enableSolid = value;
-                if (ui != null)
+                if (m_enableSolidChanged != null)
                 {
-                    ui.Invoke(this, EventArgs.Empty);
+                    m_enableSolidChanged.Invoke(this, EventArgs.Empty);
                 }
             }
         }
         public event EventHandler EnableSolidChanged
         {
-            add { ui += value; }
-            remove { ui -= value; }
+            add { m_enableSolidChanged += value; }
+            remove { m_enableSolidChanged -= value; }
         }
         #endregion
 
