@@ -88,7 +88,7 @@ namespace PmxEditor
             this.Text = "进度状态";
             this.ResumeLayout(false);
             this.PerformLayout();
-            ldr.fm.load_resources(this);
+            ldr.Instance.load_resources(this);
         }
 
         public String State

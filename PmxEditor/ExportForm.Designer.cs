@@ -159,7 +159,7 @@ namespace PmxEditor
             this.ResumeLayout(false);
             this.PerformLayout();
 
-			ldr.fm.load_resources(this);
+			ldr.Instance.load_resources(this);
         }
 
         #endregion

@@ -168,7 +168,7 @@ namespace PmxEditor
             this.Name = "HandleContext";
             this.cmHandleMode.ResumeLayout(false);
             this.ResumeLayout(false);
-            ldr.hf.load_resources(this);
+            ldr.Instance.load_resources(this);
 
         }
 

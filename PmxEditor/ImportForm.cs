@@ -527,7 +527,7 @@ namespace PmxEditor
             this.groupBox2.ResumeLayout(false);
             this.groupBox2.PerformLayout();
             this.ResumeLayout(false);
-            ldr.fm.load_resources(this);
+            ldr.Instance.load_resources(this);
 
 
         }

@@ -3489,7 +3489,7 @@ namespace PmxEditor
             this.tsOperate.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
-            ldr.fm.load_resources(this);
+            ldr.Instance.load_resources(this);
         }
 
         #endregion

@@ -378,7 +378,7 @@ namespace PmxEditor
 			this.contextSoftBody.ResumeLayout(false);
 			this.ResumeLayout(false);
 			this.PerformLayout();
-			ldr.fm.load_resources(this);
+			ldr.Instance.load_resources(this);
 		}
 	}
 	#endregion

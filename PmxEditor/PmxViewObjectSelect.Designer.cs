@@ -365,7 +365,7 @@ namespace PmxEditor
             this.grpHandle.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.trkHandleSize)).EndInit();
             this.ResumeLayout(false);
-            ldr.fm.load_resources(this);
+            ldr.Instance.load_resources(this);
 
         }
 

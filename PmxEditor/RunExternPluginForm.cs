@@ -577,7 +577,7 @@ namespace PmxEditor
             pnlPlugin.PerformLayout();
             ResumeLayout(false);
             PerformLayout();
-            ldr.hf.load_resources(this);
+            ldr.Instance.load_resources(this);
 
         }
 

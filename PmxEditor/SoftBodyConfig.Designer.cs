@@ -628,7 +628,7 @@ namespace PmxEditor
             this.Size = new System.Drawing.Size(454, 350);
             this.ResumeLayout(false);
             this.PerformLayout();
-            ldr.fm.load_resources(this);
+            ldr.Instance.load_resources(this);
         }
 
         internal System.Windows.Forms.Button btnSoftBody_InitConfig;

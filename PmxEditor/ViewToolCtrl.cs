@@ -552,7 +552,7 @@ namespace PmxEditor
 			this.toolStrip1.PerformLayout();
 			this.ResumeLayout(false);
 			this.PerformLayout();
-			ldr.hf.load_resources(this);
+			ldr.Instance.load_resources(this);
 		}
 		#endregion
 

@@ -243,7 +243,7 @@ namespace PmxViewForm {
             this.Size = new System.Drawing.Size(96, 24);
             this.ctxMenu.ResumeLayout(false);
             this.ResumeLayout(false);
-            ldr.fm.load_resources(this);
+            ldr.Instance.load_resources(this);
 
         }
 

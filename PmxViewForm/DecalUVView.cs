@@ -424,7 +424,7 @@ namespace PmxViewForm
             this.ResumeLayout(false);
             this.PerformLayout();
 
-            ldr.fm.load_resources(this);
+            ldr.Instance.load_resources(this);
         }
 
         #endregion

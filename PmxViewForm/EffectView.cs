@@ -221,7 +221,7 @@ namespace PmxViewForm
             this.menuStrip1.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
-            ldr.fm.load_resources(this);
+            ldr.Instance.load_resources(this);
         }
 
         /// <summary>

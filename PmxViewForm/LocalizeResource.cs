@@ -83,9 +83,7 @@ namespace PmxViewForm
     /// </summary>
     static class ldr
     {
-        public static readonly LocalizeResource fm = new LocalizeResource();
-        public static readonly LocalizeResource hf = fm;
-        public static LocalizeResource Instance { get { return fm; } }
+        public static readonly LocalizeResource Instance = new LocalizeResource();
     }
 }
 
@@ -96,7 +94,7 @@ namespace PmxViewUI.Localyze
     /// </summary>
     static class LocalyzeDesignerResource
     {
-        public static PmxViewForm.LocalizeResource Instance { get { return PmxViewForm.ldr.fm; } }
+        public static PmxViewForm.LocalizeResource Instance { get { return PmxViewForm.ldr.Instance; } }
     }
 }
 
@@ -107,7 +105,6 @@ namespace PmxEditor
     /// </summary>
     static class ldr
     {
-        public static readonly PmxViewForm.LocalizeResource fm = PmxViewForm.ldr.fm;
-        public static readonly PmxViewForm.LocalizeResource hf = PmxViewForm.ldr.fm;
+        public static readonly PmxViewForm.LocalizeResource Instance = PmxViewForm.ldr.Instance;
     }
 }

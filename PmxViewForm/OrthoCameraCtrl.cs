@@ -473,7 +473,7 @@ namespace PmxViewForm
             this.Size = new Size(70, 24);
             this.ctxMenu.ResumeLayout(false);
             this.ResumeLayout(false);
-            ldr.fm.load_resources(this);
+            ldr.Instance.load_resources(this);
         }
         #endregion
     }

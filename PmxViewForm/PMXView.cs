@@ -2261,7 +2261,7 @@ namespace PmxViewForm
             ((System.ComponentModel.ISupportInitialize)(this.pict4)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
-            ldr.fm.load_resources(this);
+            ldr.Instance.load_resources(this);
         }
     }
 }

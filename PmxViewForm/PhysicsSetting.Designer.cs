@@ -300,7 +300,7 @@ namespace PmxViewForm
 			this.ResumeLayout(false);
 			this.PerformLayout();
 
-			ldr.hf.load_resources(this);
+			ldr.Instance.load_resources(this);
 		}
 
 

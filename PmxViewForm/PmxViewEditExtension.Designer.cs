@@ -834,7 +834,7 @@ namespace PmxViewForm {
             this.grpExtension.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
-            ldr.fm.load_resources(this);
+            ldr.Instance.load_resources(this);
         }
 
         private System.Windows.Forms.ExtMenuStrip menuStrip1;

@@ -374,7 +374,7 @@ namespace PmxViewForm
             this.tabPage5.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
-			ldr.fm.load_resources(this);
+			ldr.Instance.load_resources(this);
 		}
 
 		/// <summary>

@@ -264,7 +264,7 @@ namespace PmxViewForm
             this.ResumeLayout(false);
             this.PerformLayout();
 
-            ldr.fm.load_resources(this);
+            ldr.Instance.load_resources(this);
         }
         #endregion
 

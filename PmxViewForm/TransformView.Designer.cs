@@ -747,7 +747,7 @@ namespace PmxViewForm
             this.tvBoneTree.NodeMouseClick += this.tvBoneTree_NodeMouseClick;
             this.ResumeLayout(false);
             this.PerformLayout();
-            ldr.fm.load_resources(this);
+            ldr.Instance.load_resources(this);
         }
 
         #endregion

@@ -490,7 +490,7 @@ namespace PmxViewForm
 			this.pnlCtrl.PerformLayout();
 			this.ResumeLayout(false);
 			this.PerformLayout();
-			ldr.fm.load_resources(this);
+			ldr.Instance.load_resources(this);
 		}
 
 		#endregion
