@@ -26,7 +26,7 @@ namespace PmxViewForm
 
 		#region フィールド
 		/// <summary>PKSファイル場所</summary>
-		private string m_pksPath = "";
+		private string m_pskPath = "";
 		/// <summary>アンカーにアクティブ時の同期処理が走るのを防止するフラグ</summary>
 		private bool m_anchorToViewSelect = true;
 		#endregion
@@ -257,9 +257,9 @@ namespace PmxViewForm
 				if (e.FirstOpen)
 				{
 					//
-					// m_pksPath
+					// m_pskPath
 					//
-					this.m_pksPath = "";
+					this.m_pskPath = "";
 				}
 			}
 			catch (Exception) { }
@@ -814,9 +814,9 @@ namespace PmxViewForm
 					if (LoadSkeleton(path, false))
 					{
 						//
-						// m_pksPath
+						// m_pskPath
 						//
-						this.m_pksPath = path;
+						this.m_pskPath = path;
 
 						this.UndoManager.SetUndo(ub);
 					}

@@ -105,19 +105,19 @@ namespace PmxViewForm
 					_ofd.Filter = "PSK文件 (*.psk)|*.psk|所有文件 (*.*)|*.*";
 					_ofd.AddExtension = true;
 					// The last used path wins. Otherwise the default is the model path with a .psk
-					// extension, and this default is stored in m_pksPath even if the dialog is
+					// extension, and this default is stored in m_pskPath even if the dialog is
 					// cancelled.
-					if (string.IsNullOrEmpty(m_pksPath))
+					if (string.IsNullOrEmpty(m_pskPath))
 					{
 						if (!string.IsNullOrEmpty(Pmx.FilePath))
 						{
-							m_pksPath = Path.ChangeExtension(Pmx.FilePath, ".psk");
-							_ofd.FileName = m_pksPath;
+							m_pskPath = Path.ChangeExtension(Pmx.FilePath, ".psk");
+							_ofd.FileName = m_pskPath;
 						}
 					}
 					else
 					{
-						_ofd.FileName = m_pksPath;
+						_ofd.FileName = m_pskPath;
 					}
 
 					if (_ofd.ShowDialog() == DialogResult.OK)
@@ -138,7 +138,7 @@ namespace PmxViewForm
 					// The menu load passes onlyAnchor = false, while the method's default is true.
 					if (LoadSkeleton(_filepath, false))
 					{
-						m_pksPath = _filepath;
+						m_pskPath = _filepath;
 						UndoManager.SetUndo(_undo);
 					}
 				}
@@ -211,17 +211,17 @@ namespace PmxViewForm
 				_ofd.Filter = "PSK文件 (*.psk)|*.psk|所有文件 (*.*)|*.*";
 				_ofd.AddExtension = true;
 
-				if (string.IsNullOrEmpty(m_pksPath))
+				if (string.IsNullOrEmpty(m_pskPath))
 				{
 					if (!string.IsNullOrEmpty(Pmx.FilePath))
 					{
-						m_pksPath = Path.ChangeExtension(Pmx.FilePath, ".psk");
-						_ofd.FileName = m_pksPath;
+						m_pskPath = Path.ChangeExtension(Pmx.FilePath, ".psk");
+						_ofd.FileName = m_pskPath;
 					}
 				}
 				else
 				{
-					_ofd.FileName = m_pksPath;
+					_ofd.FileName = m_pskPath;
 				}
 
 				if (_ofd.ShowDialog() == DialogResult.OK)
@@ -243,9 +243,9 @@ namespace PmxViewForm
 					}
 
 					Pmx.Skeleton.ToFile(_ofd.FileName, all);
-					// m_pksPath is updated only after ToFile returns. If it throws, the caller
+					// m_pskPath is updated only after ToFile returns. If it throws, the caller
 					// shows an error and the remembered path stays the same.
-					m_pksPath = _ofd.FileName;
+					m_pskPath = _ofd.FileName;
 				}
 			}
 		}
