@@ -257,8 +257,8 @@ namespace PmxViewForm
                 for (int i = 0; i < 4; i++)
                 {
                     SplitView[i].MouseDown += new MouseEventHandler(Event_MouseDown);
-                    SplitView[i].MouseMove += new MouseEventHandler(Even_MouseMove);
-                    SplitView[i].MouseUp += new MouseEventHandler(Even_MouseUp);
+                    SplitView[i].MouseMove += new MouseEventHandler(Event_MouseMove);
+                    SplitView[i].MouseUp += new MouseEventHandler(Event_MouseUp);
                 }
             }
 
@@ -317,7 +317,7 @@ namespace PmxViewForm
             }
 
             //ビューエリア上でのマウスイベント登録
-            private void Even_MouseMove(object sender, MouseEventArgs e)
+            private void Event_MouseMove(object sender, MouseEventArgs e)
             {
                 if (!IsSplit || !EnableBorderChange)
                     return;
@@ -377,7 +377,7 @@ namespace PmxViewForm
             }
 
             //ビューエリア上でのマウスイベント登録
-            private void Even_MouseUp(object sender, MouseEventArgs e)
+            private void Event_MouseUp(object sender, MouseEventArgs e)
             {
 
                 if (!IsSplit || !EnableBorderChange)
