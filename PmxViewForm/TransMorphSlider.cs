@@ -456,7 +456,7 @@ namespace PmxViewForm
 				m_parentView.TransDraw.TransUndoManager.Undo();
 				// Undo changes MorphRate directly, so the visible tab's sliders are resynced
 				// afterwards.
-				RefferSiiderValue(this.tabControl1.SelectedIndex);
+				RefferSliderValue(this.tabControl1.SelectedIndex);
 			}
 			catch (Exception) { }
 		}
@@ -471,7 +471,7 @@ namespace PmxViewForm
 			try
 			{
 				m_parentView.TransDraw.TransUndoManager.Redo();
-				RefferSiiderValue(this.tabControl1.SelectedIndex);
+				RefferSliderValue(this.tabControl1.SelectedIndex);
 			}
 			catch (Exception) { }
 		}
@@ -581,7 +581,7 @@ namespace PmxViewForm
 			// Rebuilding resets every slider, so values are then pulled back from MorphRate for
 			// all tabs.
 			InitializeSliderCtrl();
-			RefferSiiderValue(-1);
+			RefferSliderValue(-1);
 		}
 
 		#region 削除
@@ -769,7 +769,7 @@ namespace PmxViewForm
 		/// <summary>
 		/// データの値をスライダに反映。TransMainのデータはそのままのため
 		/// </summary>
-		private void RefferSiiderValue(int num = -1)
+		private void RefferSliderValue(int num = -1)
 		{
 			try
 			{
@@ -858,7 +858,7 @@ namespace PmxViewForm
 		/// </summary>
 		private void UpdateMorphValue(int num = -1)
 		{
-			// Mirror of RefferSiiderValue in the opposite direction: slider values are copied into
+			// Mirror of RefferSliderValue in the opposite direction: slider values are copied into
 			// MorphRate with the same num convention, where -1 means all tabs.
 			int records = 0;
 			float[] data = m_parentView.TransDraw.MorphRate;
@@ -936,7 +936,7 @@ namespace PmxViewForm
 		{
 			try
 			{
-				RefferSiiderValue(tabControl1.SelectedIndex);
+				RefferSliderValue(tabControl1.SelectedIndex);
 			}
 			catch (Exception)
 			{
@@ -952,7 +952,7 @@ namespace PmxViewForm
 		{
 			try
 			{
-				RefferSiiderValue(tabControl1.SelectedIndex);
+				RefferSliderValue(tabControl1.SelectedIndex);
 
 			}
 			catch (Exception)
@@ -978,7 +978,7 @@ namespace PmxViewForm
 					data[i] = 0.0f;
 				}
 				m_parentView.TransDraw.TransUndoManager.SetUndo_ChangedMorphs();
-				RefferSiiderValue(tabControl1.SelectedIndex);
+				RefferSliderValue(tabControl1.SelectedIndex);
 				m_parentView.TransDraw.UpdateTransform();
 			}
 			catch (Exception)
