@@ -207,7 +207,7 @@ namespace PmxEditor
 	{
 		LineModelsDrawManager m_lineManager;
 
-		Matrix[] m_initilaizeWorld;
+		Matrix[] m_initializeWorld;
 		Matrix[] m_transform;
 
 		public PrimitiveLineModel GetPrimitive(int index) { return m_lineManager[index]; }
@@ -258,7 +258,7 @@ namespace PmxEditor
 			m_lineManager.Clear();
 
 			int count = m_pmx.BodyList.Count;
-			m_initilaizeWorld = new Matrix[count];
+			m_initializeWorld = new Matrix[count];
 			// Each body starts with an identity transform until SetTransform assigns one; both
 			// arrays have one entry per body.
 			m_transform = new Matrix[count];
@@ -354,7 +354,7 @@ namespace PmxEditor
 			Vector3 position = body.Position;
 			// The body's rest pose is stored apart from the line model, whose own WorldTransform
 			// is reset to identity; rotation comes before translation, as with the joints.
-			m_initilaizeWorld[bodyIndex] =
+			m_initializeWorld[bodyIndex] =
 				Matrix.RotationYawPitchRoll(body.Rotation.Y, body.Rotation.X, body.Rotation.Z) *
 				Matrix.Translation(position);
 
@@ -420,7 +420,7 @@ namespace PmxEditor
 				int count = m_lineManager.Count;
 				for (int i = 0; i < count; i++)
 				{
-					m_lineManager[i].WorldTransform = m_initilaizeWorld[i] * m_transform[i];
+					m_lineManager[i].WorldTransform = m_initializeWorld[i] * m_transform[i];
 				}
 				m_lineManager.Draw(sender, e);
 			}

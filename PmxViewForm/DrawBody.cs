@@ -24,7 +24,7 @@ namespace PmxViewForm
         /// Rest-pose world matrix per body (yaw-pitch-roll then translation), reused when drawing
         /// that body's axes.
         /// </summary>
-        Matrix[] m_initilaizeWorld;
+        Matrix[] m_initializeWorld;
 
         // 色
         public Color StaticBodyColor { get; set; }
@@ -169,7 +169,7 @@ namespace PmxViewForm
             { base.SetPMX(new PmxS()); }
             int n = m_pmx.BodyList.Count;
             
-            m_initilaizeWorld = new Matrix[n];
+            m_initializeWorld = new Matrix[n];
 
             // Old solids hold device resources, so they are disposed before the arrays are
             // replaced.
@@ -334,10 +334,10 @@ namespace PmxViewForm
 
             // Yaw is taken from Rotation.Y, pitch from X and roll from Z; rotation is applied
             // before translation.
-            this.m_initilaizeWorld[bodyIndex] = Matrix.RotationYawPitchRoll(body.Rotation.Y, body.Rotation.X, body.Rotation.Z)
+            this.m_initializeWorld[bodyIndex] = Matrix.RotationYawPitchRoll(body.Rotation.Y, body.Rotation.X, body.Rotation.Z)
                                                 * Matrix.Translation(body.Position);
 
-            rt.WorldTransform = m_initilaizeWorld[bodyIndex];
+            rt.WorldTransform = m_initializeWorld[bodyIndex];
             rt.Enable = true;
 
             return lineModel;
@@ -509,19 +509,19 @@ namespace PmxViewForm
             if (m_pmx == null) { return; }
 
             // 初期化用ワールド行列を更新する
-            int n = System.Math.Min(this.m_initilaizeWorld.Length, this.m_pmx.BodyList.Count);
+            int n = System.Math.Min(this.m_initializeWorld.Length, this.m_pmx.BodyList.Count);
             for (int i = 0; i < n; ++i)
             {
                 var body = this.m_pmx.BodyList[i];
-                m_initilaizeWorld[i] = Matrix.RotationYawPitchRoll(body.Rotation.Y, body.Rotation.X, body.Rotation.Z)
+                m_initializeWorld[i] = Matrix.RotationYawPitchRoll(body.Rotation.Y, body.Rotation.X, body.Rotation.Z)
                                                     * Matrix.Translation(body.Position);
             }
 
             // 剛体描画マネージャに渡す。
-            n = System.Math.Min(this.m_initilaizeWorld.Length, m_lineManager.Count);
+            n = System.Math.Min(this.m_initializeWorld.Length, m_lineManager.Count);
             for (int i = 0; i < n; ++i)
             {
-                m_lineManager[i].WorldTransform = m_initilaizeWorld[i];
+                m_lineManager[i].WorldTransform = m_initializeWorld[i];
             }
 
             // ソリッド描画にも渡す
@@ -573,7 +573,7 @@ namespace PmxViewForm
                                 {
                                     // Axes are drawn in the body's world matrix and the previous world
                                     // transform is restored at once for the next solid.
-                                    m_manager.Direct3DDevice.SetTransform(TransformState.World, this.m_initilaizeWorld[i]);
+                                    m_manager.Direct3DDevice.SetTransform(TransformState.World, this.m_initializeWorld[i]);
                                     m_axis[i].DrawModel();
                                     m_manager.Direct3DDevice.SetTransform(TransformState.World, currentWorld);
                                 }
