@@ -660,7 +660,7 @@ namespace PmxViewForm
         /// <summary>
         /// TextBoxの初期イベント化
         /// </summary>
-        private void InitailizeTextEvent()
+        private void InitializeTextEvent()
         {
             // Every textbox commits its value on Return through the same handler, which decides
             // what to change by checking which textbox sent the event.

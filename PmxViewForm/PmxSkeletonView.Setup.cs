@@ -158,7 +158,7 @@ namespace PmxViewForm
 			this.SetEvent_Color();
 
 			// テキストボックスイベント
-			this.InitailizeTextEvent();
+			this.InitializeTextEvent();
 			// メニューイベント
 			this.InitializeMenuEvent();
 			// アンカーとコンテキストのイベント
