@@ -92,7 +92,7 @@ namespace PmxEditor
             {
                 if (!CP.InRange(((PmxLib.Pmx)m_pmx).SoftBodyList, lstSoftBody.SelectedIndex)) return null;
                 return ((PmxLib.Pmx)m_pmx).SoftBodyList[lstSoftBody.SelectedIndex].BodyAnchorList;
-            }, SetCtrl_SoftBody_AchorBody);
+            }, SetCtrl_SoftBody_AnchorBody);
         }
 
         /// <summary>

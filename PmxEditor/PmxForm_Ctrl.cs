@@ -533,7 +533,7 @@ namespace PmxEditor
         /// </summary>
         /// <param name="ac">パラメータ</param>
         /// <param name="ix">选択序号</param>
-        private void SetCtrl_SoftBody_AchorBody(PmxSoftBody.BodyAnchor ac, int ix)
+        private void SetCtrl_SoftBody_AnchorBody(PmxSoftBody.BodyAnchor ac, int ix)
         {
             try
             {
