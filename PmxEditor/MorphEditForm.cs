@@ -297,8 +297,8 @@ namespace PmxEditor
             // cannot call back into the viewer.
             RefferToolState();
             //----イベント
-            tbObj1_Vertex.CheckedChanged += Event_tbOnj_CheckedChanged;
-            tbObj2_Face.CheckedChanged += Event_tbOnj_CheckedChanged;
+            tbObj1_Vertex.CheckedChanged += Event_tbObj_CheckedChanged;
+            tbObj2_Face.CheckedChanged += Event_tbObj_CheckedChanged;
 
             // 範囲
             tbRegion0_Point.Click += Event_tbRegion_Click;
@@ -2204,7 +2204,7 @@ namespace PmxEditor
         }
 
         #region オブジェクト系
-        private void Event_tbOnj_CheckedChanged(object sender, EventArgs e)
+        private void Event_tbObj_CheckedChanged(object sender, EventArgs e)
         {
             try
             {

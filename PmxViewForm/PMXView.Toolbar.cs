@@ -21,7 +21,7 @@ namespace PmxViewForm
     {
         #region TOOLSTRIP_EVENT
 
-        private void Event_tbOnj_CheckedChanged(object sender, EventArgs e)
+        private void Event_tbObj_CheckedChanged(object sender, EventArgs e)
         {
             try
             {

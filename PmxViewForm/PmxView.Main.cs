@@ -376,11 +376,11 @@ namespace PmxViewForm
             PmxDraw.OperateModeChanged += new EventHandler( Event_SelectChanged );
 
             //ボタンの変更通知ハンドラの登録
-            tbObj1_Vertex.CheckedChanged += new EventHandler( Event_tbOnj_CheckedChanged );
-            tbObj2_Face.CheckedChanged += new EventHandler( Event_tbOnj_CheckedChanged );
-            tbObj3_Bone.CheckedChanged += new EventHandler( Event_tbOnj_CheckedChanged );
-            tbObj4_Body.CheckedChanged += new EventHandler( Event_tbOnj_CheckedChanged );
-            tbObj5_Joint.CheckedChanged += new EventHandler( Event_tbOnj_CheckedChanged );
+            tbObj1_Vertex.CheckedChanged += new EventHandler( Event_tbObj_CheckedChanged );
+            tbObj2_Face.CheckedChanged += new EventHandler( Event_tbObj_CheckedChanged );
+            tbObj3_Bone.CheckedChanged += new EventHandler( Event_tbObj_CheckedChanged );
+            tbObj4_Body.CheckedChanged += new EventHandler( Event_tbObj_CheckedChanged );
+            tbObj5_Joint.CheckedChanged += new EventHandler( Event_tbObj_CheckedChanged );
             tbRegion0_Point.Click += new EventHandler( Event_tbRegion_Click );
             tbRegion1_Box.Click += new EventHandler( Event_tbRegion_Click );
             tbRegion2_Arc.Click += new EventHandler( Event_tbRegion_Click );
