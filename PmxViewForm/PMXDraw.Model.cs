@@ -877,7 +877,7 @@ namespace PmxViewForm
 
             }
         }
-        private void Event_Mapping_MappingModeChenged(object sender, EventArgs e)
+        private void Event_Mapping_MappingModeChanged(object sender, EventArgs e)
         {
             try
             {

@@ -287,7 +287,7 @@ namespace PmxViewForm
             // Mapping.Enable when leaving or entering WeightMapping.
             Mapping = new WeightMapping();
             Mapping.EnableChanged += Event_Mapping_EnableChanged;
-            Mapping.MappingModeChenged += new EventHandler(Event_Mapping_MappingModeChenged);
+            Mapping.MappingModeChanged += new EventHandler(Event_Mapping_MappingModeChanged);
             Mapping.SprayProc += new EventHandler(Event_Mapping_SprayProc);
             WeightMapping_DirGradLineColor = Color.Yellow;
             ModelScale = 1;

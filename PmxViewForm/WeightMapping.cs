@@ -134,10 +134,10 @@ namespace PmxViewForm
                 m_mode = value;
                 // Raised on every assignment, even when the mode is unchanged, unlike Enable,
                 // which returns early on no change.
-                if (MappingModeChenged != null) { MappingModeChenged(this, EventArgs.Empty); }
+                if (MappingModeChanged != null) { MappingModeChanged(this, EventArgs.Empty); }
             }
         }
-        public event EventHandler MappingModeChenged;
+        public event EventHandler MappingModeChanged;
 
         /// <summary>
         /// 塗布パラメータ
