@@ -15,12 +15,12 @@ namespace NativeRuntime {
         [SecuritySafeCritical]
         internal void AddHandler(EventHandler handler)
         {
-            bool flag = false;
+            bool lockTaken = false;
                     RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
                         RuntimeHelpers.PrepareConstrainedRegions();
-                Monitor.Enter(@lock, ref flag);
+                Monitor.Enter(@lock, ref lockTaken);
                         // Preparing the delegate up front keeps it from needing compilation later
                         // during unload, when that could fail.
                         RuntimeHelpers.PrepareDelegate(handler);
@@ -30,7 +30,7 @@ namespace NativeRuntime {
             {
                 // The lock is released only if Enter actually took it, so an interrupted Enter
                 // never causes a stray Exit.
-                if (flag)
+                if (lockTaken)
                 {
                             Monitor.Exit(@lock);
                 }
@@ -59,12 +59,12 @@ namespace NativeRuntime {
         [SecurityCritical]
         private void SingletonDomainUnload(object source, EventArgs arguments)
         {
-            bool flag = false;
+            bool lockTaken = false;
                     RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
                         RuntimeHelpers.PrepareConstrainedRegions();
-                Monitor.Enter(@lock, ref flag);
+                Monitor.Enter(@lock, ref lockTaken);
                 // Stack enumeration yields the most recently added handler first.
                 foreach (EventHandler handler in this)
                 {
@@ -73,7 +73,7 @@ namespace NativeRuntime {
             }
             finally
             {
-                if (flag)
+                if (lockTaken)
                 {
                             Monitor.Exit(@lock);
                 }
