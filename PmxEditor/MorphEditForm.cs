@@ -824,7 +824,7 @@ namespace PmxEditor
                     // 開く
                     string path = form.FileName;
                     PmxS pmx = null;
-                    bool flag = false;
+                    bool loaded = false;
 
                     // Pmxを読み込み
                     if (CExt.IsPmxPath(path))
@@ -832,7 +832,7 @@ namespace PmxEditor
                         try
                         {
                             pmx = new PmxS(path);
-                            flag = true;
+                            loaded = true;
                         }
                         catch
                         {
@@ -845,14 +845,14 @@ namespace PmxEditor
                         {
                             var pmd = new MMD_Pmd(path);
                             pmx = PmxConvert.PmdToPmx(pmd);
-                            flag = true;
+                            loaded = true;
                         }
                         catch
                         {
                         }
                     }
                     // 選択時
-                    if (flag)
+                    if (loaded)
                     {
                         m_editPmx.FilePath = form.FileName;
 
@@ -1609,7 +1609,7 @@ namespace PmxEditor
 
                 int c = paths.Length;
                 // 判定
-                bool flag = false;
+                bool hasModelFile = false;
                 // One supported file (.pmx, .pmd or .x) is enough to go on. Unsupported files in
                 // the same drop are skipped by ImportCreate.
                 for (int i = 0; i < c; i++)
@@ -1617,11 +1617,11 @@ namespace PmxEditor
                     var path = paths[i];
                     if (CExt.IsPmxPath(path) || CExt.IsPmdPath(path) || CExt.IsXPath(path))
                     {
-                        flag = true;
+                        hasModelFile = true;
                         break;
                     }
                 }
-                if (!flag)
+                if (!hasModelFile)
                     return; // pmx.pmd.x 以外は無理
 
                 try
@@ -1712,14 +1712,14 @@ namespace PmxEditor
                 {
                     var path = paths[i];
                     PmxS copy = null;
-                    bool flag = false;
+                    bool loaded = false;
 
                     if (CExt.IsPmxPath(path))
                     {
                         try
                         {
                             copy = new PmxS(path);
-                            flag = true;
+                            loaded = true;
                         }
                         catch
                         {
@@ -1731,7 +1731,7 @@ namespace PmxEditor
                         {
                             var pmd = new MMD_Pmd(path);
                             copy = PmxConvert.PmdToPmx(pmd);
-                            flag = true;
+                            loaded = true;
                         }
                         catch
                         {
@@ -1742,7 +1742,7 @@ namespace PmxEditor
                         try
                         {
                             copy = m_pmxDrawEdit.FromXFile(path); // Xから持ってくる
-                            flag = true;
+                            loaded = true;
                         }
                         catch
                         {
@@ -1750,7 +1750,7 @@ namespace PmxEditor
                     }
                     // Files that fail to load are skipped without a message. namelist stays
                     // parallel to srclist because both are added to together.
-                    if (flag)
+                    if (loaded)
                     {
                         if (copy != null)
                         {
