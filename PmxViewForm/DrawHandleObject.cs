@@ -640,12 +640,12 @@ namespace PmxViewForm
                     break;
                 }
             }
-            bool flag = false;
+            bool changed = false;
             // The return value reports whether the picked handle changed. It compares the first
             // selected index against the new hit, and -1 against -1 counts as no change.
             if (sel_index != hitIndex)
             {
-                flag = true;
+                changed = true;
             }
             for (int i = 0; i < m_selected.Length; i++)
             {
@@ -654,7 +654,7 @@ namespace PmxViewForm
             if (hitIndex >= 0)
                 SetSelected(hitIndex, true);
 
-            return flag;
+            return changed;
         }
 
 
