@@ -616,16 +616,16 @@ namespace PmxViewForm
 					try
 					{
 						// ビューの状態を反映させる
-						bool flag = true;
+						bool showsMaterials = true;
 						var v = this.ParentView.SelectView;
 						// The register items are enabled only while the view shows materials,
 						// because the handlers read the selected materials from that display.
-						if (v.ShowState != PmxViewSelector.VertexShowType.Material) flag = false;
+						if (v.ShowState != PmxViewSelector.VertexShowType.Material) showsMaterials = false;
 
-						this.CMenuItem_Material_Set.Enabled = flag;
-						this.CMenuItem_Material_Add.Enabled = flag;
-						this.CMenuItem_MaterialEx_Set.Enabled = flag;
-						this.CMenuItem_MaterialEx_Add.Enabled = flag;
+						this.CMenuItem_Material_Set.Enabled = showsMaterials;
+						this.CMenuItem_Material_Add.Enabled = showsMaterials;
+						this.CMenuItem_MaterialEx_Set.Enabled = showsMaterials;
+						this.CMenuItem_MaterialEx_Add.Enabled = showsMaterials;
 
 						// 锚点取得に失敗したらダメ
 						int index;
@@ -835,10 +835,10 @@ namespace PmxViewForm
 					try
 					{
 						// 頂点列表操作可能チェック
-						bool flag = this.PmxDraw.GetSelectedCount(PMXDraw.SelectObjectType.Vertex) > 0;
+						bool hasSelectedVertex = this.PmxDraw.GetSelectedCount(PMXDraw.SelectObjectType.Vertex) > 0;
 
-						this.CMenuItem_Vertex_Set.Enabled = flag;
-						this.CMenuItem_Vertex_Add.Enabled = flag;
+						this.CMenuItem_Vertex_Set.Enabled = hasSelectedVertex;
+						this.CMenuItem_Vertex_Add.Enabled = hasSelectedVertex;
 
 						// 锚点取得に失敗したらダメ
 						int index;
