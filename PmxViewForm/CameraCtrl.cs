@@ -347,11 +347,11 @@ namespace PmxViewForm {
                 }
                 // Under full lock all four icons are greyed out. When the lock is off, all four
                 // get their normal colours back.
-                bool flag = !CC.Lock;
-                SetDLColor(DLCamera1, flag);
-                SetDLColor(DLCamera2, flag);
-                SetDLColor(DLCamera3, flag);
-                SetDLColor(DLCamera4, flag);
+                bool unlocked = !CC.Lock;
+                SetDLColor(DLCamera1, unlocked);
+                SetDLColor(DLCamera2, unlocked);
+                SetDLColor(DLCamera3, unlocked);
+                SetDLColor(DLCamera4, unlocked);
             }
             catch(Exception) { }
         }
