@@ -46,16 +46,16 @@ namespace PmxEditor
                     indices = GetSelectedIndices(lstVertex, true);
                     if (indices.Length == 1)
                     {
-                        int val = indices[0];
-                        this.UpdateFromPage_Proc(() => val, m_pmx.VertexList, LegacyUndoType.PmxVertex, UpdateFromCtrl_Vertex, () => 
-                            lstVertex.Items[val] = PmxListFormat.Vertex(m_pmx.VertexList[val], val));
+                        int ix = indices[0];
+                        this.UpdateFromPage_Proc(() => ix, m_pmx.VertexList, LegacyUndoType.PmxVertex, UpdateFromCtrl_Vertex, () => 
+                            lstVertex.Items[ix] = PmxListFormat.Vertex(m_pmx.VertexList[ix], ix));
                         try
                         {
                             // The vertex row is reselected under the skip flag so that reselecting
                             // after UpdateFromPage_Proc replaced the item does not retrigger a
                             // page load.
                             m_listEventSkip = true;
-                            lstVertex.SelectedIndex = val;
+                            lstVertex.SelectedIndex = ix;
                         }
                         finally
                         {
@@ -74,7 +74,7 @@ namespace PmxEditor
                     indices = GetSelectedIndices(lstFace, true);
                     if (indices.Length == 1)
                     {
-                        int val = indices[0];
+                        int row = indices[0];
                         // The face row index is scaled by three because FaceList stores one vertex
                         // index per entry, three entries per triangle. Row 5 starts at entry 15.
                         int ix = lstFace.SelectedIndex * 3;
@@ -88,7 +88,7 @@ namespace PmxEditor
                         lub3 = UndoManager.ConvertUndoBuffer(LegacyUndoType.PmxFace, ix + 1);
                         lub4 = UndoManager.ConvertUndoBuffer(LegacyUndoType.PmxFace, ix + 2);
                         LegacyUndoBuffer group = UndoManager.CreateGroupBuffer(lub2, lub3, lub4);
-                        if (UpdateFromCtrl_Face(m_pmx.FaceList, val))
+                        if (UpdateFromCtrl_Face(m_pmx.FaceList, row))
                         {
                             try
                             {
@@ -99,8 +99,8 @@ namespace PmxEditor
                                 // The undo is registered only when the controls reported a change,
                                 // and the snapshot taken before the edit is what gets stored.
                                 UndoManager.SetUndo(group);
-                                lstFace.Items[val] = PmxListFormat.Face(m_pmx.FaceList[ix], m_pmx.FaceList[ix + 1], m_pmx.FaceList[ix + 2], val);
-                                lstFace.SelectedIndex = val;
+                                lstFace.Items[row] = PmxListFormat.Face(m_pmx.FaceList[ix], m_pmx.FaceList[ix + 1], m_pmx.FaceList[ix + 2], row);
+                                lstFace.SelectedIndex = row;
                             }
                             finally
                             {
@@ -120,12 +120,12 @@ namespace PmxEditor
                     indices = GetSelectedIndices(lstMaterial, true);
                     if (indices.Length == 1)
                     {
-                        int val = indices[0];
-                        this.UpdateFromPage_Proc(() => val, m_pmx.MaterialList, LegacyUndoType.PmxMaterial, UpdateFromCtrl_Material, () => 
-                            lstMaterial.Items[val] = PmxListFormat.NXName(m_pmx.MaterialList[val], val));
+                        int ix = indices[0];
+                        this.UpdateFromPage_Proc(() => ix, m_pmx.MaterialList, LegacyUndoType.PmxMaterial, UpdateFromCtrl_Material, () => 
+                            lstMaterial.Items[ix] = PmxListFormat.NXName(m_pmx.MaterialList[ix], ix));
                         // The color controls are refreshed from the stored material, so a value
                         // clamped by the color limit shows up as its clamped value.
-                        SetCtrl_MaterialColor(m_pmx.MaterialList[val]);
+                        SetCtrl_MaterialColor(m_pmx.MaterialList[ix]);
 
                         // Material changes use the full model refresh (code 0) rather than a
                         // partial one.
@@ -142,9 +142,9 @@ namespace PmxEditor
                     indices = GetSelectedIndices(lstBone, true);
                     if (indices.Length == 1)
                     {
-                        int val = indices[0];
-                        this.UpdateFromPage_Proc(() => val, m_pmx.BoneList, LegacyUndoType.PmxBone, UpdateFromCtrl_Bone, () =>
-                            lstBone.Items[val] = PmxListFormat.NXName(m_pmx.BoneList[val], val));
+                        int ix = indices[0];
+                        this.UpdateFromPage_Proc(() => ix, m_pmx.BoneList, LegacyUndoType.PmxBone, UpdateFromCtrl_Bone, () =>
+                            lstBone.Items[ix] = PmxListFormat.NXName(m_pmx.BoneList[ix], ix));
                         viewupdate_sw = 2;
                     }
                     else
@@ -165,13 +165,13 @@ namespace PmxEditor
                         indices = GetSelectedIndices(lstIKLink, true);
                         if (indices.Length == 1)
                         {
-                            int val = indices[0];
+                            int ix = indices[0];
                             // An IK link edit is recorded as a snapshot of the whole owning bone,
                             // since links have no undo type of their own.
                             LegacyUndoBuffer lub1 = UndoManager.ConvertUndoBuffer(LegacyUndoType.PmxBone, bone_indices[0]);
                             // The link index is not range checked here, unlike the morph offset
                             // path.
-                            if (UpdateFromCtrl_IKLink(bone.IK.LinkList[val]))
+                            if (UpdateFromCtrl_IKLink(bone.IK.LinkList[ix]))
                                 UndoManager.SetUndo(lub1);
                             viewupdate_sw = 2;
                         }
@@ -187,9 +187,9 @@ namespace PmxEditor
                     indices = GetSelectedIndices(lstMorph, true);
                     if (indices.Length == 1)
                     {
-                        int val = indices[0];
-                        this.UpdateFromPage_Proc(() => val, m_pmx.MorphList, LegacyUndoType.PmxMorph, UpdateFromCtrl_Morph, () =>
-                            lstMorph.Items[val] = PmxListFormat.Morph(m_pmx.MorphList[val], val));
+                        int ix = indices[0];
+                        this.UpdateFromPage_Proc(() => ix, m_pmx.MorphList, LegacyUndoType.PmxMorph, UpdateFromCtrl_Morph, () =>
+                            lstMorph.Items[ix] = PmxListFormat.Morph(m_pmx.MorphList[ix], ix));
                     }
                     else
                     {
@@ -210,8 +210,8 @@ namespace PmxEditor
                         indices = GetSelectedIndices(lstMorphOffset, true);
                         if (indices.Length == 1)
                         {
-                            int val = indices[0];
-                            if (!PmxLib.CP.InRange(morph.OffsetList, val)) return;
+                            int offsetIx = indices[0];
+                            if (!PmxLib.CP.InRange(morph.OffsetList, offsetIx)) return;
                             // An offset edit is undone by restoring the whole owning morph.
                             LegacyUndoBuffer lub1 = UndoManager.ConvertUndoBuffer(LegacyUndoType.PmxMorph, ix);
                             // The offset is parsed according to the morph kind, because offset
@@ -222,8 +222,8 @@ namespace PmxEditor
                                 {
                                     m_listEventSkip = true;
                                     UndoManager.SetUndo(lub1);
-                                    lstMorphOffset.Items[val] = PmxListFormat.MorphOffset(morph, m_pmx, val);
-                                    lstMorphOffset.SelectedIndex = val;
+                                    lstMorphOffset.Items[offsetIx] = PmxListFormat.MorphOffset(morph, m_pmx, offsetIx);
+                                    lstMorphOffset.SelectedIndex = offsetIx;
                                 }
                                 finally
                                 {
@@ -243,9 +243,9 @@ namespace PmxEditor
                     indices = GetSelectedIndices(lstNode, true);
                     if (indices.Length == 1)
                     {
-                        int val = indices[0];
-                        this.UpdateFromPage_Proc(() => val, m_pmx.NodeList, LegacyUndoType.PmxNode, UpdateFromCtrl_Node, () =>
-                            lstNode.Items[val] = PmxListFormat.Node(m_pmx.NodeList[val], val));
+                        int ix = indices[0];
+                        this.UpdateFromPage_Proc(() => ix, m_pmx.NodeList, LegacyUndoType.PmxNode, UpdateFromCtrl_Node, () =>
+                            lstNode.Items[ix] = PmxListFormat.Node(m_pmx.NodeList[ix], ix));
                     }
                     else
                     {
@@ -258,12 +258,12 @@ namespace PmxEditor
                     indices = GetSelectedIndices(lstBody, true);
                     if (indices.Length == 1)
                     {
-                        int val = indices[0];
+                        int ix = indices[0];
                         // The state type controls are refreshed after the list item, because they
                         // depend on the body fields that were just written.
-                        this.UpdateFromPage_Proc(() => val, m_pmx.BodyList, LegacyUndoType.PmxBody, UpdateFromCtrl_Body, () => {
-                            lstBody.Items[val] = PmxListFormat.Body(m_pmx.BodyList[val], m_pmx.BoneList, val);
-                            SetCtrl_BodyStateType(m_pmx.BodyList[val]);
+                        this.UpdateFromPage_Proc(() => ix, m_pmx.BodyList, LegacyUndoType.PmxBody, UpdateFromCtrl_Body, () => {
+                            lstBody.Items[ix] = PmxListFormat.Body(m_pmx.BodyList[ix], m_pmx.BoneList, ix);
+                            SetCtrl_BodyStateType(m_pmx.BodyList[ix]);
                         });
                         viewupdate_sw = 3;
                     }
@@ -278,9 +278,9 @@ namespace PmxEditor
                     indices = GetSelectedIndices(lstJoint, true);
                     if (indices.Length == 1)
                     {
-                        int val = indices[0];
-                        this.UpdateFromPage_Proc(() => val, m_pmx.JointList, LegacyUndoType.PmxJoint, UpdateFromCtrl_Joint, () =>
-                            lstJoint.Items[val] = PmxListFormat.Joint(m_pmx.JointList[val], m_pmx.BodyList, val));
+                        int ix = indices[0];
+                        this.UpdateFromPage_Proc(() => ix, m_pmx.JointList, LegacyUndoType.PmxJoint, UpdateFromCtrl_Joint, () =>
+                            lstJoint.Items[ix] = PmxListFormat.Joint(m_pmx.JointList[ix], m_pmx.BodyList, ix));
                         viewupdate_sw = 4;
                     }
                     else
@@ -294,9 +294,9 @@ namespace PmxEditor
                     indices = GetSelectedIndices(lstSoftBody, true);
                     if (indices.Length == 1)
                     {
-                        int val = indices[0];
-                        this.UpdateFromPage_Proc(() => val, m_pmx.SoftBodyList, LegacyUndoType.PmxSoftBody, UpdateFromCtrl_SoftBody, () =>
-                            lstSoftBody.Items[val] = PmxListFormat.SoftBody(m_pmx.SoftBodyList[val], m_pmx.MaterialList, val));
+                        int ix = indices[0];
+                        this.UpdateFromPage_Proc(() => ix, m_pmx.SoftBodyList, LegacyUndoType.PmxSoftBody, UpdateFromCtrl_SoftBody, () =>
+                            lstSoftBody.Items[ix] = PmxListFormat.SoftBody(m_pmx.SoftBodyList[ix], m_pmx.MaterialList, ix));
                         // Soft bodies share the body refresh code 3.
                         viewupdate_sw = 3;
                     }
