@@ -62,14 +62,14 @@ namespace PmxEditor
                 m_listEventSkip = true;
                 for (int i = 0; i < ix.Length; i++)
                 {
-                    int num = ix[i];
+                    int index = ix[i];
                     // The undo snapshot is taken before the update so that it holds the old state.
-                    us.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.Vertex, num));
+                    us.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.Vertex, index));
 
-                    PmxEdit.UpdateItem_Vertex(itemKindCurMatch, vtx, m_pmx.VertexList[num]);
+                    PmxEdit.UpdateItem_Vertex(itemKindCurMatch, vtx, m_pmx.VertexList[index]);
 
                     if (ix.Length < lsupdt)
-                        lstVertex.Items[num] = PmxListFormat.Vertex(m_pmx.VertexList[num], num);
+                        lstVertex.Items[index] = PmxListFormat.Vertex(m_pmx.VertexList[index], index);
                 }
             }
             finally
@@ -125,13 +125,13 @@ namespace PmxEditor
                 m_listEventSkip = true;
                 for (int i = 0; i < ix.Length; i++)
                 {
-                    // num is the flat index of the first corner, while ix[i] stays the face number
+                    // corner0 is the flat index of the first corner, while ix[i] stays the face number
                     // used for the list row.
-                    int num = ix[i] * 3;
+                    int corner0 = ix[i] * 3;
                     
-                    us.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.Face0, num));
-                    us.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.Face0, num + 1));
-                    us.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.Face0, num + 2));
+                    us.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.Face0, corner0));
+                    us.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.Face0, corner0 + 1));
+                    us.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.Face0, corner0 + 2));
 
                     int v0, v1, v2;
                     // The text boxes are parsed on every iteration. Unparsable text yields 0, and
@@ -140,12 +140,12 @@ namespace PmxEditor
                     int.TryParse(txtFace_V1.Text, out v1);
                     int.TryParse(txtFace_V2.Text, out v2);
 
-                    PmxEdit.UpdateItem_Face(itemKindCurMatch, v0, v1, v2, m_pmx.FaceList, num);
+                    PmxEdit.UpdateItem_Face(itemKindCurMatch, v0, v1, v2, m_pmx.FaceList, corner0);
 
                     if (ix.Length < lsupdt)
                     {
                         int n = ix[i];
-                        lstFace.Items[n] = PmxListFormat.Face(m_pmx.FaceList[num], m_pmx.FaceList[num + 1], m_pmx.FaceList[num + 2], n);
+                        lstFace.Items[n] = PmxListFormat.Face(m_pmx.FaceList[corner0], m_pmx.FaceList[corner0 + 1], m_pmx.FaceList[corner0 + 2], n);
                     }
                 }
             }
@@ -169,7 +169,7 @@ namespace PmxEditor
         /// <summary>
         /// This is the shared multi-edit path for the list-based item types. getProc fills a
         /// template T from the controls, update copies the selected field from the template onto
-        /// list[num], listText rewrites one list row, and viewUpdate runs only when view sync is
+        /// list[index], listText rewrites one list row, and viewUpdate runs only when view sync is
         /// on.
         /// </summary>
         private void MultiUpdate_Common<T>(Control obj, int[] ix, LegacyUndoType undo,
@@ -213,13 +213,13 @@ namespace PmxEditor
                 
                 for (int i = 0; i < ix.Length; i++)
                 {
-                    int num = ix[i];
-                    items.Add(UndoManager.ConvertUndoBuffer(undo, num));
+                    int index = ix[i];
+                    items.Add(UndoManager.ConvertUndoBuffer(undo, index));
 
                     // 編集
-                    update(itemKindCurMatch, mat, list[num]);
+                    update(itemKindCurMatch, mat, list[index]);
 
-                    listText(num);
+                    listText(index);
                 }
             }
             finally
@@ -243,7 +243,7 @@ namespace PmxEditor
             MultiUpdate_Common(obj, ix, LegacyUndoType.Material,
                 UpdateFromCtrl_Material,
                 PmxEdit.UpdateItem_Material, m_pmx.MaterialList,
-                num => lstMaterial.Items[num] = PmxListFormat.NXName(m_pmx.MaterialList[num], num),
+                n => lstMaterial.Items[n] = PmxListFormat.NXName(m_pmx.MaterialList[n], n),
                 () =>
                 {
                     try
@@ -274,7 +274,7 @@ namespace PmxEditor
             MultiUpdate_Common(obj, ix, LegacyUndoType.Bone,
                 UpdateFromCtrl_Bone,
                 PmxEdit.UpdateItem_Bone, m_pmx.BoneList,
-                num => lstBone.Items[num] = PmxListFormat.NXName(m_pmx.BoneList[num], num),
+                n => lstBone.Items[n] = PmxListFormat.NXName(m_pmx.BoneList[n], n),
                 () =>
                 {
                     try
@@ -295,7 +295,7 @@ namespace PmxEditor
             MultiUpdate_Common(obj, ix, LegacyUndoType.Morph,
                 UpdateFromCtrl_Morph,
                 PmxEdit.UpdateItem_Morph, m_pmx.MorphList,
-                num => lstMorph.Items[num] = PmxListFormat.Morph(m_pmx.MorphList[num], num),
+                n => lstMorph.Items[n] = PmxListFormat.Morph(m_pmx.MorphList[n], n),
                 () =>
                 {
                     try
@@ -315,7 +315,7 @@ namespace PmxEditor
             MultiUpdate_Common(obj, ix, LegacyUndoType.Node,
                 UpdateFromCtrl_Node,
                 PmxEdit.UpdateItem_Node, m_pmx.NodeList,
-                num => lstNode.Items[num] = PmxListFormat.Node(m_pmx.NodeList[num], num),
+                n => lstNode.Items[n] = PmxListFormat.Node(m_pmx.NodeList[n], n),
                 () =>
                 {
                     try
@@ -335,12 +335,12 @@ namespace PmxEditor
             MultiUpdate_Common(obj, ix, LegacyUndoType.Body,
                 UpdateFromCtrl_Body,
                 PmxEdit.UpdateItem_Body, m_pmx.BodyList,
-                num =>
+                n =>
                 {
-                    lstBody.Items[num] = PmxListFormat.Body(m_pmx.BodyList[num], m_pmx.BoneList, num);
+                    lstBody.Items[n] = PmxListFormat.Body(m_pmx.BodyList[n], m_pmx.BoneList, n);
                     // The body state controls are set from each body in turn, so the last body in
                     // ix determines what they show.
-                    SetCtrl_BodyStateType(m_pmx.BodyList[num]);
+                    SetCtrl_BodyStateType(m_pmx.BodyList[n]);
                 },
                 () =>
                 {
@@ -362,7 +362,7 @@ namespace PmxEditor
             MultiUpdate_Common(obj, ix, LegacyUndoType.Joint,
                 UpdateFromCtrl_Joint,
                 PmxEdit.UpdateItem_Joint, m_pmx.JointList,
-                num => lstJoint.Items[num] = PmxListFormat.Joint(m_pmx.JointList[num], m_pmx.BodyList, num),
+                n => lstJoint.Items[n] = PmxListFormat.Joint(m_pmx.JointList[n], m_pmx.BodyList, n),
                 () =>
                 {
                     try
@@ -383,7 +383,7 @@ namespace PmxEditor
             MultiUpdate_Common(obj, ix, LegacyUndoType.SoftBody,
                 UpdateFromCtrl_SoftBody,
                 PmxEdit.UpdateItem_SoftBody, m_pmx.SoftBodyList,
-                num => lstSoftBody.Items[num] = PmxListFormat.SoftBody(m_pmx.SoftBodyList[num], m_pmx.MaterialList, num),
+                n => lstSoftBody.Items[n] = PmxListFormat.SoftBody(m_pmx.SoftBodyList[n], m_pmx.MaterialList, n),
                 () =>
                 {
                     try
@@ -435,15 +435,15 @@ namespace PmxEditor
 
                 for (int i = 0; i < ix.Length; i++)
                 {
-                    int num = ix[i];
+                    int index = ix[i];
 
                     // Indices outside the bone's link list are skipped silently rather than
                     // aborting the batch.
-                    if (!CP.InRange(bone.IK.LinkList, num))
+                    if (!CP.InRange(bone.IK.LinkList, index))
                         continue;
 
 
-                    PmxEdit.UpdateItem_IKLink(itemKindCurMatch, ikLink, bone.IK.LinkList[num]);
+                    PmxEdit.UpdateItem_IKLink(itemKindCurMatch, ikLink, bone.IK.LinkList[index]);
                 }
             }
             finally
@@ -514,9 +514,9 @@ namespace PmxEditor
 
                 for (int i = 0; i < ix.Length; i++)
                 {
-                    int num = ix[i];
+                    int index = ix[i];
 
-                    if (!CP.InRange(morph.OffsetList, num))
+                    if (!CP.InRange(morph.OffsetList, index))
                         continue;
 
 
@@ -524,11 +524,11 @@ namespace PmxEditor
                     // through the kind-specific offset update.
                     if (itemKindCurMatch == PmxEditItem.BaseMorph_BaseIndex)
                     {
-                        PmxEdit.UpdateItem_BaseMorph(itemKindCurMatch, offset, morph.OffsetList[num]);
+                        PmxEdit.UpdateItem_BaseMorph(itemKindCurMatch, offset, morph.OffsetList[index]);
                     }
                     else
                     {
-                        PmxEdit.UpdateItem_MorphOffset(itemKindCurMatch, offsetKind, offset, morph.OffsetList[num]);
+                        PmxEdit.UpdateItem_MorphOffset(itemKindCurMatch, offsetKind, offset, morph.OffsetList[index]);
                     }
                 }
             }
@@ -608,11 +608,11 @@ namespace PmxEditor
                     if (ix.Length <= 0)
                         return;
 
-                    int num = ix[0];
-                    if (!CP.InRange(m_pmx.MaterialList, num))
+                    int index = ix[0];
+                    if (!CP.InRange(m_pmx.MaterialList, index))
                         return;
 
-                    var mat = m_pmx.MaterialList[num];
+                    var mat = m_pmx.MaterialList[index];
 
                     // ダイアログを表示
 
@@ -645,7 +645,7 @@ namespace PmxEditor
                         // 選択変更
                         if (ix.Length == 1)
                         {
-                            UndoManager.SetUndo(LegacyUndoType.Material, num);
+                            UndoManager.SetUndo(LegacyUndoType.Material, index);
                         }
                         else
                         {
@@ -689,7 +689,7 @@ namespace PmxEditor
                         if (ix.Length == 1)
                         {
                             // 単数選択の場合はシンプルに更新
-                            SetCtrl_Material(mat, num);
+                            SetCtrl_Material(mat, index);
                             update();
                         }
                         else
