@@ -15,13 +15,13 @@ namespace PmxEditor
     internal partial class PmxForm : Form, PEPlugin.Pmx.IPXPmxConnector, PEPlugin.Pmd.IPEPmdConnector, IPEFormConnector
     {
         /// <summary>
-        /// Applies the one edited field, chosen by the control obj, to every selected vertex index
+        /// Applies the one edited field, chosen by the control ctrl, to every selected vertex index
         /// in ix. Undo records for all of them are pushed as one batch, so a single undo reverts
         /// the whole multi-edit.
         /// </summary>
-        private void MultiUpdate_Vertex(Control obj, int[] ix)
+        private void MultiUpdate_Vertex(Control ctrl, int[] ix)
         {
-            if (obj == null)
+            if (ctrl == null)
                 return;
             if (ix == null || ix.Length <= 0)
                 return;
@@ -35,13 +35,13 @@ namespace PmxEditor
             // A control listed in CtrlToEditSelectTable resolves its edit kind at call time
             // through a delegate, while CtrlToEditTable holds a fixed kind. A control in neither
             // table, or one resolving to None, makes this a no-op.
-            if (CtrlToEditSelectTable.ContainsKey(obj))
+            if (CtrlToEditSelectTable.ContainsKey(ctrl))
             {
-                itemKindCurMatch = CtrlToEditSelectTable[obj]();
+                itemKindCurMatch = CtrlToEditSelectTable[ctrl]();
             }
-            else if (CtrlToEditTable.ContainsKey(obj))
+            else if (CtrlToEditTable.ContainsKey(ctrl))
             {
-                itemKindCurMatch = CtrlToEditTable[obj];
+                itemKindCurMatch = CtrlToEditTable[ctrl];
             }
             if (itemKindCurMatch == PmxEditItem.None)
                 return;
@@ -94,9 +94,9 @@ namespace PmxEditor
         /// Faces are stored flat in FaceList as three vertex indices each, so face n occupies
         /// entries 3n, 3n+1 and 3n+2. For example, face 4 covers entries 12 to 14.
         /// </summary>
-        private void MultiUpdate_Face(Control obj, int[] ix)
+        private void MultiUpdate_Face(Control ctrl, int[] ix)
         {
-            if (obj == null)
+            if (ctrl == null)
                 return;
             if (ix == null || ix.Length <= 0)
                 return;
@@ -105,13 +105,13 @@ namespace PmxEditor
 
             // どのコントロールを元に更新するか判定して action 式を取得しておく
             PmxEditItem itemKindCurMatch = PmxEditItem.None;
-            if (CtrlToEditSelectTable.ContainsKey(obj))
+            if (CtrlToEditSelectTable.ContainsKey(ctrl))
             {
-                itemKindCurMatch = CtrlToEditSelectTable[obj]();
+                itemKindCurMatch = CtrlToEditSelectTable[ctrl]();
             }
-            else if (CtrlToEditTable.ContainsKey(obj))
+            else if (CtrlToEditTable.ContainsKey(ctrl))
             {
-                itemKindCurMatch = CtrlToEditTable[obj];
+                itemKindCurMatch = CtrlToEditTable[ctrl];
             }
             if (itemKindCurMatch == PmxEditItem.None)
                 return;
@@ -172,26 +172,26 @@ namespace PmxEditor
         /// list[index], listText rewrites one list row, and viewUpdate runs only when view sync is
         /// on.
         /// </summary>
-        private void MultiUpdate_Common<T>(Control obj, int[] ix, LegacyUndoType undo,
+        private void MultiUpdate_Common<T>(Control ctrl, int[] ix, LegacyUndoType undo,
             Func<T, bool> getProc,
             Action<PmxEditItem, T, T> update, List<T> list,
             Action<int> listText, Action viewUpdate)
             where T : new()
         {
-            if (obj == null)
+            if (ctrl == null)
                 return;
             if (ix == null || ix.Length <= 0)
                 return;
 
             // どのコントロールを元に更新するか判定して action 式を取得しておく
             PmxEditItem itemKindCurMatch = PmxEditItem.None;
-            if (CtrlToEditSelectTable.ContainsKey(obj))
+            if (CtrlToEditSelectTable.ContainsKey(ctrl))
             {
-                itemKindCurMatch = CtrlToEditSelectTable[obj]();
+                itemKindCurMatch = CtrlToEditSelectTable[ctrl]();
             }
-            else if (CtrlToEditTable.ContainsKey(obj))
+            else if (CtrlToEditTable.ContainsKey(ctrl))
             {
-                itemKindCurMatch = CtrlToEditTable[obj];
+                itemKindCurMatch = CtrlToEditTable[ctrl];
             }
             if (itemKindCurMatch == PmxEditItem.None)
                 return;
@@ -238,9 +238,9 @@ namespace PmxEditor
             }
         }
 
-        private void MultiUpdate_Material(Control obj, int[] ix)
+        private void MultiUpdate_Material(Control ctrl, int[] ix)
         {
-            MultiUpdate_Common(obj, ix, LegacyUndoType.Material,
+            MultiUpdate_Common(ctrl, ix, LegacyUndoType.Material,
                 UpdateFromCtrl_Material,
                 PmxEdit.UpdateItem_Material, m_pmx.MaterialList,
                 n => lstMaterial.Items[n] = PmxListFormat.NXName(m_pmx.MaterialList[n], n),
@@ -269,9 +269,9 @@ namespace PmxEditor
                 });
         }
 
-        private void MultiUpdate_Bone(Control obj, int[] ix)
+        private void MultiUpdate_Bone(Control ctrl, int[] ix)
         {
-            MultiUpdate_Common(obj, ix, LegacyUndoType.Bone,
+            MultiUpdate_Common(ctrl, ix, LegacyUndoType.Bone,
                 UpdateFromCtrl_Bone,
                 PmxEdit.UpdateItem_Bone, m_pmx.BoneList,
                 n => lstBone.Items[n] = PmxListFormat.NXName(m_pmx.BoneList[n], n),
@@ -290,9 +290,9 @@ namespace PmxEditor
                 });
         }
 
-        private void MultiUpdate_Morph(Control obj, int[] ix)
+        private void MultiUpdate_Morph(Control ctrl, int[] ix)
         {
-            MultiUpdate_Common(obj, ix, LegacyUndoType.Morph,
+            MultiUpdate_Common(ctrl, ix, LegacyUndoType.Morph,
                 UpdateFromCtrl_Morph,
                 PmxEdit.UpdateItem_Morph, m_pmx.MorphList,
                 n => lstMorph.Items[n] = PmxListFormat.Morph(m_pmx.MorphList[n], n),
@@ -310,9 +310,9 @@ namespace PmxEditor
                 });
         }
 
-        private void MultiUpdate_Node(Control obj, int[] ix)
+        private void MultiUpdate_Node(Control ctrl, int[] ix)
         {
-            MultiUpdate_Common(obj, ix, LegacyUndoType.Node,
+            MultiUpdate_Common(ctrl, ix, LegacyUndoType.Node,
                 UpdateFromCtrl_Node,
                 PmxEdit.UpdateItem_Node, m_pmx.NodeList,
                 n => lstNode.Items[n] = PmxListFormat.Node(m_pmx.NodeList[n], n),
@@ -330,9 +330,9 @@ namespace PmxEditor
                 });
         }
 
-        private void MultiUpdate_Body(Control obj, int[] ix)
+        private void MultiUpdate_Body(Control ctrl, int[] ix)
         {
-            MultiUpdate_Common(obj, ix, LegacyUndoType.Body,
+            MultiUpdate_Common(ctrl, ix, LegacyUndoType.Body,
                 UpdateFromCtrl_Body,
                 PmxEdit.UpdateItem_Body, m_pmx.BodyList,
                 n =>
@@ -357,9 +357,9 @@ namespace PmxEditor
                 });
         }
 
-        private void MultiUpdate_Joint(Control obj, int[] ix)
+        private void MultiUpdate_Joint(Control ctrl, int[] ix)
         {
-            MultiUpdate_Common(obj, ix, LegacyUndoType.Joint,
+            MultiUpdate_Common(ctrl, ix, LegacyUndoType.Joint,
                 UpdateFromCtrl_Joint,
                 PmxEdit.UpdateItem_Joint, m_pmx.JointList,
                 n => lstJoint.Items[n] = PmxListFormat.Joint(m_pmx.JointList[n], m_pmx.BodyList, n),
@@ -378,9 +378,9 @@ namespace PmxEditor
                 });
         }
 
-        private void MultiUpdate_SoftBody(Control obj, int[] ix)
+        private void MultiUpdate_SoftBody(Control ctrl, int[] ix)
         {
-            MultiUpdate_Common(obj, ix, LegacyUndoType.SoftBody,
+            MultiUpdate_Common(ctrl, ix, LegacyUndoType.SoftBody,
                 UpdateFromCtrl_SoftBody,
                 PmxEdit.UpdateItem_SoftBody, m_pmx.SoftBodyList,
                 n => lstSoftBody.Items[n] = PmxListFormat.SoftBody(m_pmx.SoftBodyList[n], m_pmx.MaterialList, n),
@@ -403,22 +403,22 @@ namespace PmxEditor
         /// IK links live inside a single bone, so one undo record of the whole bone bx covers every
         /// link edited here.
         /// </summary>
-        private void MultiUpdate_IKLink(Control obj, PmxBone bone, int bx, int[] ix)
+        private void MultiUpdate_IKLink(Control ctrl, PmxBone bone, int bx, int[] ix)
         {
-            if (obj == null)
+            if (ctrl == null)
                 return;
             if (ix == null || ix.Length <= 0)
                 return;
 
             // どのコントロールを元に更新するか判定して action 式を取得しておく
             PmxEditItem itemKindCurMatch = PmxEditItem.None;
-            if (CtrlToEditSelectTable.ContainsKey(obj))
+            if (CtrlToEditSelectTable.ContainsKey(ctrl))
             {
-                itemKindCurMatch = CtrlToEditSelectTable[obj]();
+                itemKindCurMatch = CtrlToEditSelectTable[ctrl]();
             }
-            else if (CtrlToEditTable.ContainsKey(obj))
+            else if (CtrlToEditTable.ContainsKey(ctrl))
             {
-                itemKindCurMatch = CtrlToEditTable[obj];
+                itemKindCurMatch = CtrlToEditTable[ctrl];
             }
             if (itemKindCurMatch == PmxEditItem.None)
                 return;
@@ -481,22 +481,22 @@ namespace PmxEditor
         /// scratch offset is created for the morph's own kind, so its fields match the offsets
         /// being edited.
         /// </summary>
-        private void MultiUpdate_MorphOffset(Control obj, PmxMorph morph, int mx, int[] ix)
+        private void MultiUpdate_MorphOffset(Control ctrl, PmxMorph morph, int mx, int[] ix)
         {
-            if (obj == null)
+            if (ctrl == null)
                 return;
             if (ix == null || ix.Length <= 0)
                 return;
 
             // どのコントロールを元に更新するか判定して action 式を取得しておく
             PmxEditItem itemKindCurMatch = PmxEditItem.None;
-            if (CtrlToEditSelectTable.ContainsKey(obj))
+            if (CtrlToEditSelectTable.ContainsKey(ctrl))
             {
-                itemKindCurMatch = CtrlToEditSelectTable[obj]();
+                itemKindCurMatch = CtrlToEditSelectTable[ctrl]();
             }
-            else if (CtrlToEditTable.ContainsKey(obj))
+            else if (CtrlToEditTable.ContainsKey(ctrl))
             {
-                itemKindCurMatch = CtrlToEditTable[obj];
+                itemKindCurMatch = CtrlToEditTable[ctrl];
             }
             if (itemKindCurMatch == PmxEditItem.None)
                 return;
@@ -697,8 +697,8 @@ namespace PmxEditor
                             // 複数選択の場合は、マルチ編集のリストビュー更新機構を利用して単一更新する。
                             // ディフューズのボタンをオブジェクトにして以下の処理はMultiUpdate_Commonに投げる
 
-                            Control obj = syncAmb ? (Control)chkMaterial_SyncDiffAmb : pict;
-                            MultiUpdate_Common(obj, ix, LegacyUndoType.Material,
+                            Control ctrl = syncAmb ? (Control)chkMaterial_SyncDiffAmb : pict;
+                            MultiUpdate_Common(ctrl, ix, LegacyUndoType.Material,
                                 mat0 =>
                                 {
                                     mat0.FromPmxMaterial(mat);
