@@ -50,9 +50,9 @@ namespace PmxViewForm
             public static Color[] GetVertexColor(PmxS pmx, int[] vertexIndex, int boneIndex, Color NonEffectColor)
             {
                 // 色設定
-                int num = vertexIndex.Length;
-                Color[] ret = new Color[num];
-                for (int i = 0; i < num; i++)
+                int count = vertexIndex.Length;
+                Color[] ret = new Color[count];
+                for (int i = 0; i < count; i++)
                 {
                     PmxVertex v = pmx.VertexList[vertexIndex[i]];
                     ret[i] = GetColor(v, boneIndex, NonEffectColor);
@@ -96,14 +96,14 @@ namespace PmxViewForm
             /// </summary>
             public static int[] GetEffectedVertexIndices(PmxS pmx, int[] vertexIndex, int boneIndex)
             {
-                int num = vertexIndex.Length;
+                int count = vertexIndex.Length;
                 
                 // The dictionary is used only as a set, so a vertex listed twice, or naming the
                 // bone in several slots, is returned once. The order of the result follows the
                 // dictionary's key order.
-                Dictionary<int, int> temp = new Dictionary<int, int>(num);
+                Dictionary<int, int> temp = new Dictionary<int, int>(count);
 
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < count; i++)
                 {
                     PmxVertex v = pmx.VertexList[vertexIndex[i]];
                     for (int j = 0; j < 4; j++)
@@ -212,19 +212,19 @@ namespace PmxViewForm
                 m_vb = null;
             }
             // An empty selection leaves m_vb null, and Draw then skips drawing.
-            int num = VertexIndex.Length;
-            if (num <= 0)
+            int pointCount = VertexIndex.Length;
+            if (pointCount <= 0)
             {
                 return;
             }
-            CustomVertex.PositionColored[] vertices = new CustomVertex.PositionColored[num];
+            CustomVertex.PositionColored[] vertices = new CustomVertex.PositionColored[pointCount];
 
             // 色設定
-            int[] argb = new int[num];
+            int[] argb = new int[pointCount];
             if (m_enableBoneWeight)
             {
                 int count = m_pmx.VertexList.Count;
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < pointCount; i++)
                 {
                     int idx = VertexIndex[i];
                     if (idx >= 0 && idx < count)
@@ -236,7 +236,7 @@ namespace PmxViewForm
             else
             {
                 int vc = VertexColor.ToArgb();
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < pointCount; i++)
                 {
                     argb[i] = vc;
                 }
@@ -246,7 +246,7 @@ namespace PmxViewForm
             // index is out of range.
             int vertexNum = m_pmx.VertexList.Count - 1;
             int index;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < pointCount; i++)
             {
                 index = VertexIndex[i];
                 // 異常値
@@ -267,7 +267,7 @@ namespace PmxViewForm
             }
 
             // 頂点バッファを作成し、マップする
-            m_vb = new VertexBuffer(m_manager.Direct3DDevice, CustomVertex.PositionColored.StrideSize * num, Usage.None, CustomVertex.PositionColored.Format, Pool.Managed);
+            m_vb = new VertexBuffer(m_manager.Direct3DDevice, CustomVertex.PositionColored.StrideSize * pointCount, Usage.None, CustomVertex.PositionColored.Format, Pool.Managed);
             BufferProc.SetVertexData<CustomVertex.PositionColored>(m_vb, vertices);
         }
 
@@ -281,8 +281,8 @@ namespace PmxViewForm
         /// <param name="e">描画イベント情報</param>
         protected override void Draw(object sender, D3DManager.RenderEventArgs e)
         {
-            int num = VertexIndex.Length;
-            if (m_pmx == null || num <= 0 || m_vb == null)
+            int pointCount = VertexIndex.Length;
+            if (m_pmx == null || pointCount <= 0 || m_vb == null)
             {
                 return;
             }
@@ -311,7 +311,7 @@ namespace PmxViewForm
                 device.VertexFormat = CustomVertex.PositionColored.Format;
 
                 // ポイント描画
-                device.DrawPrimitives(PrimitiveType.PointList, 0, num);
+                device.DrawPrimitives(PrimitiveType.PointList, 0, pointCount);
 
                 device.SetRenderState(RenderState.ZEnable, ze);
                 device.SetRenderState(RenderState.ColorVertex, cv);
@@ -333,10 +333,10 @@ namespace PmxViewForm
                 return;
             }
             // Selects every index from 0 to Count - 1 in order.
-            int num = m_pmx.VertexList.Count;
+            int count = m_pmx.VertexList.Count;
 
-            int[] indices = new int[num];
-            for (int i = 0; i < num; i++)
+            int[] indices = new int[count];
+            for (int i = 0; i < count; i++)
             {
                 indices[i] = i;
             }
