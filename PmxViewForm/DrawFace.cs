@@ -67,20 +67,20 @@ namespace PmxViewForm
             }
 
             int[] vertexIndex = GetVertexIndexInFace();
-            int num = vertexIndex.Length;
+            int count = vertexIndex.Length;
             // Three vertex indices make one triangle; this count is what Draw passes as the
             // primitive count.
-            m_faceCount = num / 3;
-            if (num <= 0)
+            m_faceCount = count / 3;
+            if (count <= 0)
             {
                 return;
             }
-            CustomVertex.PositionNormalColored[] vertices = new CustomVertex.PositionNormalColored[num];
+            CustomVertex.PositionNormalColored[] vertices = new CustomVertex.PositionNormalColored[count];
 
             // Highest valid vertex index; out-of-range entries become zero vertices so the
-            // triangle count stays num / 3.
+            // triangle count stays count / 3.
             int vertexNum = m_pmx.VertexList.Count - 1;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < count; i++)
             {
                 int index = vertexIndex[i];
                 // 異常値
@@ -98,7 +98,7 @@ namespace PmxViewForm
             }
 
             // 頂点バッファを作成し、マップする
-            m_vb = new VertexBuffer(m_manager.Direct3DDevice, CustomVertex.PositionNormalColored.StrideSize * num, Usage.None, CustomVertex.PositionNormalColored.Format, Pool.Managed);
+            m_vb = new VertexBuffer(m_manager.Direct3DDevice, CustomVertex.PositionNormalColored.StrideSize * count, Usage.None, CustomVertex.PositionNormalColored.Format, Pool.Managed);
             BufferProc.SetVertexData<CustomVertex.PositionNormalColored>(m_vb, vertices);
         }
 
@@ -112,10 +112,10 @@ namespace PmxViewForm
                 return new int[0];
             }
 
-            // FaceList is a flat list of vertex indices, three per triangle, so num counts
+            // FaceList is a flat list of vertex indices, three per triangle, so count counts
             // indices, not triangles.
-            int num = m_pmx.FaceList.Count;
-            bool[] selected = new bool[num];
+            int count = m_pmx.FaceList.Count;
+            bool[] selected = new bool[count];
             int faceNum = FaceIndex.Length;
             for (int i = 0; i < faceNum; i++)
             {
@@ -135,7 +135,7 @@ namespace PmxViewForm
             // Walking the flags in list order emits each selected triangle once, in model order,
             // even when FaceIndex names it more than once.
             List<int> vi = new List<int>();
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < count; i++)
             {
                 if (selected[i])
                 {
