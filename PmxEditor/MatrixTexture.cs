@@ -60,13 +60,13 @@ namespace PmxEditor
                 Pool.Managed);
             this.TexSize = size;
 
-            int num = size * size;
-            this.m_buf = new Vector4[num];
+            int length = size * size;
+            this.m_buf = new Vector4[length];
             // Each matrix takes four texels, so a size of 32 gives 1024 texels and room for 256
             // matrices.
-            num /= 4;
-            this.m_matrix = new Matrix[num];
-            for (int i = 0; i < num; i++)
+            length /= 4;
+            this.m_matrix = new Matrix[length];
+            for (int i = 0; i < length; i++)
             {
                 this.m_matrix[i] = Matrix.Identity;
             }
@@ -85,9 +85,9 @@ namespace PmxEditor
         {
             // Extra input matrices are ignored, and any slots left over are reset to identity. The
             // update flag is not used, so the texture is always uploaded.
-            int num = System.Math.Min(this.m_matrix.Length, matrix.Length);
+            int count = System.Math.Min(this.m_matrix.Length, matrix.Length);
             int i = 0;
-            for (i = 0; i < num; i++)
+            for (i = 0; i < count; i++)
             {
                 this.m_matrix[i] = matrix[i];
             }
