@@ -619,10 +619,10 @@ namespace PmxEditor
 
             LegacyUndoBuffer buf = new LegacyUndoBuffer();
 
-            int num = bufs.Length;
+            int count = bufs.Length;
 
             List<LegacyUndoBuffer> list = new List<LegacyUndoBuffer>();
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < count; i++)
             {
                 list.Add(bufs[i]);
             }
@@ -630,7 +630,7 @@ namespace PmxEditor
             buf.Type = LegacyUndoType.Group;
             // Index holds the entry count. UpdateModel and AppendGroup_UndoBuffer use it as the
             // array length.
-            buf.Index = num;
+            buf.Index = count;
             buf.Data = list.ToArray();
 
             return buf;
