@@ -236,8 +236,8 @@ namespace PmxEditor
 
         public static void NormalizeTwist( List<PmxBone> bxList, List<PMD_Bone> boneList )
         {
-            int num = Math.Min( bxList.Count, boneList.Count );
-            for ( int i = 0; i < num; i++ )
+            int count = Math.Min( bxList.Count, boneList.Count );
+            for ( int i = 0; i < count; i++ )
             {
                 PmxBone bx = bxList[ i ];
                 PMD_Bone bd = boneList[ i ];
@@ -275,10 +275,10 @@ namespace PmxEditor
             List<PMD_Bone> pdBones = pmd.BoneList;
             List<PMD_IK> pdIKs = pmd.IKList;
 
-            int num = Math.Min( bxList.Count, pdBones.Count );
-            Dictionary<int, int> ikIndexFromBone = new Dictionary<int, int>( num );
+            int count = Math.Min( bxList.Count, pdBones.Count );
+            Dictionary<int, int> ikIndexFromBone = new Dictionary<int, int>( count );
 
-            for ( int p = 0; p < num; p++ )
+            for ( int p = 0; p < count; p++ )
             {
                 PmxBone bx = bxList[ p ];
 
@@ -382,11 +382,11 @@ namespace PmxEditor
             List<PMD_Bone> pdBones = pmd.BoneList;
             List<PMD_IK> pdIKs = pmd.IKList;
 
-            int num = Math.Min( bxList.Count, pdBones.Count );
+            int count = Math.Min( bxList.Count, pdBones.Count );
 
             List<IKIndexFor> indexList = new List<IKIndexFor>();
 
-            for ( int p = 0; p < num; p++ )
+            for ( int p = 0; p < count; p++ )
             {
                 PmxBone bx = bxList[ p ];
 
@@ -1162,10 +1162,10 @@ namespace PmxEditor
             // Elements are compared by the morph they refer to rather than by raw index, so
             // references must be resolved first.
             pmx.UpdateRef( PmxObjectIndexManager.ObjectType.Morph );
-            int num = pmx.ExpNode.ElementList.Count;
-            Dictionary<PmxLib.PmxMorph, int> table = new Dictionary<PmxLib.PmxMorph, int>( num );
-            List<int> list = new List<int>( num );
-            for ( int i = 0; i < num; i++ )
+            int count = pmx.ExpNode.ElementList.Count;
+            Dictionary<PmxLib.PmxMorph, int> table = new Dictionary<PmxLib.PmxMorph, int>( count );
+            List<int> list = new List<int>( count );
+            for ( int i = 0; i < count; i++ )
             {
                 PmxNode.NodeElement e = pmx.ExpNode.ElementList[ i ];
                 if ( e.RefMorph != null )
