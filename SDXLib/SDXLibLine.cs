@@ -348,8 +348,8 @@ namespace SDXLib
                 iParallels[i++] = k2;
             }
 
-            int num = mLen2 + pLen2;
-            ushort[] iIndices = new ushort[num];
+            int count = mLen2 + pLen2;
+            ushort[] iIndices = new ushort[count];
             i = 0;
             for (int j = 0; j < mLen2; j++)
             {
@@ -751,18 +751,18 @@ namespace SDXLib
             ushort[] iHemisphereCircles = LineHalhSphere.GetHalfSphereIndexs(slices, stacks, lineSlices, lineStacks);
             ushort[] iCylytrerHLIndex = LineCylinder.GetCylinderIndexs(lineSlices, lineSlices);   // 切断する平行線は、経線と同じにしておく。
             
-            int num = iHemisphereCircles.Length;
-            int num2 = iCylytrerHLIndex.Length;
+            int nHemisphereIndex = iHemisphereCircles.Length;
+            int nCylinderIndex = iCylytrerHLIndex.Length;
             // The cylinder index list starts with the top ring then the bottom ring, slices*2
             // segments of 2 indices each, so lineSlices*4 entries; skipping them keeps only the
             // vertical lines, since the hemisphere equators already draw both rims.
             int edgeInvIndices = lineSlices * 4;    // 垂直H線１本につき、最初と最後のインデックスは使用しない。故にC0～C3をすっとばす。
             // Room for two hemispheres' indices plus the cylinder's vertical lines only; with
             // lineSlices = 8 the cylinder list is (16+8)*2 = 48 and 32 are dropped, leaving 16.
-            m_index = new ushort[num * 2 + num2 - edgeInvIndices];
+            m_index = new ushort[nHemisphereIndex * 2 + nCylinderIndex - edgeInvIndices];
 
             idx = 0;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < nHemisphereIndex; i++)
             {
                 m_index[idx++] = iHemisphereCircles[i];
             }
@@ -770,7 +770,7 @@ namespace SDXLib
             // The second hemisphere's vertices follow the first in m_vertex, so its indices are
             // shifted by the first block's vertex count.
             int shiftIdx = nHemisphereMVertex + nHemisphereStackVertex;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < nHemisphereIndex; i++)
             {
                 m_index[idx++] = (ushort)(iHemisphereCircles[i] + shiftIdx);
             }
@@ -778,7 +778,7 @@ namespace SDXLib
             // The cylinder vertices come after both hemispheres, so the shift grows by the second
             // hemisphere's count.
             shiftIdx += nHemisphereMVertex2 + nHemisphereStackVertex2;
-            for (int i = edgeInvIndices; i < num2; i++)
+            for (int i = edgeInvIndices; i < nCylinderIndex; i++)
             {
                 m_index[idx++] = (ushort)(iCylytrerHLIndex[i] + shiftIdx);
             }
