@@ -49,9 +49,9 @@ namespace PmxEditor
 
             // Preset radius choices. Any other integer can still be typed into the combo.
             int[] items = { 5, 10, 15, 20, 50, 100, 200 };
-            int num = items.Length;
+            int count = items.Length;
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < count; i++)
             {
                 cmbArcSize.Items.Add(items[i].ToString());
             }
@@ -415,12 +415,12 @@ namespace PmxEditor
             {
                 if (m_initFlag) return;
 
-                int num;
+                int arcSize;
                 // Fires only when a list item is picked. Typed text is applied by
                 // cmbArcSize_KeyDown on Return. Text that is not an integer is ignored.
-                if (int.TryParse(cmbArcSize.Text, out num))
+                if (int.TryParse(cmbArcSize.Text, out arcSize))
                 {
-                    m_pmxDraw.SelectArcSize = num;
+                    m_pmxDraw.SelectArcSize = arcSize;
                 }
             }
             catch (Exception) { }
@@ -436,10 +436,10 @@ namespace PmxEditor
             {
                 if (m_initFlag) return;
 
-                int num;
-                if (e.KeyCode == Keys.Return && int.TryParse(cmbArcSize.Text, out num))
+                int arcSize;
+                if (e.KeyCode == Keys.Return && int.TryParse(cmbArcSize.Text, out arcSize))
                 {
-                    m_pmxDraw.SelectArcSize = num;
+                    m_pmxDraw.SelectArcSize = arcSize;
                 }
             }
             catch (Exception) { }
