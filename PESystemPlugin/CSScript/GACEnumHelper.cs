@@ -125,8 +125,8 @@ namespace PESystemPlugin.CSScript {
             List<GACDataType> gacList,
             Dictionary<string, int> nameTable,
             Action<int> loopProc) {
-            int num = files.Length;
-            for (int i = 0; i < num; i++) {
+            int count = files.Length;
+            for (int i = 0; i < count; i++) {
                 string filepath = files[i];
                 if (loopProc != null) {
                     loopProc(i);
