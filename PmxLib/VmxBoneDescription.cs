@@ -192,42 +192,42 @@ namespace PmxLib
 			{
 				byte[] data = new byte[count];
 				s.Read(data, 0, count);
-				int num = 0;
+				int read = 0;
 				if (this.Scale)
 				{
-					if (num < count) { this.IplScaleX = (VmxIplType)data[num++]; }
-					if (num < count) { this.IplScaleY = (VmxIplType)data[num++]; }
-					if (num < count) { this.IplScaleZ = (VmxIplType)data[num++]; }
+					if (read < count) { this.IplScaleX = (VmxIplType)data[read++]; }
+					if (read < count) { this.IplScaleY = (VmxIplType)data[read++]; }
+					if (read < count) { this.IplScaleZ = (VmxIplType)data[read++]; }
 				}
 				if (this.Rotate)
 				{
 					switch (this.RotateType)
 					{
 						case VmxBoneRotateType.Quaternion:
-							if (num < count) { this.IplRotateR = (VmxIplType)data[num++]; }
+							if (read < count) { this.IplRotateR = (VmxIplType)data[read++]; }
 							break;
 						case VmxBoneRotateType.ZXY:
 						case VmxBoneRotateType.XYZ:
-							if (num < count) { this.IplRotateX = (VmxIplType)data[num++]; }
-							if (num < count) { this.IplRotateY = (VmxIplType)data[num++]; }
-							if (num < count) { this.IplRotateZ = (VmxIplType)data[num++]; }
+							if (read < count) { this.IplRotateX = (VmxIplType)data[read++]; }
+							if (read < count) { this.IplRotateY = (VmxIplType)data[read++]; }
+							if (read < count) { this.IplRotateZ = (VmxIplType)data[read++]; }
 							break;
 						case VmxBoneRotateType.Axis:
-							if (num < count) { this.IplRotateX = (VmxIplType)data[num++]; }
-							if (num < count) { this.IplRotateY = (VmxIplType)data[num++]; }
-							if (num < count) { this.IplRotateZ = (VmxIplType)data[num++]; }
-							if (num < count) { this.IplRotateR = (VmxIplType)data[num++]; }
+							if (read < count) { this.IplRotateX = (VmxIplType)data[read++]; }
+							if (read < count) { this.IplRotateY = (VmxIplType)data[read++]; }
+							if (read < count) { this.IplRotateZ = (VmxIplType)data[read++]; }
+							if (read < count) { this.IplRotateR = (VmxIplType)data[read++]; }
 							break;
 						case VmxBoneRotateType.FixedAxis:
-							if (num < count) { this.IplRotateR = (VmxIplType)data[num++]; }
+							if (read < count) { this.IplRotateR = (VmxIplType)data[read++]; }
 							break;
 					}
 				}
 				if (this.Translate)
 				{
-					if (num < count) { this.IplTranslateX = (VmxIplType)data[num++]; }
-					if (num < count) { this.IplTranslateY = (VmxIplType)data[num++]; }
-					if (num < count) { this.IplTranslateZ = (VmxIplType)data[num++]; }
+					if (read < count) { this.IplTranslateX = (VmxIplType)data[read++]; }
+					if (read < count) { this.IplTranslateY = (VmxIplType)data[read++]; }
+					if (read < count) { this.IplTranslateZ = (VmxIplType)data[read++]; }
 				}
 			}
 		}
