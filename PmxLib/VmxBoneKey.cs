@@ -250,12 +250,12 @@ namespace PmxLib
 			int count = PmxStreamHelper.ReadElement_Int32(s, 1, false);
 			if (count > 0)
 			{
-				int num = 0;
+				int read = 0;
 				if (desc.Scale)
 				{
-					if (VmxBezierPoint.BPEnable(desc.IplScaleX)) { if (num++ < count) { (this.BP_ScaleX as VmxBezierPoint).ReadStream(s); } }
-					if (VmxBezierPoint.BPEnable(desc.IplScaleY)) { if (num++ < count) { (this.BP_ScaleY as VmxBezierPoint).ReadStream(s); } }
-					if (VmxBezierPoint.BPEnable(desc.IplScaleZ)) { if (num++ < count) { (this.BP_ScaleZ as VmxBezierPoint).ReadStream(s); } }
+					if (VmxBezierPoint.BPEnable(desc.IplScaleX)) { if (read++ < count) { (this.BP_ScaleX as VmxBezierPoint).ReadStream(s); } }
+					if (VmxBezierPoint.BPEnable(desc.IplScaleY)) { if (read++ < count) { (this.BP_ScaleY as VmxBezierPoint).ReadStream(s); } }
+					if (VmxBezierPoint.BPEnable(desc.IplScaleZ)) { if (read++ < count) { (this.BP_ScaleZ as VmxBezierPoint).ReadStream(s); } }
 				}
 				if (desc.Rotate)
 				{
@@ -263,23 +263,23 @@ namespace PmxLib
 					{
 						case VmxBoneRotateType.Quaternion:
 						case VmxBoneRotateType.FixedAxis:
-							if (VmxBezierPoint.BPEnable(desc.IplRotateR)) { if (num++ < count) { (this.BP_RotateR as VmxBezierPoint).ReadStream(s); } }
+							if (VmxBezierPoint.BPEnable(desc.IplRotateR)) { if (read++ < count) { (this.BP_RotateR as VmxBezierPoint).ReadStream(s); } }
 							break;
 						case VmxBoneRotateType.ZXY:
 						case VmxBoneRotateType.XYZ:
 						case VmxBoneRotateType.Axis:
-							if (VmxBezierPoint.BPEnable(desc.IplRotateX)) { if (num++ < count) { (this.BP_RotateX as VmxBezierPoint).ReadStream(s); } }
-							if (VmxBezierPoint.BPEnable(desc.IplRotateY)) { if (num++ < count) { (this.BP_RotateY as VmxBezierPoint).ReadStream(s); } }
-							if (VmxBezierPoint.BPEnable(desc.IplRotateZ)) { if (num++ < count) { (this.BP_RotateZ as VmxBezierPoint).ReadStream(s); } }
-							if (desc.RotateType == VmxBoneRotateType.Axis && VmxBezierPoint.BPEnable(desc.IplRotateR)) { if (num++ < count) { (this.BP_RotateR as VmxBezierPoint).ReadStream(s); } }
+							if (VmxBezierPoint.BPEnable(desc.IplRotateX)) { if (read++ < count) { (this.BP_RotateX as VmxBezierPoint).ReadStream(s); } }
+							if (VmxBezierPoint.BPEnable(desc.IplRotateY)) { if (read++ < count) { (this.BP_RotateY as VmxBezierPoint).ReadStream(s); } }
+							if (VmxBezierPoint.BPEnable(desc.IplRotateZ)) { if (read++ < count) { (this.BP_RotateZ as VmxBezierPoint).ReadStream(s); } }
+							if (desc.RotateType == VmxBoneRotateType.Axis && VmxBezierPoint.BPEnable(desc.IplRotateR)) { if (read++ < count) { (this.BP_RotateR as VmxBezierPoint).ReadStream(s); } }
 							break;
 					}
 				}
 				if (desc.Translate)
 				{
-					if (VmxBezierPoint.BPEnable(desc.IplTranslateX)) { if (num++ < count) { (this.BP_TranslateX as VmxBezierPoint).ReadStream(s); } }
-					if (VmxBezierPoint.BPEnable(desc.IplTranslateY)) { if (num++ < count) { (this.BP_TranslateY as VmxBezierPoint).ReadStream(s); } }
-					if (VmxBezierPoint.BPEnable(desc.IplTranslateZ)) { if (num++ < count) { (this.BP_TranslateZ as VmxBezierPoint).ReadStream(s); } }
+					if (VmxBezierPoint.BPEnable(desc.IplTranslateX)) { if (read++ < count) { (this.BP_TranslateX as VmxBezierPoint).ReadStream(s); } }
+					if (VmxBezierPoint.BPEnable(desc.IplTranslateY)) { if (read++ < count) { (this.BP_TranslateY as VmxBezierPoint).ReadStream(s); } }
+					if (VmxBezierPoint.BPEnable(desc.IplTranslateZ)) { if (read++ < count) { (this.BP_TranslateZ as VmxBezierPoint).ReadStream(s); } }
 				}
 			}
 		}
