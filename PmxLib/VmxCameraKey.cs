@@ -129,13 +129,13 @@ namespace PmxLib
 			this.Angle = PmxStreamHelper.ReadElement_Float(s);
 			this.Pers = PmxStreamHelper.ReadElement_Bool(s);
 			int count = PmxStreamHelper.ReadElement_Int32(s, 1, false);
-			int num = 0;
-			if (num++ < count) { (this.BP_PositionX as VmxBezierPoint).ReadStream(s); }
-			if (num++ < count) { (this.BP_PositionY as VmxBezierPoint).ReadStream(s); }
-			if (num++ < count) { (this.BP_PositionZ as VmxBezierPoint).ReadStream(s); }
-			if (num++ < count) { (this.BP_RotateR as VmxBezierPoint).ReadStream(s); }
-			if (num++ < count) { (this.BP_Distance as VmxBezierPoint).ReadStream(s); }
-			if (num++ < count) { (this.BP_Angle as VmxBezierPoint).ReadStream(s); }
+			int read = 0;
+			if (read++ < count) { (this.BP_PositionX as VmxBezierPoint).ReadStream(s); }
+			if (read++ < count) { (this.BP_PositionY as VmxBezierPoint).ReadStream(s); }
+			if (read++ < count) { (this.BP_PositionZ as VmxBezierPoint).ReadStream(s); }
+			if (read++ < count) { (this.BP_RotateR as VmxBezierPoint).ReadStream(s); }
+			if (read++ < count) { (this.BP_Distance as VmxBezierPoint).ReadStream(s); }
+			if (read++ < count) { (this.BP_Angle as VmxBezierPoint).ReadStream(s); }
 		}
 
 		/// <summary>ストリームへデータを書き込みます</summary>
