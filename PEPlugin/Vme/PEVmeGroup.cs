@@ -131,12 +131,12 @@ namespace PEPlugin.Vme
         {
             get
             {
-                int num = 0;
+                int total = 0;
                 foreach (IPEVmeEventElement elItem in GroupList)
                 {
-                    num += elItem.EventCount;
+                    total += elItem.EventCount;
                 }
-                return num;
+                return total;
             }
         }
 
