@@ -769,7 +769,7 @@ namespace PmxViewForm
 		/// <summary>
 		/// データの値をスライダに反映。TransMainのデータはそのままのため
 		/// </summary>
-		private void RefferSliderValue(int num = -1)
+		private void RefferSliderValue(int tab = -1)
 		{
 			try
 			{
@@ -778,9 +778,9 @@ namespace PmxViewForm
 				m_initFlag = true;
 				int records = 0;
 				float[] data = m_parentView.TransDraw.MorphRate;
-				// num selects a tab: -1 refreshes all five panels, 0 to 4 only that tab. Each "num
-				// <= k" block runs for -1 or k, and each "num == k" return stops after tab k.
-				if (num <= 0)
+				// tab selects a tab: -1 refreshes all five panels, 0 to 4 only that tab. Each "tab
+				// <= k" block runs for -1 or k, and each "tab == k" return stops after tab k.
+				if (tab <= 0)
 				{
 					// Panel 0 maps slider i directly to MorphRate[i]; Min guards against a morph
 					// count that changed since the sliders were built.
@@ -795,7 +795,7 @@ namespace PmxViewForm
 						}
 					}
 				}
-				if (num == 0)
+				if (tab == 0)
 				{
 					return;
 				}
@@ -816,31 +816,31 @@ namespace PmxViewForm
 						}
 					}
 				};
-				if (num <= 1)
+				if (tab <= 1)
 				{
 					f(m_ixList_C1, pnlC1);
 				}
-				if (num == 1)
+				if (tab == 1)
 				{
 					return;
 				}
-				if (num <= 2)
+				if (tab <= 2)
 				{
 					f(m_ixList_C2, pnlC2);
 				}
-				if (num == 2)
+				if (tab == 2)
 				{
 					return;
 				}
-				if (num <= 3)
+				if (tab <= 3)
 				{
 					f(m_ixList_C3, pnlC3);
 				}
-				if (num == 3)
+				if (tab == 3)
 				{
 					return;
 				}
-				if (num <= 4)
+				if (tab <= 4)
 				{
 					f(m_ixList_C4, pnlC4);
 				}
@@ -856,13 +856,13 @@ namespace PmxViewForm
 		/// <summary>
 		/// データへ反映
 		/// </summary>
-		private void UpdateMorphValue(int num = -1)
+		private void UpdateMorphValue(int tab = -1)
 		{
 			// Mirror of RefferSliderValue in the opposite direction: slider values are copied into
-			// MorphRate with the same num convention, where -1 means all tabs.
+			// MorphRate with the same tab convention, where -1 means all tabs.
 			int records = 0;
 			float[] data = m_parentView.TransDraw.MorphRate;
-			if (num <= 0)
+			if (tab <= 0)
 			{
 				records = System.Math.Min(data.Length, pnlC0.Controls.Count);
 				for (int i = 0; i < records; i++)
@@ -875,7 +875,7 @@ namespace PmxViewForm
 					}
 				}
 			}
-			if (num == 0)
+			if (tab == 0)
 			{
 				return;
 			}
@@ -894,31 +894,31 @@ namespace PmxViewForm
 					}
 				}
 			};
-			if (num <= 1)
+			if (tab <= 1)
 			{
 				f(m_ixList_C1, pnlC1);
 			}
-			if (num == 1)
+			if (tab == 1)
 			{
 				return;
 			}
-			if (num <= 2)
+			if (tab <= 2)
 			{
 				f(m_ixList_C2, pnlC2);
 			}
-			if (num == 2)
+			if (tab == 2)
 			{
 				return;
 			}
-			if (num <= 3)
+			if (tab <= 3)
 			{
 				f(m_ixList_C3, pnlC3);
 			}
-			if (num == 3)
+			if (tab == 3)
 			{
 				return;
 			}
-			if (num <= 4)
+			if (tab <= 4)
 			{
 				f(m_ixList_C4, pnlC4);
 			}
