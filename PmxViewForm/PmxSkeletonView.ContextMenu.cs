@@ -664,9 +664,9 @@ namespace PmxViewForm
 					return cms.SourceControl;
 				};
 
-			// flag clears the target list first (Set) or appends to it (Add). flag2 picks the mask
+			// replace clears the target list first (Set) or appends to it (Add). toMask picks the mask
 			// list (true) or the except list (false).
-			Func<bool, bool, EventHandler> scf = (flag, flag2) =>
+			Func<bool, bool, EventHandler> scf = (replace, toMask) =>
 				{
 					return new EventHandler(delegate(object sender, EventArgs e)
 					{
@@ -702,16 +702,16 @@ namespace PmxViewForm
 							Control c = getCMenuSrcCtrl(sender);
 							if (c != null)
 							{
-								if (flag2)
+								if (toMask)
 								{
 									// From a context menu, Set clears both lists, so an anchor
 									// ends up with only a mask list or only an except list.
-									if (flag) { ac.MaskMaterialList.Clear(); ac.ExceptMaterialList.Clear(); }
+									if (replace) { ac.MaskMaterialList.Clear(); ac.ExceptMaterialList.Clear(); }
 									addClear(indices, ac.MaskMaterialList);
 								}
 								else
 								{
-									if (flag) { ac.ExceptMaterialList.Clear(); ac.MaskMaterialList.Clear(); }
+									if (replace) { ac.ExceptMaterialList.Clear(); ac.MaskMaterialList.Clear(); }
 									addClear(indices, ac.ExceptMaterialList);
 								}
 
@@ -720,9 +720,9 @@ namespace PmxViewForm
 							{
 								// 通常のボタン動作なら直接切り替え
 
-								if (flag2)
+								if (toMask)
 								{
-									if (flag) ac.MaskMaterialList.Clear();
+									if (replace) ac.MaskMaterialList.Clear();
 									if (ac.ExceptMaterialList.Count > 0)
 									{
 										this.MessageText("剔除下材质数");
@@ -735,7 +735,7 @@ namespace PmxViewForm
 								}
 								else
 								{
-									if (flag) ac.ExceptMaterialList.Clear();
+									if (replace) ac.ExceptMaterialList.Clear();
 									if (ac.MaskMaterialList.Count > 0)
 									{
 										this.MessageText("选择下剔除数");
@@ -859,7 +859,7 @@ namespace PmxViewForm
 				};
 
 			// 頂点選択でアンカーを設定
-			Func<bool, EventHandler> hf = (flag) =>
+			Func<bool, EventHandler> hf = (replace) =>
 				{
 					return new EventHandler(delegate(object sender, EventArgs e)
 					{
@@ -881,16 +881,16 @@ namespace PmxViewForm
 							Control c = getCMenuSrcCtrl(sender);
 							if (c != null)
 							{
-								// Context menu and button paths do the same thing here. flag
+								// Context menu and button paths do the same thing here. replace
 								// replaces the mask list, otherwise the new vertices are appended
 								// to it.
-								if (flag) ac.MaskVertexList.Clear();
+								if (replace) ac.MaskVertexList.Clear();
 								addClear(vertices, ac.MaskVertexList);
 							}
 							else
 							{
 								// 通常のボタン動作なら直接切り替え
-								if (flag) ac.MaskVertexList.Clear();
+								if (replace) ac.MaskVertexList.Clear();
 								addClear(vertices, ac.MaskVertexList);
 							}
 
