@@ -125,7 +125,7 @@ namespace PmxViewForm
                 // hold indices that are out of range for the new model.
                 this.SetMaskingVertexIndex(null);
 
-                Mapping.Initailize(m_pmx);
+                Mapping.Initialize(m_pmx);
 
                 if (InitializedModel != null)
                 {

@@ -447,7 +447,7 @@ namespace PmxViewForm
             DrawVertexTable = new Dictionary<int, int>();
         }
 
-        public void Initailize(PmxEditor.PmxS pmx)
+        public void Initialize(PmxEditor.PmxS pmx)
         {
             m_pmx = pmx;
             // Replaces the table rather than clearing it, so a new model starts with no recorded
@@ -485,7 +485,7 @@ namespace PmxViewForm
         /// </summary>
         public void DrawMapping(int boneIndex)
         {
-            // Nothing to paint before Initailize has supplied a model.
+            // Nothing to paint before Initialize has supplied a model.
             if(m_pmx == null) { return; }
 
             // スプレーモードで頂点マッピング
