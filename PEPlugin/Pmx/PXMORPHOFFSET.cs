@@ -36,8 +36,8 @@ namespace PEPlugin.Pmx
             : base(m)
         {
             ((IPXImpulseMorphOffset)this).Body = ((IPXImpulseMorphOffset)m).Body;
-            ((IPXImpulseMorphOffset)this).Velocity = (V3)((IPXImpulseMorphOffset)m).Velocity.Clone();
-            ((IPXImpulseMorphOffset)this).Torque = (V3)((IPXImpulseMorphOffset)m).Torque.Clone();
+            ((IPXImpulseMorphOffset)this).Velocity = ((IPXImpulseMorphOffset)m).Velocity.Clone();
+            ((IPXImpulseMorphOffset)this).Torque = ((IPXImpulseMorphOffset)m).Torque.Clone();
         }
 
         /// <summary>
