@@ -69,7 +69,7 @@ namespace PEPlugin.Vme
 
         object ICloneable.Clone()
         {
-            return (object)this.Clone();
+            return this.Clone();
         }
         public PEVmeSingleValueState Clone()
         {
