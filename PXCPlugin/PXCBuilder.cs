@@ -59,7 +59,7 @@ namespace PXCPlugin
             {
                 return null;
             }
-            IPXIKLink ikl = new PXCPlugin.Pmx.PXCIKLink() as IPXIKLink;
+            IPXIKLink ikl = new PXCPlugin.Pmx.PXCIKLink();
             ikl.Bone = bone;
             return ikl;
         }
@@ -74,7 +74,7 @@ namespace PXCPlugin
             {
                 return null;
             }
-            IPXIKLink ikl = new PXCPlugin.Pmx.PXCIKLink() as IPXIKLink;
+            IPXIKLink ikl = new PXCPlugin.Pmx.PXCIKLink();
             ikl.Bone = bone;
             // Without IsLimit set, the Low and High values just assigned would not apply.
             ikl.IsLimit = true;
@@ -103,7 +103,7 @@ namespace PXCPlugin
             {
                 return null;
             }
-            IPXVertexMorphOffset o = new PXCPlugin.Pmx.PXCVertexMorphOffset() as IPXVertexMorphOffset;
+            IPXVertexMorphOffset o = new PXCPlugin.Pmx.PXCVertexMorphOffset();
             o.Vertex = vertex;
             o.Offset = offset;
             return o;
@@ -120,7 +120,7 @@ namespace PXCPlugin
             {
                 return null;
             }
-            IPXUVMorphOffset o = new PXCPlugin.Pmx.PXCUVMorphOffset() as IPXUVMorphOffset;
+            IPXUVMorphOffset o = new PXCPlugin.Pmx.PXCUVMorphOffset();
             o.Vertex = vertex;
             o.Offset = offset;
             return o;
@@ -141,7 +141,7 @@ namespace PXCPlugin
             {
                 return null;
             }
-            IPXBoneMorphOffset o = new PXCPlugin.Pmx.PXCBoneMorphOffset() as IPXBoneMorphOffset;
+            IPXBoneMorphOffset o = new PXCPlugin.Pmx.PXCBoneMorphOffset();
             o.Bone = bone;
             o.Translation = translation;
             o.Rotation = rotation;
@@ -164,7 +164,7 @@ namespace PXCPlugin
             {
                 return null;
             }
-            IPXGroupMorphOffset o = new PXCPlugin.Pmx.PXCGroupMorphOffset() as IPXGroupMorphOffset;
+            IPXGroupMorphOffset o = new PXCPlugin.Pmx.PXCGroupMorphOffset();
             o.Morph = morph;
             o.Ratio = ratio;
             return o;
@@ -185,7 +185,7 @@ namespace PXCPlugin
             {
                 return null;
             }
-            IPXImpulseMorphOffset o = new PXCPlugin.Pmx.PXCImpulseMorphOffset() as IPXImpulseMorphOffset;
+            IPXImpulseMorphOffset o = new PXCPlugin.Pmx.PXCImpulseMorphOffset();
             o.Body = body;
             o.Local = local;
             o.Velocity = velocity;
@@ -209,7 +209,7 @@ namespace PXCPlugin
             {
                 return null;
             }
-            IPXBoneNodeItem n = new PXCPlugin.Pmx.PXCBoneNodeItem() as IPXBoneNodeItem;
+            IPXBoneNodeItem n = new PXCPlugin.Pmx.PXCBoneNodeItem();
             n.Bone = bone;
             return n;
         }
@@ -225,7 +225,7 @@ namespace PXCPlugin
             {
                 return null;
             }
-            IPXMorphNodeItem n = new PXCPlugin.Pmx.PXCMorphNodeItem() as IPXMorphNodeItem;
+            IPXMorphNodeItem n = new PXCPlugin.Pmx.PXCMorphNodeItem();
             n.Morph = morph;
             return n;
         }
