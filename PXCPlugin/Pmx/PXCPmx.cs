@@ -455,7 +455,7 @@ namespace PXCPlugin.Pmx
 		/// </summary>
 		public void InitializeSystemNode()
 		{
-			IPXPmx pmx = this as IPXPmx;
+			IPXPmx pmx = this;
 			pmx.RootNode.Name = RootNodeName;
 			pmx.RootNode.NameE = RootNodeName;
 			pmx.RootNode.Items.Clear();
@@ -836,7 +836,7 @@ namespace PXCPlugin.Pmx
 		/// </summary>
 		void IPXPmx.FromStream(Stream s)
 		{
-			IPXPmx pmx = this as IPXPmx;
+			IPXPmx pmx = this;
 
 			byte[] key = new byte[4];
 			s.Read(key, 0, key.Length);
@@ -1433,7 +1433,7 @@ namespace PXCPlugin.Pmx
 		/// </summary>
 		void IPXPmx.ToStream(Stream s)
 		{
-			IPXPmx pmx = this as IPXPmx;
+			IPXPmx pmx = this;
 
 			pmx.Normalize();
 			this.NormalizeVersion();
@@ -1989,7 +1989,7 @@ namespace PXCPlugin.Pmx
 		/// </summary>
 		void NormalizeVersion()
 		{
-			IPXPmx pmx = this as IPXPmx;
+			IPXPmx pmx = this;
 
 			Func<bool> isQDEF = delegate()
 			{
@@ -2063,7 +2063,7 @@ namespace PXCPlugin.Pmx
 		/// </summary>
 		public void NormalizeUVACount()
 		{
-			IPXPmx pmx = this as IPXPmx;
+			IPXPmx pmx = this;
 
 			if (pmx.Vertex.Count <= 0)
 			{
