@@ -114,7 +114,7 @@ namespace PmxEditor
                     pmx.FaceList.Capacity = indexArray.Length;
                     for (int i = 0; i < indexArray.Length; i++)
                     {
-                        pmx.FaceList.Add((int)indexArray[i]);
+                        pmx.FaceList.Add(indexArray[i]);
                     }
                 }
                 xmodel.Mesh.IndexBuffer.Unlock();
@@ -370,7 +370,7 @@ namespace PmxEditor
                     var indexArray = new int[facecountt];
                     for (int i = 0; i < facecountt; i++)
                     {
-                        indexArray[i] = (int)pmx.FaceList[i];
+                        indexArray[i] = pmx.FaceList[i];
                     }
                     BufferProc.SetIndexData(mesh.IndexBuffer, indexArray);
                 }
