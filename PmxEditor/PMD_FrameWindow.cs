@@ -133,10 +133,10 @@ namespace PmxEditor
             {
                 int sIndex = startIndex;
 
-                this.Bone = (int)BitConverter.ToUInt16(bytes, sIndex);
+                this.Bone = BitConverter.ToUInt16(bytes, sIndex);
                 sIndex += 2;
 
-                this.Node = (int)bytes[sIndex];
+                this.Node = bytes[sIndex];
             }
         }
 
@@ -545,7 +545,7 @@ namespace PmxEditor
                 sIndex += 2;
                 // This converts back to 0-based in 16-bit arithmetic, so a stored 0 becomes 65535
                 // rather than -1.
-                ExpressionList.Add((int)(ushort)(index - 1));
+                ExpressionList.Add((ushort)(index - 1));
             }
 
             int namCount = bytes[sIndex];
