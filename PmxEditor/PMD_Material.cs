@@ -283,7 +283,7 @@ namespace PmxEditor
 
             var fdc = new byte[4];
             s.Read(fdc, 0, fdc.Length);
-            this.FaceVertexCount = (UInt32)BitConverter.ToUInt32(fdc, 0);
+            this.FaceVertexCount = BitConverter.ToUInt32(fdc, 0);
 
             this.TextureFileName = PmxStreamHelper.ReadString_v1(s);
             this.SphereFileName = PmxStreamHelper.ReadString_v1(s);
