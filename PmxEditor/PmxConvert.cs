@@ -1009,11 +1009,11 @@ namespace PmxEditor
                     break;
 
                 case PMD_Bone.KindType.RotateEffect:
-                    bd.IKNum = (int)bx.AppendParent;
+                    bd.IKNum = bx.AppendParent;
                     break;
 
                 case PMD_Bone.KindType.RotateRatio:
-                    bd.To = (int)bx.AppendParent;
+                    bd.To = bx.AppendParent;
                     // The ratio is truncated to a whole percentage. For example, 0.555 becomes 55.
                     bd.IKNum = (int)( bx.AppendRatio * 100 );
                     break;
@@ -1075,11 +1075,11 @@ namespace PmxEditor
                 default:
                     break;
                 case PMD_Bone.KindType.RotateEffect:
-                    ikNum = (int)bone.AppendParent;
+                    ikNum = bone.AppendParent;
                     needEffectData = true;
                     break;
                 case PMD_Bone.KindType.RotateRatio:
-                    to = (int)bone.AppendParent;
+                    to = bone.AppendParent;
                     ikNum = (int)( bone.AppendRatio * 100 );
                     needEffectData = true;
                     break;
