@@ -93,8 +93,8 @@ namespace PmxEditor
                 return;
             // The morph's controls are refreshed before the offset list, because the offset count
             // belongs to this morph.
-            SetCtrl_Morph(((PMX)m_pmx).MorphList[morphIx], morphIx);
-            UpdateList_MorphOffset(((PMX)m_pmx).MorphList[morphIx]);
+            SetCtrl_Morph(m_pmx.MorphList[morphIx], morphIx);
+            UpdateList_MorphOffset(m_pmx.MorphList[morphIx]);
             // New offsets are appended, so the last row is the one that was just added.
             lstMorphOffset.SelectedIndex = lstMorphOffset.Items.Count - 1;
 
@@ -109,7 +109,7 @@ namespace PmxEditor
         {
             if (!PmxEdit.DuplicateMorphOffsets(m_pmx, morphIx, ix, UndoManager))
                 return;
-            SetCtrl_Morph(((PMX)m_pmx).MorphList[morphIx], morphIx);
+            SetCtrl_Morph(m_pmx.MorphList[morphIx], morphIx);
             // After duplication, the selection goes back to the first source index.
             SetListSelected_AfterRemove(lstMorphOffset, ix[0]);
 
@@ -126,7 +126,7 @@ namespace PmxEditor
                 return;
             // Items.Count is read only after SetCtrl_Morph has run, so it reflects the offsets
             // that are left.
-            SetCtrl_Morph(((PMX)m_pmx).MorphList[morphIx], morphIx);
+            SetCtrl_Morph(m_pmx.MorphList[morphIx], morphIx);
             int pos = ix[0];
             // If the removed offsets were at the tail, ix[0] now lies past the end. It is clamped
             // to the last row. For example, with 5 offsets left and ix[0] = 5, pos becomes 4. If
@@ -147,7 +147,7 @@ namespace PmxEditor
         {
             if (!PmxEdit.SwapMorphOffset(m_pmx, morphIx, ix1, ix2, UndoManager))
                 return;
-            UpdateList_MorphOffset(((PMX)m_pmx).MorphList[morphIx]);
+            UpdateList_MorphOffset(m_pmx.MorphList[morphIx]);
             lstMorphOffset.SelectedIndex = ix2;
 
             RegisterViewUpdate();
@@ -166,7 +166,7 @@ namespace PmxEditor
             int soft = PmxEdit.SwapRangeMorphOffset(m_pmx, morphIx, ix, up, edge, UndoManager);
             if (soft < 0)
                 return;
-            UpdateList_MorphOffset(((PMX)m_pmx).MorphList[morphIx]);
+            UpdateList_MorphOffset(m_pmx.MorphList[morphIx]);
             // The moved block is selected again at its new start, keeping its length.
             SetSelectedIndices(lstMorphOffset, Enumerable.Range(soft, ix.Length).ToArray());
 
@@ -183,7 +183,7 @@ namespace PmxEditor
             // kind chooses what ix refers to. The parameter note gives 1 for bones and 2 for UV.
             if (!PmxEdit.AddMorphOffsetFromIndex(m_pmx, morphIx, ix, kind, UndoManager))
                 return;
-            UpdateList_MorphOffset(((PMX)m_pmx).MorphList[morphIx]);
+            UpdateList_MorphOffset(m_pmx.MorphList[morphIx]);
             // Offsets are built from bones here, so only the bone view is redrawn, instead of a
             // deferred full update.
             UpdateView_Bone();
@@ -260,7 +260,7 @@ namespace PmxEditor
                 return;
             // Changing a group's elements changes which morphs and bones are still free to add.
             // The two combo boxes are therefore rebuilt after the group controls.
-            SetCtrl_Node(((PMX)m_pmx).NodeList[nodeIx], nodeIx);
+            SetCtrl_Node(m_pmx.NodeList[nodeIx], nodeIx);
             UpdateCtrl_cmbNodeMorph();
             UpdateCtrl_cmbNodeBone();
 
@@ -275,7 +275,7 @@ namespace PmxEditor
         {
             if (!PmxEdit.RemoveNodeElements(m_pmx, nodeIx, ix, UndoManager))
                 return;
-            SetCtrl_Node(((PMX)m_pmx).NodeList[nodeIx], nodeIx);
+            SetCtrl_Node(m_pmx.NodeList[nodeIx], nodeIx);
             UpdateCtrl_cmbNodeMorph();
             UpdateCtrl_cmbNodeBone();
             // The selection moves to the element that now occupies the first removed slot.
@@ -293,7 +293,7 @@ namespace PmxEditor
         {
             if (!PmxEdit.SwapNodeElement(m_pmx, nodeIx, ix1, ix2, UndoManager))
                 return;
-            UpdateList_NodeElement(((PMX)m_pmx).NodeList[nodeIx]);
+            UpdateList_NodeElement(m_pmx.NodeList[nodeIx]);
             // The selection follows the moved element.
             lstNodeElement.SelectedIndex = ix2;
 
@@ -312,7 +312,7 @@ namespace PmxEditor
             int soft = PmxEdit.SwapRangeNodeElement(m_pmx, nodeIx, ix, up, edge, UndoManager);
             if (soft < 0)
                 return;
-            UpdateList_NodeElement(((PMX)m_pmx).NodeList[nodeIx]);
+            UpdateList_NodeElement(m_pmx.NodeList[nodeIx]);
             // The same run rule applies here: ix.Length items, starting at soft.
             SetSelectedIndices(lstNodeElement, Enumerable.Range(soft, ix.Length).ToArray());
 
@@ -520,7 +520,7 @@ namespace PmxEditor
             if (!PmxEdit.AddSoftBody_AnchorBody(m_pmx, sbodyIx, ac, UndoManager))
                 return;
             // Rebuilding the soft-body controls also shows the anchors that were just added.
-            SetCtrl_SoftBody(((PMX)m_pmx).SoftBodyList[sbodyIx], sbodyIx);
+            SetCtrl_SoftBody(m_pmx.SoftBodyList[sbodyIx], sbodyIx);
         }
         /// <summary>
         /// AnchorBodyȡ
@@ -531,7 +531,7 @@ namespace PmxEditor
         {
             if (!PmxEdit.RemoveSoftBody_AnchorBody(m_pmx, sbodyIx, ix, UndoManager))
                 return;
-            SetCtrl_SoftBody(((PMX)m_pmx).SoftBodyList[sbodyIx], sbodyIx);
+            SetCtrl_SoftBody(m_pmx.SoftBodyList[sbodyIx], sbodyIx);
             // ix must be non-empty. The selection lands on the anchor that now occupies the first
             // removed position.
             SetListSelected_AfterRemove(lstSoftBody_AnchorBody, ix[0]);
@@ -548,7 +548,7 @@ namespace PmxEditor
                 return;
             // Only the anchor list of this soft body is rebuilt, and the moved anchor stays
             // selected.
-            UpdateList_SoftBody_AnchorBody(((PMX)m_pmx).SoftBodyList[sbodyIx]);
+            UpdateList_SoftBody_AnchorBody(m_pmx.SoftBodyList[sbodyIx]);
             lstSoftBody_AnchorBody.SelectedIndex = ix2;
         }
         /// <summary>
@@ -564,7 +564,7 @@ namespace PmxEditor
             int soft = PmxEdit.SwapRangeSoftBody_AnchorBody(m_pmx, sbodyIx, ix, up, edge, UndoManager);
             if (soft < 0)
                 return;
-            UpdateList_SoftBody_AnchorBody(((PMX)m_pmx).SoftBodyList[sbodyIx]);
+            UpdateList_SoftBody_AnchorBody(m_pmx.SoftBodyList[sbodyIx]);
             // The moved anchors are selected again as a run that starts at soft.
             SetSelectedIndices(lstSoftBody_AnchorBody, Enumerable.Range(soft, ix.Length).ToArray());
         }

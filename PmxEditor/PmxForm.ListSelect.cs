@@ -21,7 +21,7 @@ namespace PmxEditor
         private void UpdateList_SoftBody_AnchorBody(PmxSoftBody sbody)
         {
             UpdateList_BaseData(sbody.BodyAnchorList, lstSoftBody_AnchorBody,
-                null, (ac, ix) => PmxListFormat.SoftBody_AnchorBody(ac, ((PmxLib.Pmx)Pmx).BodyList, ix));
+                null, (ac, ix) => PmxListFormat.SoftBody_AnchorBody(ac, Pmx.BodyList, ix));
         }
         #endregion
         #region リストボックス選択時
@@ -43,25 +43,25 @@ namespace PmxEditor
                     finally { m_listUpdateFlag = true; }
                 };
 
-            lstVertex.SelectionChanged += ListSelected(lstVertex, txtVertex_Jump, () => ((PmxLib.Pmx)m_pmx).VertexList, SetCtrl_Vertex,
+            lstVertex.SelectionChanged += ListSelected(lstVertex, txtVertex_Jump, () => m_pmx.VertexList, SetCtrl_Vertex,
                 viewProc(PmxViewForm.PMXDraw.SelectObjectType.Vertex, null));
-            lstFace.SelectionChanged += ListSelected(lstFace, txtFace_Jump, () => ((PmxLib.Pmx)m_pmx).FaceList, SetCtrl_Face,
+            lstFace.SelectionChanged += ListSelected(lstFace, txtFace_Jump, () => m_pmx.FaceList, SetCtrl_Face,
                 viewProc(PmxViewForm.PMXDraw.SelectObjectType.Face, ToPmdFaceIndices));
-            lstMaterial.SelectedIndexChanged += ListSelected(lstMaterial, txtMaterial_Jump, () => ((PmxLib.Pmx)m_pmx).MaterialList, SetCtrl_Material);
+            lstMaterial.SelectedIndexChanged += ListSelected(lstMaterial, txtMaterial_Jump, () => m_pmx.MaterialList, SetCtrl_Material);
             lstBone.SelectedIndexChanged += ListSelected(lstBone, txtBone_Jump, () =>
             {
                 // The IK link panel is enabled only when exactly one bone is selected. The IK link
                 // list belongs to a single bone.
                 pnlIKLink.Enabled = (lstBone.SelectedItems.Count == 1);
-                return ((PmxLib.Pmx)m_pmx).BoneList;
+                return m_pmx.BoneList;
             }, SetCtrl_Bone,
                 viewProc(PmxViewForm.PMXDraw.SelectObjectType.Bone, null));
             lstIKLink.SelectedIndexChanged += ListSelected(lstIKLink, null, () =>
             {
                 // lstBone.SelectedIndex is -1 when no bone is selected. Returning null then makes
                 // the handler return before touching any control.
-                if (!CP.InRange(((PmxLib.Pmx)m_pmx).BoneList, lstBone.SelectedIndex)) return null;
-                return ((PmxLib.Pmx)m_pmx).BoneList[lstBone.SelectedIndex].IK.LinkList;
+                if (!CP.InRange(m_pmx.BoneList, lstBone.SelectedIndex)) return null;
+                return m_pmx.BoneList[lstBone.SelectedIndex].IK.LinkList;
             }, SetCtrl_IKLink);
             lstMorph.SelectedIndexChanged += ListSelected(lstMorph, txtMorph_Jump, () =>
             {
@@ -70,28 +70,28 @@ namespace PmxEditor
                 bool c = (lstMorph.SelectedItems.Count == 1);
                 pnlMorph_Index.Enabled = c;
                 grpMorph_Offset.Enabled = c;
-                return ((PmxLib.Pmx)m_pmx).MorphList;
+                return m_pmx.MorphList;
             }, SetCtrl_Morph);
             lstMorphOffset.SelectionChanged += ListSelected(lstMorphOffset, txtMorphOffset_Jump, () =>
             {
-                if (!CP.InRange(((PmxLib.Pmx)m_pmx).MorphList, lstMorph.SelectedIndex)) return null;
-                return ((PmxLib.Pmx)m_pmx).MorphList[lstMorph.SelectedIndex].OffsetList;
+                if (!CP.InRange(m_pmx.MorphList, lstMorph.SelectedIndex)) return null;
+                return m_pmx.MorphList[lstMorph.SelectedIndex].OffsetList;
             }, SetCtrl_MorphOffset);
-            lstNode.SelectedIndexChanged += ListSelected(lstNode, txtNode_Jump, () => ((PmxLib.Pmx)m_pmx).NodeList, SetCtrl_Node);
+            lstNode.SelectedIndexChanged += ListSelected(lstNode, txtNode_Jump, () => m_pmx.NodeList, SetCtrl_Node);
             lstNodeElement.SelectedIndexChanged += ListSelected(lstNodeElement, txtNodeElement_Jump, () =>
             {
-                if (!CP.InRange(((PmxLib.Pmx)m_pmx).NodeList, lstNode.SelectedIndex)) return null;
-                return ((PmxLib.Pmx)m_pmx).NodeList[lstNode.SelectedIndex].ElementList;
+                if (!CP.InRange(m_pmx.NodeList, lstNode.SelectedIndex)) return null;
+                return m_pmx.NodeList[lstNode.SelectedIndex].ElementList;
             }, null);
-            lstBody.SelectedIndexChanged += ListSelected(lstBody, txtBody_Jump, () => ((PmxLib.Pmx)m_pmx).BodyList, SetCtrl_Body,
+            lstBody.SelectedIndexChanged += ListSelected(lstBody, txtBody_Jump, () => m_pmx.BodyList, SetCtrl_Body,
                 viewProc(PmxViewForm.PMXDraw.SelectObjectType.Body, null));
-            lstJoint.SelectedIndexChanged += ListSelected(lstJoint, txtJoint_Jump, () => ((PmxLib.Pmx)m_pmx).JointList, SetCtrl_Joint,
+            lstJoint.SelectedIndexChanged += ListSelected(lstJoint, txtJoint_Jump, () => m_pmx.JointList, SetCtrl_Joint,
                 viewProc(PmxViewForm.PMXDraw.SelectObjectType.Joint, null));
-            lstSoftBody.SelectedIndexChanged += ListSelected(lstSoftBody, txtSoftBody_Jump, () => ((PmxLib.Pmx)m_pmx).SoftBodyList, SetCtrl_SoftBody);
+            lstSoftBody.SelectedIndexChanged += ListSelected(lstSoftBody, txtSoftBody_Jump, () => m_pmx.SoftBodyList, SetCtrl_SoftBody);
             lstSoftBody_AnchorBody.SelectedIndexChanged += ListSelected(lstSoftBody_AnchorBody, null, () =>
             {
-                if (!CP.InRange(((PmxLib.Pmx)m_pmx).SoftBodyList, lstSoftBody.SelectedIndex)) return null;
-                return ((PmxLib.Pmx)m_pmx).SoftBodyList[lstSoftBody.SelectedIndex].BodyAnchorList;
+                if (!CP.InRange(m_pmx.SoftBodyList, lstSoftBody.SelectedIndex)) return null;
+                return m_pmx.SoftBodyList[lstSoftBody.SelectedIndex].BodyAnchorList;
             }, SetCtrl_SoftBody_AnchorBody);
         }
 
@@ -246,9 +246,9 @@ namespace PmxEditor
             try
             {
                 m_initFlag = true;
-                int v0 = ((PmxLib.Pmx)m_pmx).FaceList[ix * 3];
-                int v1 = ((PmxLib.Pmx)m_pmx).FaceList[ix * 3 + 1];
-                int v2 = ((PmxLib.Pmx)m_pmx).FaceList[ix * 3 + 2];
+                int v0 = m_pmx.FaceList[ix * 3];
+                int v1 = m_pmx.FaceList[ix * 3 + 1];
+                int v2 = m_pmx.FaceList[ix * 3 + 2];
                 txtFace_V0.Text = v0.ToString();
                 txtFace_V1.Text = v1.ToString();
                 txtFace_V2.Text = v2.ToString();
@@ -256,7 +256,7 @@ namespace PmxEditor
                 // The normal label is reset first. Out-of-range vertex indices then show (0, 0, 0)
                 // instead of the previous face's normal.
                 lblFace_FaceNormal.Text = "(0, 0, 0)";
-                var vertices = ((PmxLib.Pmx)m_pmx).VertexList;
+                var vertices = m_pmx.VertexList;
                 if (CP.InRange(vertices, v0) && CP.InRange(vertices, v1) && CP.InRange(vertices, v2))
                 {
                     Vector3 n = CMath.GetFaceNormal(vertices[v0].Position, vertices[v1].Position, vertices[v2].Position);
@@ -351,7 +351,7 @@ namespace PmxEditor
                 bool orderCheck = MenuItem_Bone_OrderCheck.Checked;
                 // With order checking on, the parent label turns red when CE.IsCorrectOrderBone
                 // rejects the parent and bone order. Otherwise it is reset to the normal colour.
-                if (orderCheck && !CE.IsCorrectOrderBone(((PmxLib.Pmx)Pmx).BoneList, b.Parent, ix))
+                if (orderCheck && !CE.IsCorrectOrderBone(Pmx.BoneList, b.Parent, ix))
                 {
                     lblBone_Parent.ForeColor = Color.Red;
                 }
@@ -385,7 +385,7 @@ namespace PmxEditor
                 // Here the argument order is (ix, To_Bone), the reverse of the parent check. The
                 // check applies only to visible bones that link to another bone.
                 if (orderCheck && b.GetFlag(PmxBone.BoneFlags.Visible) && 
-                    b.GetFlag(PmxBone.BoneFlags.BoneLink) && !CE.IsCorrectOrderBone(((PmxLib.Pmx)Pmx).BoneList, ix, b.To_Bone))
+                    b.GetFlag(PmxBone.BoneFlags.BoneLink) && !CE.IsCorrectOrderBone(Pmx.BoneList, ix, b.To_Bone))
                 {
                     lblBone_ToBone.ForeColor = Color.Red;
                     noerror = false;
@@ -404,7 +404,7 @@ namespace PmxEditor
                 noerror = true;
                 if (orderCheck)
                 {
-                    if (append && !CE.IsCorrectOrderBone(((PmxLib.Pmx)Pmx).BoneList, b.AppendParent, ix))
+                    if (append && !CE.IsCorrectOrderBone(Pmx.BoneList, b.AppendParent, ix))
                     {
                         lblBone_AppendParentName.ForeColor = Color.Red;
                         noerror = false;
@@ -456,7 +456,7 @@ namespace PmxEditor
                 m_initFlag = true;
                 string name = "-";
                 // An out-of-range link bone index shows "-" instead of throwing.
-                if (CP.InRange(((PmxLib.Pmx)m_pmx).BoneList, link.Bone)) name = ((PmxLib.Pmx)m_pmx).BoneList[link.Bone].Name;
+                if (CP.InRange(m_pmx.BoneList, link.Bone)) name = m_pmx.BoneList[link.Bone].Name;
                 lblIK_Link.Text = name;
                 chkIK_Limit.Checked = link.IsLimit;
                 // This format gives one to two decimals. For example, 45 becomes "45.0" and 12.345

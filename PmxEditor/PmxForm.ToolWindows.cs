@@ -47,7 +47,7 @@ namespace PmxEditor
 
                     // 割り当てるパスも変更
                     if (MenuItem_Archive_ResetPath.Checked)
-                        ((PmxLib.Pmx)m_pmx).FilePath = reserve.Path;
+                        m_pmx.FilePath = reserve.Path;
                 }
                 else
                 {
@@ -87,7 +87,7 @@ namespace PmxEditor
             PmxStoreForm.PmxArchives.Add(new PmxStoreForm.PMXStoreInfo
                  {
                      Pmx = m_pmx.Clone(),
-                     Path = ((PmxLib.Pmx)m_pmx).FilePath,
+                     Path = m_pmx.FilePath,
                      Time = DateTime.Now
             }) ;
         }
@@ -186,7 +186,7 @@ namespace PmxEditor
                 };
                 // A model without a file path cannot be reopened as is, so the second process is
                 // started with an empty argument, which gives the initial state.
-                if (string.IsNullOrEmpty(((PmxLib.Pmx)Pmx).FilePath))
+                if (string.IsNullOrEmpty(Pmx.FilePath))
                 {
                     var text = "这是未保存的状态.要用其他窗口打开初始状态吗？";
                     if (MessageBox.Show(text, "确认", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
@@ -199,12 +199,12 @@ namespace PmxEditor
                     var text = "打开被保存的文件数据."+Environment.NewLine+"说不定和现在的编辑状态有差异，这样可以可以吗？";
                     if (MessageBox.Show(text, "确认", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
-                        start(((PmxLib.Pmx)Pmx).FilePath);
+                        start(Pmx.FilePath);
                     }
                 }
                 else
                 {
-                    start(((PmxLib.Pmx)Pmx).FilePath);
+                    start(Pmx.FilePath);
                 }
             }
             catch (Exception)
@@ -235,7 +235,7 @@ namespace PmxEditor
                     // Watching needs a saved file path to resolve texture locations; with no model
                     // or an unsaved model the setter returns early and the menu check mark is left
                     // unchanged.
-                    if (m_pmx == null || string.IsNullOrEmpty(((PmxLib.Pmx)m_pmx).FilePath)) return;
+                    if (m_pmx == null || string.IsNullOrEmpty(m_pmx.FilePath)) return;
 
                     // Any earlier manager is disposed before a new one is built, so at most one
                     // watcher and one Updated handler are live at a time.
@@ -330,7 +330,7 @@ namespace PmxEditor
                 string path = null;
                 // mx indexes the renderer's per-material arrays directly and must lie within the
                 // material count; a null entry shows an empty preview.
-                var ti = ((PmxModel)PmxView.PmxDraw.PmxModel).TexInfos[mx];
+                var ti = PmxView.PmxDraw.PmxModel.TexInfos[mx];
                 if (ti != null)
                 {
                     texture = ti.Texture;
@@ -342,7 +342,7 @@ namespace PmxEditor
             {
                 Texture texture = null;
                 string path = null;
-                var ti = ((PmxModel)PmxView.PmxDraw.PmxModel).SphInfos[mx];
+                var ti = PmxView.PmxDraw.PmxModel.SphInfos[mx];
                 if (ti != null)
                 {
                     texture = ti.Texture;
@@ -354,7 +354,7 @@ namespace PmxEditor
             {
                 Texture texture = null;
                 string path = null;
-                var ti = ((PmxModel)PmxView.PmxDraw.PmxModel).ToonInfos[mx];
+                var ti = PmxView.PmxDraw.PmxModel.ToonInfos[mx];
                 if (ti != null)
                 {
                     texture = ti.Texture;
@@ -363,7 +363,7 @@ namespace PmxEditor
                 TexToonView.SetTex(texture, path);
 
                 // カスタムトゥーンテクスチャなら編集可で、システムトゥーンなら読取専用
-                if (PmxLib.SystemToon.IsSystemToon(((PmxLib.Pmx)Pmx).MaterialList[mx].Toon))
+                if (PmxLib.SystemToon.IsSystemToon(Pmx.MaterialList[mx].Toon))
                 {
                     TexToonView.EnableEditTex = false;
                     TexToonView.EnableChangeTex = false;
@@ -517,7 +517,7 @@ namespace PmxEditor
             // Switching the UVA channel redraws the vertex page for the current selection, so the
             // UVA boxes show the chosen channel.
             cmbVertex_UVA.SelectedIndexChanged +=
-                this.SetCtrlEvent_ListPage(lstVertex, () => ((PmxLib.Pmx)m_pmx).VertexList, SetCtrl_Vertex);
+                this.SetCtrlEvent_ListPage(lstVertex, () => m_pmx.VertexList, SetCtrl_Vertex);
 
             // スキンの一括更新
             InitializeMultiUpdate();

@@ -128,7 +128,7 @@ namespace PmxEditor
                         return;
                     }
 
-                    var softBody = ((Pmx)m_pmx).SoftBodyList.SafeGet(selectIndices[0]);
+                    var softBody = m_pmx.SoftBodyList.SafeGet(selectIndices[0]);
                     if (softBody == null)
                     {
                         return;
