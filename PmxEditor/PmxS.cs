@@ -181,9 +181,9 @@ namespace PmxEditor
                 for (int fi = offset; fi < offset + mat.FaceCount; fi += 3)
                 {
                     PmxFace face = new PmxFace();
-                    face.V0 = pmx.VertexList[(int)pmx.FaceList[fi + 0]];
-                    face.V1 = pmx.VertexList[(int)pmx.FaceList[fi + 1]];
-                    face.V2 = pmx.VertexList[(int)pmx.FaceList[fi + 2]];
+                    face.V0 = pmx.VertexList[pmx.FaceList[fi + 0]];
+                    face.V1 = pmx.VertexList[pmx.FaceList[fi + 1]];
+                    face.V2 = pmx.VertexList[pmx.FaceList[fi + 2]];
                     mat.FaceList.Add(face);
                 }
                 offset += mat.FaceCount;
