@@ -113,7 +113,7 @@ namespace PmxEditor
                 var info = PmxList[i];
                 // The cast to Pmx assumes every stored PmxS is a Pmx; an entry that is not throws
                 // here and stops the rebuild.
-                string str = info.Time.ToString("HH:mm:ss") + " | " + ((Pmx)info.Pmx).ModelInfo.ModelName;
+                string str = info.Time.ToString("HH:mm:ss") + " | " + info.Pmx.ModelInfo.ModelName;
                 lstPmx.Items.Add(str);
             }
 
