@@ -49,7 +49,7 @@ namespace PmxLib
         {
             int i = startIndex;
             FrameIndex = BitConverter.ToInt32( bytes, i ); i += sizeof(int);
-            Mode = (int)bytes[i++];
+            Mode = bytes[i++];
             Distance = BitConverter.ToSingle( bytes, i ); i += sizeof(float);
         }
 
