@@ -79,10 +79,10 @@ namespace PmxLib
             fKeyByte = new byte[size];
             s.Read( fKeyByte, 0, fKeyByte.Length );
 
-            StringEncode = (int)fKeyByte[0];
+            StringEncode = fKeyByte[0];
             KeySortType = (VmxKeySortType)fKeyByte[1];
-            KeyIDByteSize = (int)fKeyByte[2];
-            FrameByteSize = (int)fKeyByte[3];
+            KeyIDByteSize = fKeyByte[2];
+            FrameByteSize = fKeyByte[3];
 
         }
 
