@@ -79,7 +79,7 @@ namespace PmxPhysicsClass {
         unsafe public float[] GetData4(int x) {
             int    nx;
             int    i;
-            nx = (int)(m_call->GetData4Size(x));
+            nx = m_call->GetData4Size(x);
             float[] data = new float[0];
             // Returns an empty array, never null, when no buffer is attached or the reported count
             // is zero or negative.
@@ -100,7 +100,7 @@ namespace PmxPhysicsClass {
             int    i;
             // Normals use the position count, so each vertex is assumed to have one normal with
             // the same float layout.
-            nx = (int)(m_call->GetData4Size(x));
+            nx = m_call->GetData4Size(x);
             float[] data = new float[0];
             if((null != m_sbodyNormalBuf) && (0 < nx)){
                 m_call->GetData5( x,m_sbodyNormalBuf);
