@@ -234,7 +234,7 @@ namespace PmxViewForm
 
                     // Material i of the rebuilt model lines up with material i of org, because
                     // CreateVertexColorModel adds one material for each source material.
-                    both[i] = ((PmxS)org).MaterialList[i].GetFlag(
+                    both[i] = org.MaterialList[i].GetFlag(
                         PmxMaterial.MaterialFlags.DrawBoth);
 
                     cur += mat.FaceCount;
@@ -582,7 +582,7 @@ namespace PmxViewForm
                     m_ibs[i].SetIndexData(var);
                     m_fcs[i] = var.Length / 3;
 
-                    m_both[i] = ((PmxS)org).MaterialList[i].GetFlag(
+                    m_both[i] = org.MaterialList[i].GetFlag(
                         PmxMaterial.MaterialFlags.DrawBoth);
 
                     cur += mat.FaceCount;
