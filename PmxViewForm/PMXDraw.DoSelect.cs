@@ -51,7 +51,7 @@ namespace PmxViewForm
 			{
 				// A negative index becomes an empty pick. In Replace mode that empty pick clears
 				// the body selection.
-				if((int)(indx[0]) < 0)
+				if(indx[0] < 0)
 					indx = new int[0];
 				else
 				{
@@ -129,7 +129,7 @@ namespace PmxViewForm
 			{
 				// The ray test runs only for visible joints. An index that is in UnvisibleTable
 				// skips the test and keeps the pick.
-				if((int)(indx[0]) < 0)
+				if(indx[0] < 0)
 					indx = new int[0];
 				else if(!Option_Joint.UnvisibleTable.ContainsKey(indx[0]))
 				{
@@ -455,7 +455,7 @@ namespace PmxViewForm
 					WeightMapping.ArcRangeVertex src = indices[i];
 					// SafeGet is used so that an index outside BoneList yields null and the entry
 					// is skipped.
-					PmxBone bone = ((PmxLib.Pmx)this.Pmx).BoneList.SafeGet(src.Index);
+					PmxBone bone = this.Pmx.BoneList.SafeGet(src.Index);
 					if(bone != null && bone.GetFlag(PmxBone.BoneFlags.Translation) == true)
 					{
 						dest.Add(src);

@@ -86,7 +86,7 @@ namespace PmxViewForm
                 {
                     var rv = Mapping.RangeVertexList[i];
                     var index = rv.Index;
-                    var vertex =((PmxLib.Pmx)m_pmx).VertexList[index];
+                    var vertex =m_pmx.VertexList[index];
                     if (is_bone)
                     {
                         for (int j = 0; j < 4; j++)
@@ -420,7 +420,7 @@ namespace PmxViewForm
                         // left alone.
                         for (int i = 0; i < apindex.Length; i++)
                         {
-                            ((PmxLib.Pmx)m_pmx).VertexList[apindex[i]].NormalizeWeight(false);
+                            m_pmx.VertexList[apindex[i]].NormalizeWeight(false);
                         }
                     }
 
