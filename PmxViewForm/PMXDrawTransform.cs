@@ -414,7 +414,7 @@ namespace PmxViewForm
                 // keys does not wipe the loaded motion. ClearVmd passes clear to force it.
                 if (!clear && vmd.MotionList.Count <= 0 && vmd.MorphList.Count <= 0) return;
 
-                ((PmxEditor.VmdMotionFrameBase)Motion).SetVmd(vmd);
+                Motion.SetVmd(vmd);
                 m_vmdPath = path;
             }
             catch (Exception)
@@ -441,7 +441,7 @@ namespace PmxViewForm
             {
                 // This rebinds the motion to the current model and then reloads the VMD from disk,
                 // so key names are resolved against the new bones and morphs.
-                Motion.UpdatePmx((Pmx)Pmx);
+                Motion.UpdatePmx(Pmx);
                 UpdateVmd();
             }
         }
@@ -463,7 +463,7 @@ namespace PmxViewForm
         public int UpdateMotionState(int frame)
         {
             // Without motion data the pose is left untouched and CurrentFrame becomes -1.
-            if (!((PmxEditor.VmdMotionFrameBase)Motion).ExistMotions) return -1;
+            if (!Motion.ExistMotions) return -1;
 
             // The normalized frame is returned and written back to CurrentFrame by
             // UpdateTransform, which is how looping takes effect.
@@ -505,7 +505,7 @@ namespace PmxViewForm
             {
                 st = 0;
             }
-            var last = ((PmxEditor.VmdMotionFrameBase)Motion).LastFrame;
+            var last = Motion.LastFrame;
             if (ed >= 0)
             {
                 // The end is clamped to the motion length. St=0, Ed=500 with LastFrame=300 plays
@@ -739,29 +739,29 @@ namespace PmxViewForm
             // Realtime ticks are paused while the model and all the arrays sized by it are
             // replaced. Resume at the end restarts them.
             Suspend();
-            ((Pmx)pmx).NormalizeVertex_SDEF_C0();
+            pmx.NormalizeVertex_SDEF_C0();
 
             FixPmx = pmx;
             // This vertex copy is scratch space for the SDEF/QDEF path in UpdateTransform. Its
             // count must match FixPmx's vertex list.
-            m_fixVertexList = CP.CloneList<PmxVertex>(((Pmx)FixPmx).VertexList);
+            m_fixVertexList = CP.CloneList<PmxVertex>(FixPmx.VertexList);
             // The view draws a clone. FixPmx stays the rest shape that every update starts from.
             base.SetPMX(pmx.CloneWithSkeleton(), pmx);
 
-            m_transModel.InitializeTransformModel(((Pmx)FixPmx));
-            m_transMorph.SetPMX(((Pmx)FixPmx));
+            m_transModel.InitializeTransformModel(FixPmx);
+            m_transMorph.SetPMX(FixPmx);
 
             // Morph rates are sized to the new model and reset to 0, dropping any values from the
             // previous model.
-            MorphRate = new float[((Pmx)FixPmx).MorphList.Count];
+            MorphRate = new float[FixPmx.MorphList.Count];
 
             TransUndoManager.SetPmx( FixPmx);
 
-            m_initBoneRotate = new Matrix[((Pmx)FixPmx).BoneList.Count];
-            for (int i = 0; i < ((Pmx)FixPmx).BoneList.Count; i++)
+            m_initBoneRotate = new Matrix[FixPmx.BoneList.Count];
+            for (int i = 0; i < FixPmx.BoneList.Count; i++)
             {
                 bool learn = false;
-                var bone = ((Pmx)FixPmx).BoneList[i];
+                var bone = FixPmx.BoneList[i];
                 // Bones with a local frame get a matrix whose rows are their local X/Y/Z axes. All
                 // other bones use identity, so handles line up with world axes.
                 if (bone.GetFlag(PmxBone.BoneFlags.LocalFrame))
@@ -1176,7 +1176,7 @@ namespace PmxViewForm
         int Transform_TranslateBone(int boneIndex, Vector3 pos, bool cr = false)
         {
             var ret = -1;
-            if (!CP.InRange(((Pmx)Pmx).BoneList, boneIndex))
+            if (!CP.InRange(Pmx.BoneList, boneIndex))
             {
                 return ret;
             }
@@ -1304,7 +1304,7 @@ namespace PmxViewForm
                 TransformHandle.Enable = false;
                 return false;
             }
-            var bone = ((Pmx)Pmx).BoneList[boneIndex];
+            var bone = Pmx.BoneList[boneIndex];
             bool enableMove = false;
             // The move arrows are enabled only for bones flagged as translatable. Rotation is
             // always enabled.
@@ -1328,11 +1328,11 @@ namespace PmxViewForm
         /// <param name="boneIndex"></param>
         public void UpdateBoneHandlePose(int boneIndex)
         {
-            if (!CP.InRange(((Pmx)Pmx).BoneList, boneIndex))
+            if (!CP.InRange(Pmx.BoneList, boneIndex))
             {
                 return;
             }
-            var bone = ((Pmx)Pmx).BoneList[boneIndex];
+            var bone = Pmx.BoneList[boneIndex];
 
             // The handle sits at the bone's transformed position in the drawn model. Its
             // orientation combines the initial local axes with the bone's current rotation.
@@ -1471,9 +1471,9 @@ namespace PmxViewForm
                 float deg = 0.017453292f;
                 // A fixed-axis bone always rotates about its own axis, and the requested X/Y/Z is
                 // ignored. Value is in degrees.
-                if (((Pmx)Pmx).BoneList[boneIndex].GetFlag(PmxBone.BoneFlags.FixAxis))
+                if (Pmx.BoneList[boneIndex].GetFlag(PmxBone.BoneFlags.FixAxis))
                 {
-                    q = Quaternion.RotationAxis(((Pmx)Pmx).BoneList[boneIndex].Axis, value * deg);
+                    q = Quaternion.RotationAxis(Pmx.BoneList[boneIndex].Axis, value * deg);
                 }
                 else {
                     Vector3 v = new Vector3(1, 0, 0);
@@ -1524,9 +1524,9 @@ namespace PmxViewForm
                 var v = new Vector3(0, 0, 0);
                 // A fixed-axis bone moves only along its axis, scaled by value. Other bones move
                 // along one world axis.
-                if (((Pmx)Pmx).BoneList[boneIndex].GetFlag(PmxBone.BoneFlags.FixAxis))
+                if (Pmx.BoneList[boneIndex].GetFlag(PmxBone.BoneFlags.FixAxis))
                 {
-                    v = ((Pmx)Pmx).BoneList[boneIndex].Axis*value;
+                    v = Pmx.BoneList[boneIndex].Axis*value;
                 }
                 else
                 {
@@ -1685,7 +1685,7 @@ namespace PmxViewForm
                 //フェイクボーンローカル軸更新
                 if (localAxis)
                 {
-                    m_transModel.TransformLocalFixAxis(((Pmx)Pmx).BoneList, ((Pmx)FixPmx).BoneList);
+                    m_transModel.TransformLocalFixAxis(Pmx.BoneList, FixPmx.BoneList);
                 }
                 #endregion
 
@@ -1747,10 +1747,10 @@ namespace PmxViewForm
                         // tick's result would stack them.
                         for (int i = 0; i < m_fixVertexList.Count; i++)
                         {
-                            m_fixVertexList[i].Position = ((Pmx)FixPmx).VertexList[i].Position;
-                            m_fixVertexList[i].Normal = ((Pmx)FixPmx).VertexList[i].Normal;
+                            m_fixVertexList[i].Position = FixPmx.VertexList[i].Position;
+                            m_fixVertexList[i].Normal = FixPmx.VertexList[i].Normal;
                         }
-                        m_transMorph.UpdateVertex(m_fixVertexList, ((Pmx)FixPmx).VertexList, false);
+                        m_transMorph.UpdateVertex(m_fixVertexList, FixPmx.VertexList, false);
                         TransformModel.TransformPosition_SDEF(m_fixVertexList);
                         type++;
                     }
@@ -1762,10 +1762,10 @@ namespace PmxViewForm
                         {
                             for (int i = 0; i < m_fixVertexList.Count; i++)
                             {
-                                m_fixVertexList[i].Position = ((Pmx)FixPmx).VertexList[i].Position;
-                                m_fixVertexList[i].Normal = ((Pmx)FixPmx).VertexList[i].Normal;
+                                m_fixVertexList[i].Position = FixPmx.VertexList[i].Position;
+                                m_fixVertexList[i].Normal = FixPmx.VertexList[i].Normal;
                             }
-                            m_transMorph.UpdateVertex(m_fixVertexList, ((Pmx)FixPmx).VertexList, false);
+                            m_transMorph.UpdateVertex(m_fixVertexList, FixPmx.VertexList, false);
                         }
                         TransformModel.TransformPosition_QDEF(m_fixVertexList);
                         type++;
@@ -1878,23 +1878,23 @@ namespace PmxViewForm
         public void UpdateModelShape(PmxEditor.PmxS pmx, bool vertex, bool local, bool body, bool joint, bool sk)
         {
             //骨格
-            m_transModel.TransformBonePosition(((Pmx)pmx).BoneList);
-            m_transModel.TransformBoneTo(((Pmx)pmx).BoneList, ((Pmx)FixPmx).BoneList);
+            m_transModel.TransformBonePosition(pmx.BoneList);
+            m_transModel.TransformBoneTo(pmx.BoneList, FixPmx.BoneList);
             //ローカル軸
             if (local)
             {
-                m_transModel.TransformLocalFixAxis(((Pmx)pmx).BoneList, ((Pmx)FixPmx).BoneList);
+                m_transModel.TransformLocalFixAxis(pmx.BoneList, FixPmx.BoneList);
             }
             //剛体
             if (body)
             {
                 if (m_physics != null && EnablePhysics)
                 {
-                    m_physics.TransformBodyPose(((Pmx)pmx).BodyList);
+                    m_physics.TransformBodyPose(pmx.BodyList);
                 }
                 else
                 {
-                    m_transModel.TransformBodyPose(((Pmx)pmx).BodyList, ((Pmx)FixPmx).BodyList);
+                    m_transModel.TransformBodyPose(pmx.BodyList, FixPmx.BodyList);
                 }
             }
             //ジョイント
@@ -1902,11 +1902,11 @@ namespace PmxViewForm
             {
                 if (m_physics != null && EnablePhysics)
                 {
-                    m_physics.TransformJointPose(((Pmx)pmx).JointList);
+                    m_physics.TransformJointPose(pmx.JointList);
                 }
                 else
                 {
-                    m_transModel.TransformJointPose(((Pmx)pmx).JointList, ((Pmx)pmx).BodyList, ((Pmx)FixPmx).JointList);
+                    m_transModel.TransformJointPose(pmx.JointList, pmx.BodyList, FixPmx.JointList);
                 }
             }
             //アンカー
@@ -1919,13 +1919,13 @@ namespace PmxViewForm
             {
                 // Vertices are reset to the rest shape before morph offsets and skinning are
                 // applied. Without this, offsets would accumulate over repeated updates.
-                for (int i = 0; i < ((Pmx)pmx).VertexList.Count; i++)
+                for (int i = 0; i < pmx.VertexList.Count; i++)
                 {
-                    ((Pmx)pmx).VertexList[i].Position = ((Pmx)FixPmx).VertexList[i].Position;
-                    ((Pmx)pmx).VertexList[i].Normal = ((Pmx)FixPmx).VertexList[i].Normal;
+                    pmx.VertexList[i].Position = FixPmx.VertexList[i].Position;
+                    pmx.VertexList[i].Normal = FixPmx.VertexList[i].Normal;
                 }
-                m_transMorph.UpdateVertex(((Pmx)pmx).VertexList, ((Pmx)FixPmx).VertexList, false);
-                m_transModel.TransformPosition(((Pmx)pmx).VertexList, ((Pmx)pmx).VertexList, true);
+                m_transMorph.UpdateVertex(pmx.VertexList, FixPmx.VertexList, false);
+                m_transModel.TransformPosition(pmx.VertexList, pmx.VertexList, true);
 
                 // Soft-body results replace the skinned position and normal outright for the
                 // vertices they cover. Out-of-range indices are skipped.
@@ -1934,10 +1934,10 @@ namespace PmxViewForm
                     for (int i = 0; i < m_physics.SoftBodyPositionOffset.Length; i++)
                     {
                         int vi = m_physics.SoftBodyPositionOffset[i].Index;
-                        if (CP.InRange(((Pmx)pmx).VertexList, vi))
+                        if (CP.InRange(pmx.VertexList, vi))
                         {
-                            ((Pmx)pmx).VertexList[vi].Position = m_physics.SoftBodyPositionOffset[i].Offset;
-                            ((Pmx)pmx).VertexList[vi].Normal = m_physics.SoftBodyNormalOffset[i].Offset;
+                            pmx.VertexList[vi].Position = m_physics.SoftBodyPositionOffset[i].Offset;
+                            pmx.VertexList[vi].Normal = m_physics.SoftBodyNormalOffset[i].Offset;
                         }
                     }
                 }
@@ -1973,22 +1973,22 @@ namespace PmxViewForm
                 {
                     // Group and flip morphs are always reset. Of the other morphs, only vertex
                     // morphs are reset when onlyVertex is set.
-                    if (((Pmx)Pmx).MorphList[i].IsGroup || ((Pmx)Pmx).MorphList[i].IsFlip)
+                    if (Pmx.MorphList[i].IsGroup || Pmx.MorphList[i].IsFlip)
                     {
-                        PmxMorph p = ((Pmx)Pmx).MorphList[i];
+                        PmxMorph p = Pmx.MorphList[i];
                         for (int j = 0; j < p.OffsetList.Count; j++)
                         {
                             PmxGroupMorph gp = p.OffsetList[j] as PmxGroupMorph;
-                            if (CP.InRange(((Pmx)Pmx).MorphList, gp.Index))
+                            if (CP.InRange(Pmx.MorphList, gp.Index))
                             {
-                                if (((Pmx)Pmx).MorphList[gp.Index].IsVertex)
+                                if (Pmx.MorphList[gp.Index].IsVertex)
                                 {
                                     break;
                                 }
                             }
                         }
                     }
-                    else if (!((Pmx)Pmx).MorphList[i].IsVertex)
+                    else if (!Pmx.MorphList[i].IsVertex)
                     {
                         continue;
                     }
@@ -2029,12 +2029,12 @@ namespace PmxViewForm
             #endregion
             #region 単一変形だけのPMXリスト作成
 
-            if (((Pmx)basePmx).MorphList.Count > 0)
+            if (basePmx.MorphList.Count > 0)
             {
                 #region 凹変形に反応する骨格形状を作成
                 List<PmxEditor.PmxS> singleMorphAry = new List<PmxEditor.PmxS>();
                 {
-                    var len = ((Pmx)basePmx).MorphList.Count;
+                    var len = basePmx.MorphList.Count;
                     int oldRateIndex = -1;
                     //進捗初期化
                     if (pg != null)
@@ -2054,7 +2054,7 @@ namespace PmxViewForm
                         }
                         // A null placeholder keeps singleMorphAry aligned with the morph index.
                         // The second pass copies these morphs unchanged.
-                        if (!((Pmx)basePmx).MorphList[i].IsVertex)
+                        if (!basePmx.MorphList[i].IsVertex)
                         {
                             singleMorphAry.Add(null);
                             continue;
@@ -2096,20 +2096,20 @@ namespace PmxViewForm
                         }
                         if (singleMorphAry[i] == null)
                         {
-                            morphAry.Add(((Pmx)basePmx).MorphList[i].Clone());
+                            morphAry.Add(basePmx.MorphList[i].Clone());
                             continue;
                         }
                         // Each rebuilt vertex morph keeps only the vertices that differ from the
                         // base by more than limitValue.
-                        var reMorph = PmxEditor.CE.GetVertexMorph_DifferVertex(((Pmx)basePmx).VertexList, ((Pmx)singleMorphAry[i]).VertexList, limitValue);
-                        var newMorph = new PmxMorph(((Pmx)basePmx).MorphList[i], false);
+                        var reMorph = PmxEditor.CE.GetVertexMorph_DifferVertex(basePmx.VertexList, singleMorphAry[i].VertexList, limitValue);
+                        var newMorph = new PmxMorph(basePmx.MorphList[i], false);
                         newMorph.OffsetList.Clear();
                         newMorph.OffsetList.AddRange(reMorph);
                         morphAry.Add(newMorph);
                     }
 
-                    ((Pmx)basePmx).MorphList.Clear();
-                    ((Pmx)basePmx).MorphList.AddRange(morphAry);
+                    basePmx.MorphList.Clear();
+                    basePmx.MorphList.AddRange(morphAry);
                 }
                 #endregion
             }
@@ -2125,7 +2125,7 @@ namespace PmxViewForm
         /// <returns></returns>
         public int MirrorTransform(int index)
         {
-            var ind = PmxEditor.CE.GetMirrorBoneFromName(((Pmx)Pmx).BoneList, index);
+            var ind = PmxEditor.CE.GetMirrorBoneFromName(Pmx.BoneList, index);
 
             // A bone with no mirror partner, or one that mirrors to itself, shows a message and
             // returns that index unchanged.
@@ -2161,7 +2161,7 @@ namespace PmxViewForm
             var morph = new PmxMorph();
 
             morph.Kind = PmxMorph.OffsetKind.Bone;
-            morph.Name = PmxEditor.CE.GetNewMorphName(((Pmx)Pmx).MorphList);
+            morph.Name = PmxEditor.CE.GetNewMorphName(Pmx.MorphList);
             var bLen = m_transModel.Transform.Length;
 
             for (int i = 0; i < bLen; i++)
@@ -2192,12 +2192,12 @@ namespace PmxViewForm
         public int[] GetTransformedBoneMorphIndices(List<int> gmList = null)
         {
             Dictionary<int, int> dic = new Dictionary<int, int>();
-            int len = Math.Min(MorphRate.Length, ((Pmx)Pmx).MorphList.Count);
+            int len = Math.Min(MorphRate.Length, Pmx.MorphList.Count);
             for (int i = 0; i < len; i++)
             {
                 if (MorphRate[i] != 0)
                 {
-                    var m = ((Pmx)Pmx).MorphList[i];
+                    var m = Pmx.MorphList[i];
                     if (m.IsBone)
                     {
                         if (!dic.ContainsKey(i))
@@ -2212,9 +2212,9 @@ namespace PmxViewForm
                         for (int j = 0; j < m.OffsetList.Count; j++)
                         {
                             int bi = m.OffsetList[j].BaseIndex;
-                            if (CP.InRange(((Pmx)Pmx).MorphList, bi))
+                            if (CP.InRange(Pmx.MorphList, bi))
                             {
-                                var bm = ((Pmx)Pmx).MorphList[bi];
+                                var bm = Pmx.MorphList[bi];
                                 if (bm.IsBone)
                                 {
                                     if (!dic.ContainsKey(bi))
@@ -2254,7 +2254,7 @@ namespace PmxViewForm
             for (int i = 0; i < mx.Length; i++)
             {
                 var mInd = mx[i];
-                var m = CP.SafeGet(((Pmx)Pmx).MorphList, mInd);
+                var m = CP.SafeGet(Pmx.MorphList, mInd);
                 if (m != null && m.Kind == PmxLib.PmxMorph.OffsetKind.Bone)
                 {
                     for (int j = 0; j < m.OffsetList.Count; j++)
