@@ -56,7 +56,7 @@ namespace PmxViewForm
 				if(m_initFlag)return;
 
 				// Slider range -100..100 maps to -1.00..1.00; a value of -35 shows "-0.35".
-				this.txtDirectX.Text = ((float)((float)this.trkDirectX.Value * 0.01f)).ToString("#0.00");
+				this.txtDirectX.Text = ((float)(this.trkDirectX.Value * 0.01f)).ToString("#0.00");
 
 				this.UpdateGravity();
 			}
@@ -69,7 +69,7 @@ namespace PmxViewForm
 			try {
 				if(m_initFlag)return;
 
-				this.txtDirectY.Text = ((float)((float)this.trkDirectY.Value * 0.01f)).ToString("#0.00");
+				this.txtDirectY.Text = ((float)(this.trkDirectY.Value * 0.01f)).ToString("#0.00");
 
 				this.UpdateGravity();
 			}
@@ -82,7 +82,7 @@ namespace PmxViewForm
 			try {
 				if(m_initFlag)return;
 
-				this.txtDirectZ.Text = ((float)((float)this.trkDirectZ.Value * 0.01f)).ToString("#0.00");
+				this.txtDirectZ.Text = ((float)(this.trkDirectZ.Value * 0.01f)).ToString("#0.00");
 
 				this.UpdateGravity();
 			}
