@@ -222,7 +222,7 @@ namespace PmxViewForm
         /// <returns></returns>
         bool SetAnchorPara(Anchor ac, AnchorShape shape, int bx, string boneName, bool sizeZero=false)
         {
-            if (!((Pmx)Pmx).BoneList.InRange(bx))
+            if (!Pmx.BoneList.InRange(bx))
                 return false;
 
             ac.Name = CE.GetNewAnchorNameFromBone(Pmx.Skeleton.AnchorManager.AnchorList, boneName);
@@ -230,13 +230,13 @@ namespace PmxViewForm
             ac.Bone = bx;
             ac.WeightMode = PmxVertex.DeformType.BDEF2;
 
-            var bone = ((Pmx)Pmx).BoneList[bx];
+            var bone = Pmx.BoneList[bx];
             Vector3 p1 = bone.Position;
             Vector3 p2 = p1;    // 初期値設定でボーン先頭と後尾は基本的に同じ場所とする
             float r = 1f;
 
             // ボーン軸ベクトルを求める
-            Vector3 axis = CE.GetBoneToAxisWithTwist(((Pmx)Pmx).BoneList, bx);
+            Vector3 axis = CE.GetBoneToAxisWithTwist(Pmx.BoneList, bx);
 
             if (axis != Vector3.Zero)
             {
@@ -330,7 +330,7 @@ namespace PmxViewForm
                         return;
 
                     int bx = GetBoneIndexFromActiveNode();
-                    if (!((Pmx)Pmx).BoneList.InRange(bx))
+                    if (!Pmx.BoneList.InRange(bx))
                         return;
 
                     Anchor ac = null;
@@ -356,7 +356,7 @@ namespace PmxViewForm
                     if (ac == null)
                         return;
 
-                    if (SetAnchorPara(ac, shape, bx, ((Pmx)Pmx).BoneList[bx].Name, true))
+                    if (SetAnchorPara(ac, shape, bx, Pmx.BoneList[bx].Name, true))
                         AddAnchor(new Anchor[] { ac });
                 }
                 catch (Exception)
@@ -625,7 +625,7 @@ namespace PmxViewForm
 
                     pos = new Vector3[2];
                     pos[0] = 0.5f * (cmax + cmin);
-                    pos[1] = (Vector3)pos[0] + Vector3.UnitY * max_size * 0.5f;
+                    pos[1] = pos[0] + Vector3.UnitY * max_size * 0.5f;
                     break;
 
                 case AnchorShape.Cylinder:
@@ -706,7 +706,7 @@ namespace PmxViewForm
                     {
                         max_half_size =
                             Math.Max(max_half_size,
-                            Vector3.Distance(c2, (Vector3)ac.Position[i + 4]));
+                            Vector3.Distance(c2, ac.Position[i + 4]));
                     }
 
                     pos = new Vector3[3];
@@ -719,8 +719,8 @@ namespace PmxViewForm
 
                 case AnchorShape.Sphere:
                     pos = new Vector3[3];
-                    pos[0] = (Vector3)ac.Position[0] - Vector3.UnitY * r;
-                    pos[1] = (Vector3)ac.Position[0] + Vector3.UnitY * r;
+                    pos[0] = ac.Position[0] - Vector3.UnitY * r;
+                    pos[1] = ac.Position[0] + Vector3.UnitY * r;
                     pos[2] = pos[1] + Vector3.UnitY * r;
                     break;
 
