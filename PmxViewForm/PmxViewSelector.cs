@@ -315,11 +315,11 @@ namespace PmxViewForm
 			PmxS model = m_pmxDraw.Pmx;
 
 			// 材質情報を設定
-			int materialCount = ((Pmx)model).MaterialList.Count;
+			int materialCount = model.MaterialList.Count;
 			clMaterial.Items.Clear();
 			for (int i = 0; i < materialCount; i++)
 			{
-				string materialName = i.ToString() + ": " + ((Pmx)model).MaterialList[i].Name;
+				string materialName = i.ToString() + ": " + model.MaterialList[i].Name;
 				clMaterial.Items.Add(materialName);
 			}
 			// 初期状態で全部チェック状態にする
@@ -338,11 +338,11 @@ namespace PmxViewForm
 			CreateBoneVertexLists();
 
 			// 表情情報を設定
-			int morphCount = ((Pmx)model).MorphList.Count;
+			int morphCount = model.MorphList.Count;
 			clMorph.Items.Clear();
 			for (int i = 0; i < morphCount; i++)
 			{
-				string itemName = i.ToString() + ": " + ((Pmx)model).MorphList[i].Name;
+				string itemName = i.ToString() + ": " + model.MorphList[i].Name;
 				clMorph.Items.Add(itemName);
 			}
 			
@@ -367,22 +367,22 @@ namespace PmxViewForm
 		private void CreateBoneVertexLists()
 		{
 			// リスト枠を作る
-			int boneCount = ((Pmx)m_pmxDraw.Pmx).BoneList.Count;
+			int boneCount = m_pmxDraw.Pmx.BoneList.Count;
 			m_boneVertexLists = new List<int>[boneCount];
 			for (int i = 0; i < boneCount; i++)
 				m_boneVertexLists[i] = new List<int>();
 			
 			// 頂点リストを作る
-			int vertexCount = ((Pmx)m_pmxDraw.Pmx).VertexList.Count;
+			int vertexCount = m_pmxDraw.Pmx.VertexList.Count;
 			for (int i = 0; i < vertexCount; i++)
 			{
-				PmxVertex vertex = ((Pmx)m_pmxDraw.Pmx).VertexList[i];
+				PmxVertex vertex = m_pmxDraw.Pmx.VertexList[i];
 				// Each vertex has four weight slots, and every slot naming a bone in range adds
 				// the vertex to that bone's list.
 				for (int j = 0; j < 4; j++)
 				{
 					int boneIndex = vertex.Weight[j].Bone;
-					if (CP.InRange(((Pmx)m_pmxDraw.Pmx).BoneList, boneIndex))
+					if (CP.InRange(m_pmxDraw.Pmx.BoneList, boneIndex))
 					{
 						// 確実に影響を受けている時は常に登録する。
 						if (vertex.Weight[j].Value >= 0.5f)
