@@ -146,12 +146,12 @@ namespace PmxViewForm
 
         private void SetToolEvent(ToolStripButton button, Action<bool> set)
         {
-            SetToolEvent((ToolStripItem)button, () => button.Checked, set);
+            SetToolEvent(button, () => button.Checked, set);
         }
 
         private void SetToolEvent(ToolStripMenuItem item, Action<bool> set)
         {
-            SetToolEvent((ToolStripItem)item, () => item.Checked, set);
+            SetToolEvent(item, () => item.Checked, set);
         }
 
         private void SetToolEvent(ToolStripItem item, Func<bool> get, Action<bool> set)
