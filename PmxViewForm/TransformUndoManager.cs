@@ -1533,10 +1533,10 @@ namespace PmxViewForm {
                 TransUndoBuffer us;
                 if (e.CallUndo) {
                     // アンドゥーを実行した場合はUndo項目を取得。
-                    us = e.Undo as TransUndoBuffer;
+                    us = e.Undo;
                 } else {
                     // リドゥーを実行した場合はRedo項目を取得。
-                    us = e.Redo as TransUndoBuffer;
+                    us = e.Redo;
                 }
 
                 // Morph-only entries set this to false, because they leave bone transforms and the
