@@ -83,7 +83,7 @@ namespace PmxViewForm
 			// The preview buffer matches the picture box client size and is redrawn in place. It
 			// is kept for the life of the form and released in Dispose.
 			this.m_prevImag = new Bitmap(this.pictPreview.ClientSize.Width, this.pictPreview.ClientSize.Height);
-			this.pictPreview.Image = (Image)this.m_prevImag;
+			this.pictPreview.Image = this.m_prevImag;
 
 			this.DragEnter += this.Event_DragEnter;
 			this.DragDrop += this.Event_DragDrop;
