@@ -71,12 +71,12 @@ namespace PmxViewForm
         /// Colours are stored as ARGB packed into an int, so values with alpha 0xFF need unchecked
         /// casts; 0xFFFFFFFF becomes -1 and means opaque white.
         /// </summary>
-        public int BackColor = unchecked((int)(uint)(0xFFFFFFFF));          // 画面背景色
-        public int AmbientColor = unchecked((int)(uint)(0xFFFFFFFF));          // 環境光
+        public int BackColor = unchecked((int)0xFFFFFFFF);          // 画面背景色
+        public int AmbientColor = unchecked((int)0xFFFFFFFF);          // 環境光
         /// <summary>
         /// 0xFF7F7F7F is opaque with each RGB channel at 127, about half-intensity grey light.
         /// </summary>
-        public int LightColor = unchecked((int)(uint)(0xFF7F7F7F));           // ライト色
+        public int LightColor = unchecked((int)0xFF7F7F7F);           // ライト色
         
         public float PointSize = 3;       // 頂点サイズ
         public int PointColor = DrawVertexEffect.DefaultVertexColor.ToArgb();       // 頂点色
@@ -98,18 +98,18 @@ namespace PmxViewForm
 
 
         public int BodyColor = unchecked((int)(0xFFADFF2F));         // 剛体色
-        public int Body2Color = unchecked((int)(uint)(0xFFFF8C00));        // 物理＋BONE
-        public int Body3Color = unchecked((int)(uint)(0xffffff00));        // 物理＋位置
-        public int BodySColor = unchecked((int)(uint)(0xffff0000));        // 選択剛体色
+        public int Body2Color = unchecked((int)0xFFFF8C00);        // 物理＋BONE
+        public int Body3Color = unchecked((int)0xffffff00);        // 物理＋位置
+        public int BodySColor = unchecked((int)0xffff0000);        // 選択剛体色
         public float BodyAxisSize = 2;        // 剛体の向き
-        public int JointSColor = unchecked((int)(uint)(0xFFB200FF));        // ジョイント選択色
+        public int JointSColor = unchecked((int)0xFFB200FF);        // ジョイント選択色
         public float JointSize = 0.3f;    // ジョイントのサイズ
 
         public int ToonMode = 1;          // トゥーンモード
         public bool Sphere = true;            // スフィアモード
         public bool EdgeEnable = true;        // エッジ(アウトライン)表示
         public float EdgeSize = 1;        // エッジサイズ
-        public int EdgeColor = unchecked((int)(uint)(0xff000000));          // 輪郭線の色
-        public int WireColor = unchecked((int)(uint)(0xFF191926));          // 枠線色
+        public int EdgeColor = unchecked((int)0xff000000);          // 輪郭線の色
+        public int WireColor = unchecked((int)0xFF191926);          // 枠線色
     }
 }
