@@ -154,7 +154,7 @@ namespace SDXLib
             for (int i = 0; i < nvs1dim; i++) pVertexS[i] = new Vector3[nvs2dim];
             float rr = r * r;
             float slicesAngelDelt = (float)(Math.PI * 2) / slices;
-            float polarAngle = (float)0;
+            float polarAngle = 0;
             float latitudeAngleDelt = (float)Math.PI / (float)stacks;
             bool rotFlag = false;
             Matrix rotMatrix = Matrix.Identity;
@@ -219,7 +219,7 @@ namespace SDXLib
             for (int i = 0; i < pvs1dim; i++)
             {
                 float xzPlaneRadius = (float)Math.Sqrt(rr - y * y);
-                float polarAngle = (float)0;
+                float polarAngle = 0;
 
                 for (int j = 0; j < pvs2dim; j++)
                 {
@@ -316,7 +316,7 @@ namespace SDXLib
         public static ushort[] GetHalfSphereIndexs(int slices, int stacks, int lineSlices, int lineStacks)
         {
             int mLen1 = lineSlices * stacks;
-            int mLen2 = mLen1 * (int)2;
+            int mLen2 = mLen1 * 2;
             int[] iMeridians = new int[mLen2];
             int i = 0;
             int k = 0;
@@ -331,7 +331,7 @@ namespace SDXLib
                 k++;
             }
             int pLen1 = slices * (lineStacks + 1);
-            int pLen2 = pLen1 * (int)2;
+            int pLen2 = pLen1 * 2;
             int[] iParallels = new int[pLen2];
             i = 0;
             k = 0;
@@ -378,7 +378,7 @@ namespace SDXLib
             for (int i = 0; i < nvs1dim; i++) pVertexS[i] = new Vector3[nvs2dim];
             float rr = r * r;
             float slicesAngelDelt = (float)(Math.PI * 2) / slices;
-            float polarAngle = (float)0;
+            float polarAngle = 0;
             // A hemisphere covers 90 degrees, so each of the stacks steps is PI/(2*stacks).
             float latitudeAngleDelt = (float)Math.PI / (float)(stacks * 2);
 
@@ -390,7 +390,7 @@ namespace SDXLib
             {
                 // Both directions step latitude downward; up runs pole to equator, down runs
                 // equator to the bottom pole.
-                float latitudeAngle = up ? (float)Math.PI / 2 : (float)0;  // 北極、または赤道から。
+                float latitudeAngle = up ? (float)Math.PI / 2 : 0;  // 北極、または赤道から。
                 float relativeY = r * (float)Math.Sin(latitudeAngle);
 
                 float cosPolar = (float)Math.Cos(polarAngle);
@@ -451,7 +451,7 @@ namespace SDXLib
             for (int i = 0; i < pvs1dim; i++)
             {
                 float xzPlaneRadius = (float)Math.Sqrt(rr - y * y);
-                float polarAngle = (float)0;
+                float polarAngle = 0;
 
                 for (int j = 0; j < pvs2dim; j++)
                 {
@@ -554,7 +554,7 @@ namespace SDXLib
             pVertex[0] = new Vector3[slices];
             pVertex[1] = new Vector3[slices];
             float slicesAngelDelt = (float)(Math.PI * 2) / slices;
-            float polarAngle = (float)0;
+            float polarAngle = 0;
 
             bool rotFlag = false;
             Matrix rm = Matrix.Identity;
