@@ -1103,9 +1103,6 @@ namespace PmxViewForm
                     // compares against VisibleCount. If the two ever differ, the cache is rebuilt
                     // on every call.
                     PreVertexPosCount = VertexPosition.Length;
-                    // ForceUpdate is a one-shot request for each Create method: TakeForceUpdate
-                    // keeps it pending per slot, so the other methods still see it once.
-                    ForceUpdate = false;
                 }
             }
 

@@ -53,10 +53,6 @@ namespace PmxViewForm
                     BonePosition = PmxEditor.CE.GetProjectedPosition(m_drawBone.BonePositions, m_drawBone.Manager.Direct3DDevice);
                     PreMatrix[1] = matWVP;
                     PreViewport[1] = viewport;
-
-                    // ForceUpdate is shared by all the Create methods; whichever runs first
-                    // turns it into a pending flag per slot, so each method still recomputes once.
-                    ForceUpdate = false;
                 }
             }
             /// <summary>
@@ -74,8 +70,6 @@ namespace PmxViewForm
                     BodyPosition = m_drawBody.GetProjectedBodyPosition();
                     PreMatrix[2] = matWVP;
                     PreViewport[2] = viewport;
-
-                    ForceUpdate = false;
                 }
             }
             /// <summary>
@@ -93,8 +87,6 @@ namespace PmxViewForm
                     JointPosition = m_drawJoint.GetProjectedJointPosition();
                     PreMatrix[3] = matWVP;
                     PreViewport[3] = viewport;
-
-                    ForceUpdate = false;
                 }
             }
             /// <summary>
@@ -122,8 +114,6 @@ namespace PmxViewForm
                     // Stores the length of the array just produced rather than count, so the next
                     // comparison is against what is actually cached.
                     PreAnchorVertexPosCount = AnchorVertexPosition.Length;
-
-                    ForceUpdate = false;
                 }
             }
         }
