@@ -566,8 +566,6 @@ namespace PmxViewForm
         if (lstVmd.SelectedIndices.Count != 1) {
           return;
         }
-        // Dropping the path from the table lets the same file be added again later.
-        m_pathTable.Remove(m_infoList[index].VmdPath);
         m_infoList.RemoveAt(index);
         RebuildPathTable();
         InitializeListBox(false);
