@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using PEPlugin.Info;
@@ -19,6 +20,8 @@ namespace PmxEditor
         private const string ReleaseName = "破棄";
         private const string ReloadName = "リロード";
         private int m_defaultHeight;
+        // For each cmbPlugins entry, its index in Plugins or CPlugins.
+        private List<int> m_itemIndex = new List<int>();
         public PluginManager Manager { get; private set; }
 
 
@@ -30,8 +33,7 @@ namespace PmxEditor
         public PEPlugin.Info.PluginInfo<PEPlugin.IPEPlugin> [] Plugins { get; private set; }
         public CPluginInfo[] CPlugins { get; private set; }
         /// <summary>
-        /// Selects which array cmbPlugins indexes into. The combo index counts only the entries
-        /// of that array whose module was non-null when the list was built.
+        /// Selects which array cmbPlugins indexes into, through m_itemIndex.
         /// </summary>
         public bool IsCPlugin { get; private set; }
 
@@ -216,6 +218,7 @@ namespace PmxEditor
         private void InitPluginInfo()
         {
             cmbPlugins.Items.Clear();
+            m_itemIndex.Clear();
             if (Plugins == null || Plugins.Length <= 0)
                 return;
 
@@ -223,8 +226,8 @@ namespace PmxEditor
             {
                 string pluginName = "";
                 
-                // Plug-ins with a null Module are skipped without leaving a placeholder, so later
-                // combo entries shift relative to Plugins indices.
+                // Plug-ins with a null Module are skipped without leaving a placeholder; m_itemIndex
+                // keeps each entry's index in Plugins.
                 PEPlugin.IPEPlugin plugin = Plugins[i].Module;
                 if (plugin != null)
                 {
@@ -236,6 +239,7 @@ namespace PmxEditor
                         pluginName = plugin.Name;
                     
                     cmbPlugins.Items.Add(pluginName);
+                    m_itemIndex.Add(i);
                 }
             }
 
@@ -248,6 +252,7 @@ namespace PmxEditor
         private void InitCPluginInfo()
         {
             cmbPlugins.Items.Clear();
+            m_itemIndex.Clear();
             if (CPlugins == null || CPlugins.Length <= 0)
                 return;
 
@@ -263,6 +268,7 @@ namespace PmxEditor
                         pluginName = plugin.MenuText;
 
                     cmbPlugins.Items.Add(pluginName);
+                    m_itemIndex.Add(i);
                 }
             }
 
@@ -289,14 +295,7 @@ namespace PmxEditor
                     if (Plugins == null || Plugins.Length <= 0)
                         return;
 
-                    int pos = 0;
-                    for (int n = index; pos < Plugins.Length; pos++)
-                        if (Plugins[pos].Module != null && n-- == 0)
-                            break;
-                    if (pos >= Plugins.Length)
-                        return;
-
-                    PEPlugin.IPEPlugin plugin = Plugins[pos].Module;
+                    PEPlugin.IPEPlugin plugin = Plugins[m_itemIndex[index]].Module;
                     if (plugin == null)
                         return;
 
@@ -320,13 +319,7 @@ namespace PmxEditor
                 {
                     if (CPlugins == null || CPlugins.Length <= 0)
                         return;
-                    int pos = 0;
-                    for (int n = index; pos < CPlugins.Length; pos++)
-                        if (CPlugins[pos].Module != null && n-- == 0)
-                            break;
-                    if (pos >= CPlugins.Length)
-                        return;
-                    CPluginInfo plugin = CPlugins[pos];
+                    CPluginInfo plugin = CPlugins[m_itemIndex[index]];
                     if (plugin == null)
                         return;
 
