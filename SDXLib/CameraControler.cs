@@ -756,10 +756,10 @@ namespace SDXLib
                 {
                     // The area origin is converted through its parent, and the cursor through the
                     // sending control, to screen coordinates, so they can be compared.
-                    Control form = sender as Control;
+                    Control ctrl = sender as Control;
                     Point pos = renderArea.Parent != null ? renderArea.Parent.PointToScreen(renderArea.Location) : renderArea.Location;
                     var rect = new Rectangle(pos, renderArea.Size);
-                    if (!rect.Contains(form != null ? form.PointToScreen(e.Location) : Control.MousePosition))
+                    if (!rect.Contains(ctrl != null ? ctrl.PointToScreen(e.Location) : Control.MousePosition))
                     {
                         return;
                     }
