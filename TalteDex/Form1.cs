@@ -65,7 +65,7 @@ namespace TalteDex
         /// bones. An existing bone moves the cursor to its current index, and a new bone is
         /// inserted at that index, so it lands ahead of the last existing bone seen. Two new bones
         /// after the same existing bone end up in reverse order, because both go in at the same
-        /// index.
+        /// index, so a caller lists a child helper before its parent.
         /// </summary>
         private void insertNewBones(List<IPXBone> list)
         {
@@ -167,10 +167,10 @@ namespace TalteDex
 
 
 
-                    // Existing bone first, then the new ones. insertNewBones depends on this
-                    // order.
-                    list.Add(pb0);
+                    // Existing bone first, then the new ones child first: insertNewBones puts them
+                    // in reverse, so the fist helper lands ahead of the palm helper.
                     list.Add(pb1);
+                    list.Add(pb0);
 
                     // The chain is fist helper → palm helper → root, so the root picks up both
                     // grip and spread.

@@ -589,6 +589,8 @@ public class BoxOut : IPEExportPlugin
                     Assert.Equal(grip, pmx.BoneList[Find(pmx, side + "人指1握１")].AppendParent);
                     Assert.Equal(Find(pmx, side + "Spread"), pmx.BoneList[Find(pmx, side + "中指1拡１")].AppendParent);
                 }
+                // every bone, helpers included, comes after its parent (the root's palm helper after its fist helper)
+                Assert.Empty(pmx.BoneList.Where((b, i) => b.Parent >= i).Select(b => b.Name));
                 manager.Dispose();
             }
         }
