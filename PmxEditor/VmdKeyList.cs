@@ -12,9 +12,8 @@ namespace PmxEditor
     class VmdFrameKey : VmdFrameBase
     {
         /// <summary>
-        /// Frame number of the previous key in the list, or -1 for the first key. It is refreshed
-        /// only at the touched index on Add, Insert and RemoveAt, so the following key keeps a
-        /// stale value after an Insert until Normalize refreshes every key.
+        /// Frame number of the previous key in the list, or -1 for the first key. Add, Insert and
+        /// RemoveAt refresh it at the touched index, and Insert also at the key that follows.
         /// </summary>
         public int PreFrameIndex = -1;
 
@@ -75,6 +74,10 @@ namespace PmxEditor
         {
             this.m_keyList.Insert(ix, key);
             this.SetPreFrameIndex(ix);
+            if (this.m_keyList.Count > ix + 1)
+            {
+                this.SetPreFrameIndex(ix + 1);
+            }
         }
 
         /// <summary>

@@ -894,5 +894,19 @@ namespace PmxEditor.Tests
         }
 
         #endregion
+
+        #region Motion key list
+
+        [Fact]
+        public void KeyList_InsertInFront_GivesTheNextKeyItsNewPredecessor()
+        {
+            var list = new VmdBoneKeyList();
+            list.Add(new VmdBoneKey { FrameIndex = 30, Position = new Vector3(30, 0, 0) });
+            list.Insert(0, new VmdBoneKey { FrameIndex = 0 });
+            Assert.Equal(0, list[1].PreFrameIndex);
+            Assert.Equal(new Vector3(15, 0, 0), list.GetTranslate(15));
+        }
+
+        #endregion
     }
 }
