@@ -907,11 +907,9 @@ namespace PmxViewForm
         {
             get
             {
-                // Effect drawing counts as on only when a model exists, the flag is set and the
-                // change event has a subscriber.
+                // Effect drawing counts as on only when a model exists and the flag is set.
                 return
                     PmxModel != null &&
-                    m_enableEffectDrawChanged != null &&
                     PmxModel.ExtEffectDraw;
             }
             set
