@@ -782,6 +782,9 @@ namespace PmxViewForm {
                 
                 var idxs = this.m_pmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Bone, true);
                 int nr = Math.Max(this.cmbBoneType.SelectedIndex, 0);
+                for (int i = 0; i < idxs.Length; i++) {
+                    PmxEditor.PmxConvert.SetPmxBoneFromKind(this.m_pmxDraw.Pmx.BoneList[idxs[i]], (PmxEditor.PMD_Bone.KindType)nr);
+                }
                 this.m_pmxDraw.UpdateModel_Group(new PMXDraw.UpdatedEventArgs() { Bone = true });
                 this.m_pmxDraw.SetUpdateTypeFlag(PMXDraw.UpdateType.Bone, true);
             } catch (Exception) {

@@ -128,6 +128,28 @@ namespace PmxEditor.Tests
         }
 
         [Fact]
+        public void BoneTypeMenuSetsTheSelectedBonesAndUndoResetsThem()
+        {
+            using (new Locks())
+            {
+                var pmx = Quad();
+                var view = OpenView(pmx);
+                try
+                {
+                    // type 1 (rotate/move) on the arm only; undo makes it a rotate bone again
+                    view.PmxDraw.SetSelectedIndex(PMXDraw.SelectObjectType.Bone, 1);
+                    ((ComboBox)Member(view.EditExtensionView, "cmbBoneType")).SelectedIndex = 1;
+                    Click(Member(view.EditExtensionView, "MenuItem_Bone_SetType"));
+                    Assert.True(pmx.BoneList[1].GetFlag(PmxBone.BoneFlags.Translation));
+                    Assert.False(pmx.BoneList[0].GetFlag(PmxBone.BoneFlags.Translation));
+                    Run(view, "MenuItem_Undo");
+                    Assert.False(pmx.BoneList[1].GetFlag(PmxBone.BoneFlags.Translation));
+                }
+                finally { view.Close(); view.Dispose(); }
+            }
+        }
+
+        [Fact]
         public void CancelledNearVertexNormalAverageChangesNothing()
         {
             using (new Locks())
