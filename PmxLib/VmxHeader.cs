@@ -27,6 +27,8 @@ namespace PmxLib
             Version = h.Version;
             StringEncode = h.StringEncode;
             KeySortType = h.KeySortType;
+            KeyIDByteSize = h.KeyIDByteSize;
+            FrameByteSize = h.FrameByteSize;
         }
 
         /// <summary>

@@ -202,6 +202,34 @@ namespace PmxEditor.Tests
         }
 
         [Fact]
+        public void Vmx_WrittenAndRead_AndReadAgainByACopyWithoutItsHeader_KeepsTheKeys()
+        {
+            Vmx vmx = new Vmx() { Comment = "c" };
+            VmxKeyCollection bone = new VmxKeyCollection(new VmxBoneDescription() { BoneName = "センター" });
+            bone.Add(0);
+            ((VmxBoneKey)bone.Add(300)).Translate = new Vector3(1f, 2f, 3f);
+            vmx.Items.Add(bone);
+            MemoryStream ms = new MemoryStream();
+            vmx.ToStream(ms);
+
+            Vmx back = new Vmx();
+            ms.Position = 0;
+            back.FromStream(ms);
+            // a copy keeps the header's id and frame widths, so it reads what follows the header
+            Vmx copy = back.Clone();
+            ms.Position = 4 + 4 + 1 + 4;
+            copy.FromStream(ms, false);
+            foreach (Vmx v in new[] { back, copy })
+            {
+                Assert.Equal("c", v.Comment);
+                VmxKeyCollection keys = (VmxKeyCollection)Assert.Single(v.Items);
+                Assert.Equal("センター", ((VmxBoneDescription)keys.Desc).BoneName);
+                Assert.Equal(new[] { 0, 300 }, keys.KeyList.Select(k => k.Frame));
+                Assert.Equal(new Vector3(1f, 2f, 3f), ((VmxBoneKey)keys.Get(300)).Translate);
+            }
+        }
+
+        [Fact]
         public void Vpd_SavedAndLoadedInTheTransformView_GivesThePoseBack()
         {
             using (new Locks())
