@@ -266,7 +266,7 @@ namespace PmxLib
 			LinkedListNode<IVmxKey> node = GetNode( key.Frame );
 			if ( node != null ) {
 				m_curNode = node;
-				return node.Next.Value;
+				return ( node.Next != null ) ? node.Next.Value : null;
 			}
 			return null;
 		}

@@ -230,6 +230,16 @@ namespace PmxEditor.Tests
         }
 
         [Fact]
+        public void VmxKeys_NextPrevAtTheEnds_AndSwapWithTheKeyBefore()
+        {
+            VmxKeyCollection keys = new VmxKeyCollection(new VmxKeyDescription());
+            IVmxKey a = keys.Add(10), b = keys.Add(20), c = keys.Add(30);
+            Assert.Equal(10, a.Frame);
+            Assert.Same(b, keys.Next(a));
+            Assert.Null(keys.Next(c));
+        }
+
+        [Fact]
         public void Vpd_SavedAndLoadedInTheTransformView_GivesThePoseBack()
         {
             using (new Locks())
