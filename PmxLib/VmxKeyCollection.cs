@@ -276,7 +276,7 @@ namespace PmxLib
 			LinkedListNode<IVmxKey> node = GetNode( key.Frame );
 			if ( node != null ) {
 				m_curNode = node;
-				return node.Previous.Value;
+				return ( node.Previous != null ) ? node.Previous.Value : null;
 			}
 			return null;
 		}

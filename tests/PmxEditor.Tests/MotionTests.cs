@@ -237,6 +237,7 @@ namespace PmxEditor.Tests
             Assert.Equal(10, a.Frame);
             Assert.Same(b, keys.Next(a));
             Assert.Null(keys.Next(c));
+            Assert.Null(keys.Prev(a));
         }
 
         [Fact]
