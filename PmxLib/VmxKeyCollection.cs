@@ -455,9 +455,9 @@ namespace PmxLib
 				KeyList.Remove( node1 );
 				KeyList.AddAfter( node2, node1 );
 
-				// key2はnode1_prevの直後に再挿入する.
+				// key2はnode1_prevの直後に再挿入する. node1_prevがkey2自身ならkey1の直後.
 				KeyList.Remove( node2 );
-				KeyList.AddAfter( node1_prev, node2 );
+				KeyList.AddAfter( ( node1_prev == node2 ) ? node1 : node1_prev, node2 );
 			}
 
 			m_curNode = node1;

@@ -238,6 +238,11 @@ namespace PmxEditor.Tests
             Assert.Same(b, keys.Next(a));
             Assert.Null(keys.Next(c));
             Assert.Null(keys.Prev(a));
+
+            // c's key before it is b: they trade frames and places
+            Assert.True(keys.Swap(c, b));
+            Assert.Equal(new[] { a, c, b }, keys.KeyList);
+            Assert.Equal(new[] { 10, 20, 30 }, keys.KeyList.Select(k => k.Frame));
         }
 
         [Fact]
